@@ -1,0 +1,307 @@
+using Acr.UserDialogs;
+using FFImageLoading.Forms;
+using TeldeVex.Helpers;
+using TeldeVex.Resources;
+using TeldeVex.Views;
+using Newtonsoft.Json;
+using Prism.Commands;
+using Prism.Mvvm;
+using Prism.Navigation;
+using Syncfusion.Buttons.XForms;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using Xamarin.CommunityToolkit.ObjectModel;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+
+namespace TeldeVex.ViewModels
+{
+    public partial class FirstPageViewModel : BindableBase, IInitializeAsync
+    {
+
+        public IAsyncCommand RecuperaPasswordCommand { get; set; }
+
+        private string nCellulare;
+
+        public string NCellulare
+        {
+            get { return nCellulare; }
+            set { SetProperty(ref nCellulare, value); }
+        }
+
+
+        public AsyncCommand LoginPasswordlessCommand { get; set; }
+        public AsyncCommand RegistrazioneCommand { get; set; }
+
+        private bool enableLoginPasswordlessButton = true;
+
+        public bool EnableLoginPasswordlessButton
+        {
+            get { return enableLoginPasswordlessButton; }
+            set { SetProperty(ref enableLoginPasswordlessButton, value); }
+        }
+
+
+        private bool enableRegistrazioneButton = true;
+
+        public bool EnableRegistrazioneButton
+        {
+            get { return enableRegistrazioneButton; }
+            set { SetProperty(ref enableRegistrazioneButton, value); }
+        }
+
+        public DelegateCommand ShakeCommandP { get; }
+        public DelegateCommand ShakeCommandC { get; }
+
+        public async Task InitializeAsync(INavigationParameters parameters)
+        {
+        }
+
+        private NavigationMode NavigationMode;
+        public FirstPageViewModel()
+        {
+            ShakeCommandP = new DelegateCommand(ShakeAnimationP);
+            ShakeCommandC = new DelegateCommand(ShakeAnimationC);
+
+            RecuperaPasswordCommand = new AsyncCommand(RecuperaPasswordCommandMethod);
+
+            LoginPasswordlessCommand = new AsyncCommand(LoginPasswordlessCommandMethod);
+            RegistrazioneCommand = new AsyncCommand(RegistrazioneCommandMethod);
+        }
+
+        /// <summary>
+        /// Validates the mobile number, counts the request, then either offers a support e-mail
+        /// once the limit is passed or asks the password service to resend the password. Validation
+        /// alerts can stack, so one tap may show two dialogs.
+        /// </summary>
+        public async Task RecuperaPasswordCommandMethod()
+        {
+            Microsoft.AppCenter.Analytics.Analytics.TrackEvent("Login | RecuperaPassword");
+            bool ControlloCampi = true;
+
+            // Only null lands here. An empty string goes to the else branch, fails the length
+            // check, and passes the digit check because All is true on an empty sequence.
+            if (NCellulare == null)
+            {
+                await Application.Current.MainPage.DisplayAlert(AppResources.AlertRecuperaPassword, AppResources.AlertMsgCellularePresente, AppResources.AlertOK);
+                ShakeCommandP.Execute(null);
+                ControlloCampi = false;
+            }
+            else
+            {
+                // NCellulare is non-null here, so this is a plain length test. For example,
+                // "12345678" (8 chars) fails and "123456789" passes.
+                if (NCellulare?.Length < 9)
+                {
+                    await Application.Current.MainPage.DisplayAlert(AppResources.AlertRecuperaPassword, AppResources.AlertMsgCifreCellulare, AppResources.AlertOK);
+                    ShakeCommandC.Execute(null);
+                    ControlloCampi = false;
+                }
+
+                // This runs even after the length check failed, so "12a" shows both alerts.
+                if (!NCellulare.All(char.IsDigit))
+                {
+                    await Application.Current.MainPage.DisplayAlert(AppResources.AlertRecuperaPassword, AppResources.AlertMsgSoloCifreCellulare, AppResources.AlertOK);
+                    ShakeCommandC.Execute(null);
+                    ControlloCampi = false;
+                }
+            }
+
+            if (ControlloCampi)
+            {
+                // The counter rises before the limit test, for every request that passes
+                // validation. That includes requests that later stop for no connection, a
+                // cancelled prompt or a failed call.
+                Settings.NumeroRichiestePassword = Settings.NumeroRichiestePassword + 1;
+                // Requests 1 to 3 go to the service. From the 4th on, only the support e-mail is
+                // offered.
+                if (Settings.NumeroRichiestePassword > 3)
+                {
+                    // Returns true for the first button (Si).
+                    var awaiter = await App.Current.MainPage.DisplayAlert(AppResources.AlertRecuperaPassword, AppResources.AlertRichiesteMassimeRaggiunte, AppResources.Si, AppResources.No);
+
+                    // Declining stops here, but the counter has already been raised.
+                    if (awaiter == false)
+                    {
+                        return;
+                    }
+
+                    List<string> destinatari = new List<string>();
+                    destinatari.Add("assistenza@support.example");
+                    try
+                    {
+                        // Xamarin.Essentials throws FeatureNotSupportedException when no mail
+                        // composer is available. Both catches swallow the error, so the customer
+                        // sees nothing.
+                        await Email.ComposeAsync(new EmailMessage
+                        {
+                            Subject = AppResources.RecuperoPasswordCliente,
+                            Body = AppResources.PrimoMsgRecuperoPassword + PrefissoScelto + NCellulare + AppResources.SecondoMsgRecuperoPassword,
+                            To = destinatari
+                        });
+                    }
+                    catch (FeatureNotSupportedException)
+                    {
+
+                    }
+                    catch (Exception)
+                    {
+                        // Some other exception occurred
+                    }
+                }
+                else
+                {
+                    if (NetworkCheck.IsInternet())
+                    {
+                        // Same rule as the validation above, since Length > 8 equals Length >= 9.
+                        if (NCellulare.Length > 8 && NCellulare.All(char.IsDigit))
+                        {
+                            string EmailContatto = "";
+                            bool PromptComunicaEmail;
+
+                            IsWaiting = true;
+
+                            bool NCellulareConfermato = await LeggiInformazioniMancanti.LeggiNCellulareConfermato(NCellulare);
+
+                            IsWaiting = false;
+
+                            // A confirmed number must supply a valid e-mail before anything is
+                            // sent. An unconfirmed number is sent without one.
+                            if (NCellulareConfermato)
+                            {
+                                PromptResult EmailInserita = await UserDialogs.Instance.PromptAsync(new PromptConfig
+                                {
+                                    InputType = InputType.Email,
+                                    OkText = AppResources.MsgRecupera,
+                                    CancelText = AppResources.MsgAnnulla,
+                                    IsCancellable = true,
+                                    Message = AppResources.MsgRecuperaLungo,
+                                    Title = AppResources.RecuperoPasswordCliente,
+                                    Text = ""
+                                });
+
+                                // Cancel or a blank entry ends the request silently.
+                                if (EmailInserita.Ok && !string.IsNullOrWhiteSpace(EmailInserita.Text))
+                                {
+                                    EmailContatto = EmailInserita.Text;
+                                    if (!Utility.IsValidEmail(EmailContatto))
+                                    {
+                                        await Application.Current.MainPage.DisplayAlert(AppResources.AlertRecuperaPassword, AppResources.MsgValidazioneEmail, AppResources.AlertOK);
+                                        // An invalid address shows an alert and sends nothing.
+                                        PromptComunicaEmail = false;
+                                    }
+                                    else
+                                    {
+                                        PromptComunicaEmail = true;
+                                    }
+                                }
+                                else
+                                {
+                                    PromptComunicaEmail = false;
+                                }
+                            }
+                            else
+                            {
+                                PromptComunicaEmail = true;
+                            }
+
+                            if (PromptComunicaEmail)
+                            {
+                                string resultJson = "";
+                                Exception exception = null;
+
+                                IsWaiting = true;
+
+                                try
+                                {
+                                    using (var httpClient = new HttpClient())
+                                    {
+
+                                        var URLFunction = "https://passwordservice.example/api/InviaPasswordCliente";
+
+                                        var headerSms = httpClient.DefaultRequestHeaders;
+                                        var KeySms = await LeggiInformazioniMancanti.RecuperaKey(URLFunction);
+                                        // The key is added to this client's default headers, so it
+                                        // travels with the POST below.
+                                        headerSms.Add("x-functions-key", KeySms);
+
+                                        Dictionary<string, string> parameters = new Dictionary<string, string>();
+                                        parameters.Add("prefissoncellulare", PrefissoScelto);
+                                        parameters.Add("ncellulare", NCellulare);
+                                        parameters.Add("nomeapp", "Bottega Modello");
+
+                                        // emailrisposta is sent only when the customer typed an
+                                        // address. The same test picks the success message below.
+                                        if (!string.IsNullOrEmpty(EmailContatto))
+                                        {
+                                            parameters.Add("emailrisposta", EmailContatto);
+                                        }
+
+                                        // The body is one JSON object with keys
+                                        // prefissoncellulare, ncellulare, nomeapp and, optionally,
+                                        // emailrisposta.
+                                        HttpContent contentPost = new StringContent(JsonConvert.SerializeObject(parameters), Encoding.UTF8, "application/json");
+                                        var response = await httpClient.PostAsync(string.Format(URLFunction), contentPost);
+                                        // The status code is not read. Success is judged only from
+                                        // the body text.
+                                        resultJson = await response.Content.ReadAsStringAsync();
+                                    }
+                                }
+                                catch (Exception ex)
+                                {
+                                    // The exception is kept instead of rethrown so IsWaiting is
+                                    // cleared before any result handling.
+                                    exception = ex;
+                                }
+
+                                IsWaiting = false;
+
+                                if (exception != null)
+                                {
+                                    // A failed call is only tracked, with no alert to the
+                                    // customer.
+                                    Microsoft.AppCenter.Analytics.Analytics.TrackEvent("Login | RecuperaPassword | KO");
+                                }
+                                else
+                                {
+                                    // This is an ordinal, case-sensitive substring test, so any
+                                    // body containing "OK" counts as success.
+                                    if (resultJson.Contains("OK"))
+                                    {
+                                        if (!string.IsNullOrEmpty(EmailContatto))
+                                        {
+                                            await Application.Current.MainPage.DisplayAlert(AppResources.RecuperoPasswordCliente, AppResources.AlertMsgRecuperoPswConEmail, AppResources.AlertOK);
+                                        }
+                                        else
+                                        {
+                                            await Application.Current.MainPage.DisplayAlert(AppResources.RecuperoPasswordCliente, AppResources.AlertMsgRecuperoPswConSms, AppResources.AlertOK);
+                                        }
+                                    }
+                                    else
+                                    {
+                                        // Any other reply is treated as an invalid number.
+                                        Microsoft.AppCenter.Analytics.Analytics.TrackEvent("Login | RecuperaPassword | NON VALIDO");
+                                        Vibration.Vibrate();
+                                        await Application.Current.MainPage.DisplayAlert(AppResources.RecuperoPasswordCliente, AppResources.AlertMsgCellulareValido, AppResources.AlertOK);
+                                    }
+                                }
+                            }
+                        }
+                        else
+                        {
+                            await Application.Current.MainPage.DisplayAlert(AppResources.RecuperoPasswordCliente, AppResources.AlertMsgCellulareValido, AppResources.AlertOK);
+                        }
+                    }
+                    else
+                    {
+                        await Application.Current.MainPage.DisplayAlert(AppResources.Internet, AppResources.AlertMsgInternet, AppResources.AlertOK);
+                    }
+                }
+            }
+        }
+    }
+}

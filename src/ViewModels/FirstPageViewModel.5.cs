@@ -1,0 +1,224 @@
+using Acr.UserDialogs;
+using TeldeVex.Models;
+using TeldeVex.Resources;
+using Prism.Commands;
+using Prism.Mvvm;
+using Prism.Navigation;
+using Prism.Services;
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Microsoft.AppCenter;
+using Microsoft.AppCenter.Analytics;
+using Microsoft.AppCenter.Crashes;
+using TeldeVex.Settings;
+using TeldeVex.Helpers;
+using FFImageLoading.Svg.Forms;
+
+namespace TeldeVex.ViewModels
+{
+	public partial class FirstPageViewModel : BindableBase, IInitializeAsync
+	{
+
+		/// <summary>
+		/// Runs every check and shows one alert per failure before deciding, so the user can see
+		/// several problems in one tap; the customer is created only when all three flags stay
+		/// true.
+		/// </summary>
+		public async Task CreaCliente()
+		{
+			Analytics.TrackEvent("FirstPage | ScriviDati", null);
+
+			var NoControlloCognome = true;
+
+			if (string.IsNullOrEmpty(Cognome))
+			{
+				await Application.Current.MainPage.DisplayAlert(AppResources.Registrazione, AppResources.DescrizioneNecessaria, AppResources.AlertOK);
+				ShakeCommandCognome.Execute(null);
+
+				NoControlloCognome = false;
+			}
+			else
+			{
+				Cognome = Cognome.Trim();
+			}
+
+			var NoControlloNome = true;
+
+			if (string.IsNullOrEmpty(Nome))
+			{
+				await Application.Current.MainPage.DisplayAlert(AppResources.Registrazione, AppResources.DescrizioneNecessaria, AppResources.AlertOK);
+				ShakeCommandNome.Execute(null);
+
+				NoControlloNome = false;
+			}
+			else
+			{
+				Nome = Nome.Trim();
+			}
+
+			// The description is "Nome Cognome", trimmed and cut to 50 characters; a 60-character
+			// full name keeps only its first 50, and if one name is missing the other stands
+			// alone.
+			Descrizione = ((Nome ?? "").Trim() + " " + (Cognome ?? "").Trim());
+
+			Descrizione = Descrizione.Trim();
+			if (Descrizione.Length > 50)
+			{
+				Descrizione = Descrizione.Substring(0, 50);
+			}
+
+			if (Descrizione == null)
+			{
+				await Application.Current.MainPage.DisplayAlert(AppResources.Registrazione, AppResources.DescrizioneNecessaria, AppResources.AlertOK);
+				ShakeCommandD.Execute(null);
+
+				NoControlloNome = false;
+			}
+			else
+			{
+				Descrizione = Descrizione.Trim();
+				if (Descrizione.Length == 0)
+				{
+					await Application.Current.MainPage.DisplayAlert(AppResources.Registrazione, AppResources.DescrizioneNecessaria, AppResources.AlertOK);
+					ShakeCommandD.Execute(null);
+
+					NoControlloNome = false;
+				}
+			}
+
+			// This flag also collects the e-mail, terms and privacy failures, so any of them
+			// blocks registration.
+			var NoControlloCellulare = true;
+			var NoAvvisoInvioPassword = false;
+
+			if (NCellulare == null)
+			{
+				await Acr.UserDialogs.UserDialogs.Instance.AlertAsync(AppResources.AlertMsgCellularePresente, AppResources.Registrazione, null);
+				ShakeCommandC.Execute(null);
+
+				NoControlloCellulare = false;
+			}
+			else
+			{
+				NCellulare = NCellulare.Trim();
+
+				// Only 9 or 10 characters pass; the digit check below runs regardless, so a short
+				// non-numeric entry raises both alerts.
+				if (NCellulare.Length != 10 && NCellulare.Length != 9)
+				{
+					await Application.Current.MainPage.DisplayAlert(AppResources.Registrazione, AppResources.AlertMsgCifreCellulare, AppResources.AlertOK);
+					ShakeCommandC.Execute(null);
+
+					NoControlloCellulare = false;
+				}
+
+				if (!NCellulare.All(char.IsDigit))
+				{
+					await Application.Current.MainPage.DisplayAlert(AppResources.Registrazione, AppResources.AlertMsgSoloCifreCellulare, AppResources.AlertOK);
+					ShakeCommandC.Execute(null);
+
+					NoControlloCellulare = false;
+				}
+
+				if (PrefissoScelto == null)
+				{
+					await Acr.UserDialogs.UserDialogs.Instance.AlertAsync(AppResources.AlertMsgPrefissoPresente, AppResources.Registrazione, null);
+					ShakeCommandC.Execute(null);
+
+					NoControlloCellulare = false;
+				}
+			}
+
+			// The e-mail is checked only while its field is visible; a hidden field never blocks
+			// registration.
+			if (IsVisibleEmail)
+			{
+				if (string.IsNullOrEmpty(Email1))
+				{
+					await Acr.UserDialogs.UserDialogs.Instance.AlertAsync(AppResources.EmailObbligatoria, AppResources.Registrazione, null);
+					ShakeCommandE.Execute(null);
+
+					NoControlloCellulare = false;
+				}
+				else
+				{
+					//verifico se email è valida
+
+					if (!Utility.IsValidEmail(Email1))
+					{
+
+						await Acr.UserDialogs.UserDialogs.Instance.AlertAsync(AppResources.MsgValidazioneEmail, AppResources.Registrazione, null);
+						ShakeCommandE.Execute(null);
+
+						NoControlloCellulare = false;
+					}
+				}
+			}
+
+			if (!CondizioniGenerali)
+			{
+				await Application.Current.MainPage.DisplayAlert(AppResources.Registrazione, AppResources.AccettaCondizioniGenerali, AppResources.AlertOK);
+
+				NoControlloCellulare = false;
+			}
+
+			if (!Privacy)
+			{
+				await Application.Current.MainPage.DisplayAlert(AppResources.Registrazione, AppResources.AccettaPrivacy, AppResources.AlertOK);
+
+				NoControlloCellulare = false;
+			}
+
+			if (NoControlloCognome && NoControlloNome && NoControlloCellulare)
+			{
+				// Keeps the button disabled while the request runs, so a second tap cannot send a
+				// duplicate registration.
+				IsEnableBtnRegistra = false;
+
+				var sRisposta = await CreaClienteN();
+
+				// An empty response ends the method with no message, and the button is not
+				// re-enabled here.
+				if (sRisposta != "")
+				{
+					// Any response containing "OK" counts as success; anything else is shown to
+					// the user as the server's message.
+					if (sRisposta.Contains("OK"))
+					{
+
+						if (!NoAvvisoInvioPassword)
+						{
+							await Application.Current.MainPage.DisplayAlert(AppResources.Registrazione, AppResources.RegistrazioneVerifica, AppResources.AlertOK);
+						}
+
+						//la registrazione è andata a buon fine
+
+						var navigationParams = new NavigationParameters();
+						navigationParams.Add("prefissoncellulare", PrefissoScelto);
+
+						// Both names refer to the same parameters object, so it carries the prefix
+						// and the number together.
+						var navigationParams2 = navigationParams;
+						navigationParams2.Add("NCellulare", NCellulare);
+						IsEnableBtnRegistra = true;
+						// The absolute path resets the navigation stack, so the registration
+						// screen cannot be reached with Back.
+						await _navigationService.NavigateAsync("/FirstPage", navigationParams2);
+
+					}
+					else
+					{
+						Analytics.TrackEvent("FirstPage | ScriviDati | NON VALIDO", null);
+						Vibration.Vibrate();
+						IsEnableBtnRegistra = true;
+						await Application.Current.MainPage.DisplayAlert(AppResources.Registrazione, sRisposta, AppResources.AlertOK);
+					}
+				}
+			}
+		}
+
+	}
+}

@@ -1,0 +1,31 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Newtonsoft.Json;
+
+using System.Runtime.CompilerServices;
+using TheChat.Core.Models;
+using TheChat.Core.Services;
+using TeldeVex.Resources;
+using Prism.Navigation;
+using Page = Xamarin.Forms.Page;
+using Syncfusion.XForms.Buttons;
+using TeldeVex.Models;
+using Plugin.Media;
+using Xamarin.Essentials;
+using Plugin.Media.Abstractions;
+
+namespace TeldeVex.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class Documenti : Page
+    {
+        
+
+        public Documenti()
+        {
+            // Builds the declared layout; elements named in the markup are null until this runs,
+            // so code using them must follow.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using System;
+using System.Collections.ObjectModel;
+using Syncfusion.SfCalendar.XForms;
+using Essential.Interfaces;
+using TeldeVex.Models;
+using Syncfusion.SfCalendar.XForms;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+
+namespace TeldeVex.Views
+{
+    public partial class GestionePrenotazioni : ContentPage
+    {
+        private readonly SfCalendarEvents _data = new();
+        private ObservableCollection<PrenotazioneInChiaro> Old=new ();
+        /// <summary>
+        /// Set once at construction, so it keeps the same day even if the page stays open past
+        /// midnight.
+        /// </summary>
+        private readonly DateTime _oggi = DateTime.Today;
+        public GestionePrenotazioni()
+        {
+            // Named XAML controls stay null until this runs.
+            InitializeComponent();
+        }
+    }
+}

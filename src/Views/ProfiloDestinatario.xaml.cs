@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace TeldeVex.Views
+{
+    public partial class ProfiloDestinatario : ContentPage
+    {
+        public ProfiloDestinatario()
+        {
+            // Builds the page from its XAML; named controls are null before this.
+            InitializeComponent();
+        }
+    }
+}
