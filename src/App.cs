@@ -1,0 +1,74 @@
+using Prism;
+using Prism.Ioc;
+using Xamarin.Forms;
+
+namespace TeldeVex
+{
+    /// <summary>
+    /// The application the phone platform creates: the theme, the pages registered for navigation,
+    /// the first navigation and the values the pages share while the app runs.
+    /// </summary>
+    public partial class App : PrismApplication
+    {
+        // Backend addresses: the hosts the code names; a host (the example in stubs/Host, the tests) may point them elsewhere.
+        public static string IndirizzoSalonBackend { get; set; } = "https://salon-backend.example";
+        public static string IndirizzoFunctions { get; set; } = "https://functions.example";
+        public static string IndirizzoPasswordService { get; set; } = "https://passwordservice.example";
+        // The x-functions-key the backend functions ask for.
+        public static string ChiaveFunzioni { get; set; } = "chiave-funzioni-sviluppo";
+
+        // statics: login
+        public static int ID_BarbiereAppPersonalizzata { get; set; } = 1;
+        public static string ID_Barbiere { get; set; } = "";
+        public static string DescrizioneBarbiere { get; set; } = "";
+        public static string ID_ClienteNeutro { get; set; } = "";
+        public static string IDClienteCorrente { get; set; } = "";
+        public static bool GiaLoggatoCliente { get; set; }
+        public const string StatoRegistrazioneCompletata = "S";
+        public const string StatoPresaInCarico = "N";
+        public static string StatoRegistrazione { get; set; } = "";
+        public static string NCellulareUtenteLoggato { get; set; } = "";
+        public static string PasswordUtenteLoggato { get; set; } = "";
+        public static string PortafoglioElettronico { get; set; } = "";
+        public static string VisualizzaPortafoglioElettronico { get; set; } = "";
+        public static string SaldoPuntiCliente { get; set; } = "";
+        public static string LinguaUtilizzata { get; set; } = "it";
+        public static string UriImmagineDiBase { get; set; } = "resource://TeldeVex.Resources.";
+        public static string TokenFCM { get; set; }
+
+        // statics: home
+
+        // statics: booking
+        public static int NStepPrenotazione { get; set; }
+
+        // statics: gestione
+
+        // statics: listini
+
+        // statics: documenti
+
+        // statics: premi
+
+        public App()
+        {
+        }
+
+        protected override void RegisterTypes(IContainerRegistry containerRegistry)
+        {
+            containerRegistry.RegisterForNavigation<NavigationPage>();
+            // area: login
+            // area: home
+            // area: booking
+            // area: gestione
+            // area: listini
+            // area: documenti
+            // area: premi
+        }
+
+        protected override async void OnInitialized()
+        {
+            // area: theme
+            await NavigationService.NavigateAsync("NavigationPage/FirstPage");
+        }
+    }
+}

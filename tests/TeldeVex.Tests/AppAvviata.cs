@@ -1,0 +1,83 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Platform;
+using Prism.Navigation;
+using Xamarin.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace TeldeVex.Tests
+{
+    /// <summary>
+    /// The app started as the phone starts it: the platform stand-in set up, then new App().
+    /// Alerts, action sheets and prompts are recorded in Mostrati and answered by the Risposta* functions.
+    /// </summary>
+    public sealed class AppAvviata : IDisposable
+    {
+        public App App { get; private set; }
+
+        public List<string> Mostrati { get; } = new List<string>();
+
+        public static AppAvviata Avvia(Action primaDellAvvio = null)
+        {
+            var avviata = new AppAvviata();
+            Piattaforma.Avvia();
+            Piattaforma.RispostaAlert = a => a.Cancel == null;
+            Piattaforma.RispostaScelta = a => a.Cancel;
+            Piattaforma.RispostaPrompt = a => null;
+            Piattaforma.Mostrato = testo =>
+            {
+                lock (avviata.Mostrati)
+                    avviata.Mostrati.Add(testo);
+            };
+            primaDellAvvio?.Invoke();
+            avviata.App = new App();
+            return avviata;
+        }
+
+        /// <summary>The page the user sees.</summary>
+        public Page PaginaCorrente => PageNavigationService.PaginaInCima(Application.Current.MainPage);
+
+        /// <summary>Waits until the condition holds (the app works on other threads: timers, HTTP replies).</summary>
+        public T Attendi<T>(Func<T> valore, Func<T, bool> condizione, int millisecondi = 10000)
+        {
+            var fine = DateTime.UtcNow.AddMilliseconds(millisecondi);
+            while (true)
+            {
+                T v = default;
+                try
+                {
+                    v = valore();
+                    if (condizione(v))
+                        return v;
+                }
+                catch (Exception) when (DateTime.UtcNow < fine)
+                {
+                }
+                if (DateTime.UtcNow > fine)
+                    throw new TimeoutException("Condition not met; page: " + PaginaCorrente?.GetType().Name + "; shown: " + string.Join(" || ", Mostrati));
+                Thread.Sleep(20);
+            }
+        }
+
+        /// <summary>Waits until the page the user sees is of type TPage.</summary>
+        public TPage AttendiPagina<TPage>(int millisecondi = 10000) where TPage : Page =>
+            (TPage)Attendi(() => PaginaCorrente, p => p is TPage, millisecondi);
+
+        /// <summary>Waits until an alert, sheet or prompt containing the text has been shown.</summary>
+        public string AttendiMostrato(string testo, int millisecondi = 10000) =>
+            Attendi(() => { lock (Mostrati) return Mostrati.LastOrDefault(m => m.Contains(testo)); }, m => m != null, millisecondi);
+
+        /// <summary>The named element of the page the user sees.</summary>
+        public T Trova<T>(string nome) where T : Element => PaginaCorrente.FindByName<T>(nome);
+
+        public void Dispose()
+        {
+            Piattaforma.Mostrato = _ => { };
+        }
+    }
+}
