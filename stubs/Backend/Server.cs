@@ -1,4 +1,5 @@
 // Builds the backend stand-in: checks the function key, maps every area's endpoints on one in-memory state.
+using System.Text.Encodings.Web;
 using System.Text.Json;
 
 namespace Backend
@@ -7,6 +8,9 @@ namespace Backend
     {
         // Same default as the app setting App.ChiaveFunzioni.
         public const string ChiaveSviluppo = "chiave-funzioni-sviluppo";
+
+        // JSON replies keep accented letters as they are.
+        public static readonly JsonSerializerOptions Json = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
         /// <summary>
         /// Builds the server on url (e.g. http://127.0.0.1:5080, or port 0 for a free one), seeded from seedPath

@@ -1,9 +1,115 @@
+// Backend stand-in, booking: the functions that PrenotaQuando2 calls (free slots, bookings of a postazione, opening hours
+// of a day, the barber's slot length and booking timer).
+using System.Text.Json;
+
 namespace Backend
 {
     public static partial class Api
     {
+        // The reply that the app reads as "no data".
+        private const string Problemi = "Ci sono stati dei problemi";
+
         public static void MapPrenotazioni(WebApplication app, Stato stato)
         {
+            // {id, iniziogiorno, iniziomese, inizioanno, finegiorno, finemese, fineanno} -> the barber's free slots between the two
+            // days, [{"ID":1,"ID_Postazione":1,"DataOra":"2026-12-14T09:00:00+00:00"}, ...]: one for each postazione and slot of
+            // the opening hours with at least one half not covered by a booking (DataOra is the local time, written with +00:00).
+            app.Funzione(stato, "ListaDisponibilitaGiorno", richiesta =>
+            {
+                var barbiere = stato.TrovaBarbiere(richiesta.Numero("id"));
+                if (barbiere == null || !Giorno(richiesta, "inizio", out var inizio) || !Giorno(richiesta, "fine", out var fine))
+                {
+                    return Problemi;
+                }
+                var fascia = TimeSpan.FromMinutes(barbiere.MinutiFascia);
+                var libere = new List<object>();
+                for (var giorno = inizio; giorno <= fine; giorno = giorno.AddDays(1))
+                {
+                    foreach (var apertura in barbiere.Aperture(giorno))
+                    {
+                        for (var ora = apertura.Inizio; ora + fascia <= apertura.Fine; ora += fascia)
+                        {
+                            var dataOra = giorno + ora;
+                            foreach (var postazione in barbiere.Postazioni)
+                            {
+                                if (!stato.Occupata(barbiere.ID, postazione.ID, dataOra)
+                                    || !stato.Occupata(barbiere.ID, postazione.ID, dataOra.AddMinutes(barbiere.MinutiFascia / 2)))
+                                {
+                                    libere.Add(new { ID = stato.IdFascia(barbiere.ID, postazione.ID, dataOra), ID_Postazione = postazione.ID, DataOra = DataOraApp(dataOra) });
+                                }
+                            }
+                        }
+                    }
+                }
+                return JsonSerializer.Serialize(libere, Server.Json);
+            });
+
+            // {id_barbiere, id_postazione, iniziogiorno, iniziomese, inizioanno, finegiorno, finemese, fineanno} -> the bookings of
+            // that postazione between the two days, in time order: [{"ID":1,"ID_Postazione":1,"Postazione":"Poltrona 1",
+            // "ID_Prestazione":1,"Prestazione":"Taglio","DataOra":"2026-12-14T10:00:00+00:00","NMinuti":30,"Note":""}, ...].
+            app.Funzione(stato, "ListaPrenotazioni", richiesta =>
+            {
+                var barbiere = stato.TrovaBarbiere(richiesta.Numero("id_barbiere"));
+                if (barbiere == null || !Giorno(richiesta, "inizio", out var inizio) || !Giorno(richiesta, "fine", out var fine))
+                {
+                    return Problemi;
+                }
+                int id_postazione = richiesta.Numero("id_postazione");
+                var prenotazioni = stato.Prenotazioni
+                    .Where(p => p.ID_Barbiere == barbiere.ID && p.ID_Postazione == id_postazione && p.DataOra >= inizio && p.DataOra < fine.AddDays(1))
+                    .OrderBy(p => p.DataOra)
+                    .Select(p => new
+                    {
+                        p.ID,
+                        p.ID_Postazione,
+                        Postazione = barbiere.Postazioni.FirstOrDefault(x => x.ID == p.ID_Postazione)?.Descrizione,
+                        p.ID_Prestazione,
+                        Prestazione = barbiere.Prestazioni.FirstOrDefault(x => x.ID == p.ID_Prestazione)?.Descrizione,
+                        DataOra = DataOraApp(p.DataOra),
+                        p.NMinuti,
+                        p.Note,
+                    });
+                return JsonSerializer.Serialize(prenotazioni, Server.Json);
+            });
+
+            // {id, giorno, mese, anno} -> "h|m|h|m": the first opening time and the last closing time of that day
+            // (e.g. "9|0|19|0"); "" when the barber is closed that day or unknown.
+            app.Funzione(stato, "LeggiPrimaEUltimaDisponibilitaGiorno", richiesta =>
+            {
+                var aperture = Giorno(richiesta, "", out var giorno) ? stato.TrovaBarbiere(richiesta.Numero("id"))?.Aperture(giorno) : null;
+                if (aperture == null || aperture.Count == 0)
+                {
+                    return "";
+                }
+                var prima = aperture.Min(a => a.Inizio);
+                var ultima = aperture.Max(a => a.Fine);
+                return string.Join("|", prima.Hours, prima.Minutes, ultima.Hours, ultima.Minutes);
+            });
+
+            // {id} -> the barber's slot length in minutes (e.g. "30"), "" when unknown.
+            app.Funzione(stato, "LeggiNMinutiFasciaOraria", richiesta =>
+            {
+                return stato.TrovaBarbiere(richiesta.Numero("id"))?.MinutiFascia.ToString() ?? "";
+            });
+
+            // {id} -> the seconds the barber gives to complete a booking ("0": no timer), "" when unknown.
+            app.Funzione(stato, "LeggiBarbiereTimerPrenotazione", richiesta =>
+            {
+                return stato.TrovaBarbiere(richiesta.Numero("id"))?.SecondiTimerPrenotazione.ToString() ?? "";
+            });
+        }
+
+        /// <summary>The day given by the request's keys prefisso+"giorno", prefisso+"mese", prefisso+"anno".</summary>
+        private static bool Giorno(Dictionary<string, string> richiesta, string prefisso, out DateTime giorno)
+        {
+            return DateTime.TryParse(string.Format("{0:D4}-{1:D2}-{2:D2}", richiesta.Numero(prefisso + "anno"), richiesta.Numero(prefisso + "mese"),
+                richiesta.Numero(prefisso + "giorno")), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out giorno);
+        }
+
+        /// <summary>A local time as the app reads it: the same clock time with offset zero.</summary>
+        private static DateTimeOffset DataOraApp(DateTime dataOra)
+        {
+            return new DateTimeOffset(DateTime.SpecifyKind(dataOra, DateTimeKind.Unspecified), TimeSpan.Zero);
         }
     }
 }
