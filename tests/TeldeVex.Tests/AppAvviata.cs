@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Backend;
+using Microsoft.AspNetCore.Builder;
 using Platform;
 using Prism.Navigation;
 using Xamarin.Forms;
@@ -20,11 +22,20 @@ namespace TeldeVex.Tests
     {
         public App App { get; private set; }
 
+        /// <summary>The backend stand-in, started on a free port of 127.0.0.1 with a fresh state from its seed.</summary>
+        public WebApplication Backend { get; private set; }
+
+        public string IndirizzoBackend { get; private set; }
+
         public List<string> Mostrati { get; } = new List<string>();
 
         public static AppAvviata Avvia(Action primaDellAvvio = null)
         {
             var avviata = new AppAvviata();
+            avviata.Backend = Server.Crea("http://127.0.0.1:0");
+            avviata.Backend.StartAsync().GetAwaiter().GetResult();
+            avviata.IndirizzoBackend = avviata.Backend.Urls.First();
+            App.IndirizzoSalonBackend = App.IndirizzoFunctions = App.IndirizzoPasswordService = avviata.IndirizzoBackend;
             Piattaforma.Avvia();
             Piattaforma.RispostaAlert = a => a.Cancel == null;
             Piattaforma.RispostaScelta = a => a.Cancel;
@@ -37,6 +48,15 @@ namespace TeldeVex.Tests
             primaDellAvvio?.Invoke();
             avviata.App = new App();
             return avviata;
+        }
+
+        /// <summary>Sends a request to the backend stand-in as the app does, and returns its reply.</summary>
+        public string ChiamaBackend(string funzione, Dictionary<string, string> corpo)
+        {
+            using var client = new System.Net.Http.HttpClient();
+            client.DefaultRequestHeaders.Add("x-functions-key", App.ChiaveFunzioni);
+            var contenuto = new System.Net.Http.StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(corpo), System.Text.Encoding.UTF8, "application/json");
+            return client.PostAsync(IndirizzoBackend + "/api/" + funzione, contenuto).Result.Content.ReadAsStringAsync().Result;
         }
 
         /// <summary>The page the user sees.</summary>
@@ -78,6 +98,8 @@ namespace TeldeVex.Tests
         public void Dispose()
         {
             Piattaforma.Mostrato = _ => { };
+            Backend.StopAsync().GetAwaiter().GetResult();
+            Backend.DisposeAsync().AsTask().GetAwaiter().GetResult();
         }
     }
 }
