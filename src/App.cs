@@ -60,6 +60,7 @@ namespace TeldeVex
             // area: home
             // area: booking
             // area: gestione
+            containerRegistry.RegisterForNavigation<Views.GestionePrenotazioni>();
             // area: listini
             // area: documenti
             // area: premi

@@ -22,19 +22,6 @@ namespace TeldeVex.Views
     {
         private SvgCachedImage NuovaPrenotazioneDaGestionePrenotazioni;
 
-        public GestionePrenotazioni() => InitializeComponent();
-
-        /// <summary>
-        /// Runs alongside the AddCommand bound on the same recognizer, so one tap may execute
-        /// AddCommand twice.
-        /// </summary>
-        private void NuovaPrenotazioneDaGestionePrenotazioni_Tapped(object sender, EventArgs e)
-        {
-            Debug.WriteLine("NuovaPrenotazioneDaGestionePrenotazioni_Tapped");
-            var vm = (GestionePrenotazioniViewModel)BindingContext;
-            vm.AddCommand.Execute();
-        }
-
         private void InitializeComponent()
         {
             Resources = new ResourceDictionary
@@ -117,7 +104,7 @@ namespace TeldeVex.Views
                 HorizontalOptions = LayoutOptions.CenterAndExpand,
                 VerticalOptions = LayoutOptions.Start,
                 HorizontalTextAlignment = TextAlignment.Center,
-                FontFamily = (string)Risorsa("HelveticaNeue"),
+                FontFamily = (OnPlatform<string>)Risorsa("HelveticaNeue"),
                 FontSize = Device.GetNamedSize(NamedSize.Micro, typeof(Label)),
                 TextColor = (Color)Risorsa("ColoreTesto")
             };
@@ -154,7 +141,7 @@ namespace TeldeVex.Views
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 HorizontalTextAlignment = TextAlignment.Center,
                 VerticalTextAlignment = TextAlignment.Center,
-                FontFamily = (string)Risorsa("HelveticaNeue"),
+                FontFamily = (OnPlatform<string>)Risorsa("HelveticaNeue"),
                 FontSize = Device.GetNamedSize(NamedSize.Large, typeof(Label)),
                 TextColor = (Color)Risorsa("Giallo")
             };

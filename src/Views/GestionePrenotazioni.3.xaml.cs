@@ -9,13 +9,12 @@ namespace TeldeVex.Views
 {
     public partial class GestionePrenotazioni : ContentPage
     {
-        public GestionePrenotazioni()
-        {
-            InitializeComponent();
-        }
+        private object CreaElementoPrenotazione() => new TemplatePrenotazione { parentValues = new object[] { this } }.LoadDataTemplate();
 
         private sealed partial class TemplatePrenotazione
         {
+            internal object[] parentValues;
+
             internal object LoadDataTemplate()
             {
                 // Columns 0 to 4 hold the icon, date, time, picture and details. After the 40-unit
@@ -196,7 +195,7 @@ namespace TeldeVex.Views
                     Margin = margine,
                     HorizontalOptions = orizzontale,
                     VerticalOptions = verticale,
-                    FontFamily = (string)Risorsa("HelveticaNeue"),
+                    FontFamily = (OnPlatform<string>)Risorsa("HelveticaNeue"),
                     FontSize = Device.GetNamedSize(dimensione, typeof(Label)),
                     TextColor = (Color)Risorsa("ColoreTesto")
                 };

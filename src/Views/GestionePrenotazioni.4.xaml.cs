@@ -1,9 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using Syncfusion.SfCalendar.XForms;
-using Essential.Interfaces;
 using TeldeVex.Models;
-using Syncfusion.SfCalendar.XForms;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -19,10 +17,5 @@ namespace TeldeVex.Views
         /// midnight.
         /// </summary>
         private readonly DateTime _oggi = DateTime.Today;
-        public GestionePrenotazioni()
-        {
-            // Named XAML controls stay null until this runs.
-            InitializeComponent();
-        }
     }
 }

@@ -14,12 +14,18 @@ namespace TeldeVex.Views
         }
 
         /// <summary>
-        /// Disabling on tap blocks repeat taps from starting a second booking; nothing here
-        /// re-enables it for this instance.
+        /// Disabling on tap blocks repeat taps from starting a second booking; the page enables it
+        /// again when it shows up again.
         /// </summary>
         private void NuovaPrenotazioneDaGestionePrenotazioni_Tapped(object sender, EventArgs e)
         {
             NuovaPrenotazioneDaGestionePrenotazioni.IsEnabled = false;
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            NuovaPrenotazioneDaGestionePrenotazioni.IsEnabled = true;
         }
     }
 }

@@ -1,0 +1,227 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using Microsoft.AppCenter.Analytics;
+using Newtonsoft.Json;
+using Polly;
+using Prism.Commands;
+using Prism.Mvvm;
+using Prism.Navigation;
+using Prism.Services.Dialogs;
+using TeldeVex.Helpers;
+using TeldeVex.Models;
+using TeldeVex.Resources;
+
+namespace TeldeVex.ViewModels
+{
+    /// <summary>
+    /// The customer's bookings: a tap on one offers to cancel it (a locked one can no longer be cancelled),
+    /// "+" starts a new booking.
+    /// </summary>
+    public class GestionePrenotazioniViewModel : BindableBase, IInitializeAsync
+    {
+        INavigationService _navigationService = null;
+        IDialogService _dialogService = null;
+        private ObservableCollection<PrenotazioneInChiaro> _listaDaVisualizzare = new ObservableCollection<PrenotazioneInChiaro>();
+        private bool _listaVuota;
+        private bool _isWaiting;
+        private bool _isVisiblePrenota;
+        // The RefreshView runs RefreshCommand when IsWaiting turns true: this keeps one call to the backend at a time.
+        private bool _inChiamata;
+
+        public GestionePrenotazioniViewModel(INavigationService navigationService, IDialogService dialogService)
+        {
+            _navigationService = navigationService;
+            _dialogService = dialogService;
+            BackCommand = new DelegateCommand(async () => await _navigationService.GoBackAsync());
+            RefreshCommand = new DelegateCommand(async () => await CaricaPrenotazioni());
+            AddCommand = new DelegateCommand(async () => await _navigationService.NavigateAsync("Prenota"));
+            SelectItemCommand = new DelegateCommand<PrenotazioneInChiaro>(async prenotazione => await Cancella(prenotazione));
+            // A new booking needs the barber the customer is associated with.
+            IsVisiblePrenota = !string.IsNullOrEmpty(App.ID_Barbiere) && App.ID_Barbiere != "0";
+        }
+
+        public DelegateCommand BackCommand { get; }
+        public DelegateCommand RefreshCommand { get; }
+        public DelegateCommand AddCommand { get; }
+        public DelegateCommand<PrenotazioneInChiaro> SelectItemCommand { get; }
+
+        public ObservableCollection<PrenotazioneInChiaro> ListaDaVisualizzare
+        {
+            get { return _listaDaVisualizzare; }
+            set { SetProperty(ref _listaDaVisualizzare, value); }
+        }
+
+        public bool ListaVuota
+        {
+            get { return _listaVuota; }
+            set { SetProperty(ref _listaVuota, value); }
+        }
+
+        public bool IsWaiting
+        {
+            get { return _isWaiting; }
+            set { SetProperty(ref _isWaiting, value); }
+        }
+
+        public bool IsVisiblePrenota
+        {
+            get { return _isVisiblePrenota; }
+            set { SetProperty(ref _isVisiblePrenota, value); }
+        }
+
+        public async Task InitializeAsync(INavigationParameters parameters)
+        {
+            await CaricaPrenotazioni();
+        }
+
+        private async Task CaricaPrenotazioni()
+        {
+            if (_inChiamata)
+            {
+                return;
+            }
+            _inChiamata = true;
+            IsWaiting = true;
+            ListaDaVisualizzare = await LeggiPrenotazioni();
+            ListaVuota = ListaDaVisualizzare.Count == 0;
+            IsWaiting = false;
+            _inChiamata = false;
+        }
+
+        private async Task Cancella(PrenotazioneInChiaro prenotazione)
+        {
+            if (prenotazione == null || prenotazione.Locked || _inChiamata)
+            {
+                return;
+            }
+            string domanda = string.Format("Vuoi cancellare la prenotazione di {0} del {1:dd/MM/yyyy} alle {1:HH:mm}?", prenotazione.Prestazione, prenotazione.DataOra);
+            if (!await App.Current.MainPage.DisplayAlert(AppResources.Prenotazioni, domanda, AppResources.Si, AppResources.No))
+            {
+                return;
+            }
+            _inChiamata = true;
+            IsWaiting = true;
+            string risposta = await CancellaPrenotazione(prenotazione);
+            IsWaiting = false;
+            _inChiamata = false;
+            if (risposta == "OK")
+            {
+                ListaDaVisualizzare.Remove(prenotazione);
+                ListaVuota = ListaDaVisualizzare.Count == 0;
+            }
+            else if (risposta != "")
+            {
+                await App.Current.MainPage.DisplayAlert(AppResources.Prenotazioni, risposta, AppResources.AlertOK);
+            }
+        }
+
+        private async Task<ObservableCollection<PrenotazioneInChiaro>> LeggiPrenotazioni()
+        {
+            Analytics.TrackEvent("GestionePrenotazioni | LeggiPrenotazioni");
+
+            return await Policy.Handle<System.Net.WebException>()
+                .Or<HttpRequestException>()
+                .Or<TimeoutException>()
+                .WaitAndRetryAsync(5, retryAttempt => TimeSpan.FromSeconds(Math.Pow(2, retryAttempt)))
+                .ExecuteAsync(async () =>
+                {
+                    return await LeggiPrenotazioni2();
+                });
+        }
+
+        private async Task<ObservableCollection<PrenotazioneInChiaro>> LeggiPrenotazioni2()
+        {
+            string risultato = "";
+            Exception exception = null;
+            try
+            {
+                using (HttpClient client = new HttpClient())
+                {
+                    string urlLetturaDati = App.IndirizzoFunctions + "/api/ListaPrenotazioniCliente";
+
+                    client.DefaultRequestHeaders.Add("x-functions-key", await LeggiInformazioniMancanti.RecuperaKey(urlLetturaDati));
+
+                    var mapInfo = new Dictionary<string, string>();
+                    mapInfo.Add("id_barbiere", App.ID_Barbiere);
+                    mapInfo.Add("id_clienteneutro", App.ID_ClienteNeutro);
+
+                    var content = new StringContent(JsonConvert.SerializeObject(mapInfo), Encoding.UTF8, "application/json");
+                    HttpResponseMessage messageH = await client.PostAsync(urlLetturaDati, content);
+
+                    risultato = await messageH.Content.ReadAsStringAsync();
+                }
+            }
+            catch (Exception ex)
+            {
+                exception = ex;
+            }
+
+            if (exception != null)
+            {
+                Analytics.TrackEvent("GestionePrenotazioni | LeggiPrenotazioni2 | KO");
+                await App.Current.MainPage.DisplayAlert(AppResources.Prenotazioni, "Ci sono stati dei problemi nella lettura delle prenotazioni, riprova per favore", AppResources.AlertOK);
+                return new ObservableCollection<PrenotazioneInChiaro>();
+            }
+            if (risultato == "Ci sono stati dei problemi")
+            {
+                return new ObservableCollection<PrenotazioneInChiaro>();
+            }
+            return JsonConvert.DeserializeObject<ObservableCollection<PrenotazioneInChiaro>>(risultato);
+        }
+
+        private async Task<string> CancellaPrenotazione(PrenotazioneInChiaro prenotazione)
+        {
+            Analytics.TrackEvent("GestionePrenotazioni | CancellaPrenotazione");
+
+            return await Policy.Handle<System.Net.WebException>()
+                .Or<HttpRequestException>()
+                .Or<TimeoutException>()
+                .WaitAndRetryAsync(5, retryAttempt => TimeSpan.FromSeconds(Math.Pow(2, retryAttempt)))
+                .ExecuteAsync(async () =>
+                {
+                    return await CancellaPrenotazione2(prenotazione);
+                });
+        }
+
+        private async Task<string> CancellaPrenotazione2(PrenotazioneInChiaro prenotazione)
+        {
+            string risultato = "";
+            Exception exception = null;
+            try
+            {
+                using (HttpClient client = new HttpClient())
+                {
+                    string url = App.IndirizzoFunctions + "/api/CancellaPrenotazione";
+
+                    client.DefaultRequestHeaders.Add("x-functions-key", await LeggiInformazioniMancanti.RecuperaKey(url));
+
+                    var mapInfo = new Dictionary<string, string>();
+                    mapInfo.Add("id_barbiere", App.ID_Barbiere);
+                    mapInfo.Add("id_clienteneutro", App.ID_ClienteNeutro);
+                    mapInfo.Add("id_prenotazione", prenotazione.ID.ToString());
+
+                    var content = new StringContent(JsonConvert.SerializeObject(mapInfo), Encoding.UTF8, "application/json");
+                    HttpResponseMessage messageH = await client.PostAsync(url, content);
+
+                    risultato = await messageH.Content.ReadAsStringAsync();
+                }
+            }
+            catch (Exception ex)
+            {
+                exception = ex;
+            }
+
+            if (exception != null)
+            {
+                Analytics.TrackEvent("GestionePrenotazioni | CancellaPrenotazione2 | KO");
+                await App.Current.MainPage.DisplayAlert(AppResources.Prenotazioni, "Ci sono stati dei problemi con il collegamento, riprova per favore", AppResources.AlertOK);
+                return "";
+            }
+            return risultato;
+        }
+    }
+}
