@@ -1,0 +1,188 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using FFImageLoading.Svg.Forms;
+using Newtonsoft.Json.Linq;
+using Platform;
+using Prism.Navigation;
+using TeldeVex.Models;
+using TeldeVex.ViewModels;
+using TeldeVex.Views;
+using Xamarin.Forms;
+using Xunit;
+
+namespace TeldeVex.Tests
+{
+    /// <summary>My bookings (GestionePrenotazioni), opened as the home page's menu opens it, for the seed's customer.</summary>
+    public class GestioneTests
+    {
+        // The seed's customer 1 at barber 1 has two bookings: "Taglio" tomorrow at 10:00 on Poltrona 1 (ID 1), and
+        // "Barba" today at 12:30 on Poltrona 2 (ID 2), which is locked.
+        static AppAvviata Avvia(string cliente = "1") => AppAvviata.Avvia(() =>
+        {
+            App.ID_Barbiere = "1";
+            App.ID_ClienteNeutro = cliente;
+        });
+
+        static GestionePrenotazioni ApriLeMiePrenotazioni(AppAvviata app)
+        {
+            new PageNavigationService(app.PaginaCorrente).NavigateAsync("GestionePrenotazioni").Wait();
+            var pagina = app.AttendiPagina<GestionePrenotazioni>();
+            // What the phone's renderer does for the page it shows: its alerts are shown at once.
+            Application.Current.MainPage.IsPlatformEnabled = true;
+            app.Attendi(() => Vm(pagina).IsWaiting, attesa => !attesa);
+            return pagina;
+        }
+
+        static GestionePrenotazioniViewModel Vm(Page pagina) => (GestionePrenotazioniViewModel)pagina.BindingContext;
+
+        static PrenotazioneInChiaro Prenotazione(Page pagina, int id) => Vm(pagina).ListaDaVisualizzare.FirstOrDefault(p => p.ID == id);
+
+        static IEnumerable<Element> Discendenti(Element elemento) =>
+            ((IElementController)elemento).LogicalChildren.SelectMany(figlio => new[] { figlio }.Concat(Discendenti(figlio)));
+
+        static List<int> PrenotazioniSulBackend(AppAvviata app) =>
+            JArray.Parse(app.ChiamaBackend("ListaPrenotazioniCliente", new Dictionary<string, string> { ["id_barbiere"] = "1", ["id_clienteneutro"] = "1" }))
+                .Select(p => (int)p["ID"]).ToList();
+
+        static bool LiberaDomaniAlle10(AppAvviata app)
+        {
+            var domani = DateTime.Today.AddDays(1);
+            var libere = JArray.Parse(app.ChiamaBackend("ListaDisponibilitaGiorno", new Dictionary<string, string>
+            {
+                ["id"] = "1",
+                ["iniziogiorno"] = domani.Day.ToString(), ["iniziomese"] = domani.Month.ToString(), ["inizioanno"] = domani.Year.ToString(),
+                ["finegiorno"] = domani.Day.ToString(), ["finemese"] = domani.Month.ToString(), ["fineanno"] = domani.Year.ToString(),
+            }));
+            return libere.Any(f => (int)f["ID_Postazione"] == 1 && ((DateTimeOffset)f["DataOra"]).DateTime == domani.AddHours(10));
+        }
+
+        [Fact]
+        public void LeMiePrenotazioniMostranoQuelleSalvate()
+        {
+            using var app = Avvia();
+            var pagina = ApriLeMiePrenotazioni(app);
+
+            var vm = Vm(pagina);
+            Assert.False(vm.ListaVuota);
+            Assert.True(vm.IsVisiblePrenota);
+            var taglio = Prenotazione(pagina, 1);
+            Assert.Equal(("Taglio", "Poltrona 1", DateTime.Today.AddDays(1).AddHours(10), false),
+                (taglio.Prestazione, taglio.Postazione, taglio.DataOra.DateTime, taglio.Locked));
+            var barba = Prenotazione(pagina, 2);
+            Assert.Equal(("Barba", "Rifinitura", true), (barba.Prestazione, barba.Note, barba.Locked));
+
+            // A row as the list builds it: the page's date converters and the theme's font and colours.
+            var lista = Discendenti(pagina).OfType<CollectionView>().Single();
+            Assert.Same(vm.ListaDaVisualizzare, lista.ItemsSource);
+            var riga = (Grid)lista.ItemTemplate.CreateContent();
+            riga.BindingContext = taglio;
+            var testi = Discendenti(riga).OfType<Label>().Select(l => l.Text).ToList();
+            Assert.Contains("10:00", testi);
+            Assert.Contains(DateTime.Today.AddDays(1).Day.ToString(), testi);
+            Assert.Contains("Taglio", testi);
+            Assert.Contains("Poltrona 1", testi);
+            var icone = riga.Children.OfType<SvgCachedImage>().Take(2).Select(i => i.IsVisible).ToList();
+            Assert.Equal(new[] { false, true }, icone);
+        }
+
+        [Fact]
+        public void SenzaPrenotazioniSiVedeIlMessaggio()
+        {
+            using var app = Avvia(cliente: "2");
+            var pagina = ApriLeMiePrenotazioni(app);
+
+            Assert.True(Vm(pagina).ListaVuota);
+            var messaggio = Discendenti(pagina).OfType<Label>().Single(l => l.Text == "Nessuna prenotazione");
+            Assert.True(((VisualElement)messaggio.Parent).IsVisible);
+        }
+
+        [Fact]
+        public void UnaPrenotazioneSiCancellaDopoLaConferma()
+        {
+            using var app = Avvia();
+            var pagina = ApriLeMiePrenotazioni(app);
+            var taglio = Prenotazione(pagina, 1);
+            Assert.False(LiberaDomaniAlle10(app));
+
+            // Refused: nothing changes.
+            Piattaforma.RispostaAlert = a => a.Cancel == null;
+            Vm(pagina).SelectItemCommand.Execute(taglio);
+            app.AttendiMostrato("Vuoi cancellare la prenotazione di Taglio");
+            Assert.Contains(1, PrenotazioniSulBackend(app));
+
+            Piattaforma.RispostaAlert = a => true;
+            Vm(pagina).SelectItemCommand.Execute(taglio);
+            app.Attendi(() => Prenotazione(pagina, 1), p => p == null);
+            Assert.DoesNotContain(1, PrenotazioniSulBackend(app));
+            Assert.True(LiberaDomaniAlle10(app));
+        }
+
+        [Fact]
+        public void UnaPrenotazioneBloccataNonSiCancella()
+        {
+            using var app = Avvia();
+            var pagina = ApriLeMiePrenotazioni(app);
+            Piattaforma.RispostaAlert = a => true;
+
+            Vm(pagina).SelectItemCommand.Execute(Prenotazione(pagina, 2));
+
+            Assert.NotNull(Prenotazione(pagina, 2));
+            Assert.DoesNotContain(app.Mostrati, m => m.Contains("Vuoi cancellare"));
+            // The backend refuses it too.
+            Assert.StartsWith("Errore", app.ChiamaBackend("CancellaPrenotazione",
+                new Dictionary<string, string> { ["id_barbiere"] = "1", ["id_clienteneutro"] = "1", ["id_prenotazione"] = "2" }));
+            Assert.Contains(2, PrenotazioniSulBackend(app));
+        }
+
+        [Fact]
+        public void IlPiuApreLaPrenotazioneUnaVolta()
+        {
+            using var app = Avvia();
+            var pagina = ApriLeMiePrenotazioni(app);
+            var richieste = new List<string>();
+            var errore = PageNavigationService.Errore;
+            PageNavigationService.Errore = e => richieste.Add(e.Message);
+            try
+            {
+                var piu = app.Trova<SvgCachedImage>("NuovaPrenotazioneDaGestionePrenotazioni");
+                // Two quick taps, as the phone delivers them to an enabled view.
+                for (int tocco = 0; tocco < 2; tocco++)
+                {
+                    if (piu.IsEnabled)
+                    {
+                        foreach (var riconoscitore in piu.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
+                            riconoscitore.SendTapped(piu);
+                    }
+                }
+
+                // Until the booking flow is registered, its navigation fails and is reported here.
+                System.Threading.Thread.Sleep(200);
+                int aperte = pagina.Navigation.NavigationStack.Concat(pagina.Navigation.ModalStack).Count(p => p.GetType().Name == "Prenota");
+                Assert.Equal(1, aperte + richieste.Count(r => r.Contains("Prenota")));
+            }
+            finally
+            {
+                PageNavigationService.Errore = errore;
+            }
+        }
+
+        [Fact]
+        public void TirareLElencoLoRilegge()
+        {
+            using var app = Avvia();
+            var pagina = ApriLeMiePrenotazioni(app);
+            // The booking is cancelled elsewhere.
+            Assert.Equal("OK", app.ChiamaBackend("CancellaPrenotazione",
+                new Dictionary<string, string> { ["id_barbiere"] = "1", ["id_clienteneutro"] = "1", ["id_prenotazione"] = "1" }));
+            Assert.NotNull(Prenotazione(pagina, 1));
+
+            // Pulled down, as the phone does it.
+            Discendenti(pagina).OfType<RefreshView>().Single().IsRefreshing = true;
+
+            app.Attendi(() => Prenotazione(pagina, 1), p => p == null);
+            Assert.NotNull(Prenotazione(pagina, 2));
+            app.Attendi(() => Vm(pagina).IsWaiting, attesa => !attesa);
+        }
+    }
+}
