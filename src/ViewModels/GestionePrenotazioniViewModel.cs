@@ -86,7 +86,14 @@ namespace TeldeVex.ViewModels
             }
             _inChiamata = true;
             IsWaiting = true;
-            ListaDaVisualizzare = await LeggiPrenotazioni();
+            string risposta = await ChiamaFunzione("ListaPrenotazioniCliente", new Dictionary<string, string>
+            {
+                { "id_barbiere", App.ID_Barbiere },
+                { "id_clienteneutro", App.ID_ClienteNeutro }
+            });
+            ListaDaVisualizzare = risposta == "" || risposta == "Ci sono stati dei problemi"
+                ? new ObservableCollection<PrenotazioneInChiaro>()
+                : JsonConvert.DeserializeObject<ObservableCollection<PrenotazioneInChiaro>>(risposta);
             ListaVuota = ListaDaVisualizzare.Count == 0;
             IsWaiting = false;
             _inChiamata = false;
@@ -105,7 +112,12 @@ namespace TeldeVex.ViewModels
             }
             _inChiamata = true;
             IsWaiting = true;
-            string risposta = await CancellaPrenotazione(prenotazione);
+            string risposta = await ChiamaFunzione("CancellaPrenotazione", new Dictionary<string, string>
+            {
+                { "id_barbiere", App.ID_Barbiere },
+                { "id_clienteneutro", App.ID_ClienteNeutro },
+                { "id_prenotazione", prenotazione.ID.ToString() }
+            });
             IsWaiting = false;
             _inChiamata = false;
             if (risposta == "OK")
@@ -119,9 +131,9 @@ namespace TeldeVex.ViewModels
             }
         }
 
-        private async Task<ObservableCollection<PrenotazioneInChiaro>> LeggiPrenotazioni()
+        private async Task<string> ChiamaFunzione(string funzione, Dictionary<string, string> mapInfo)
         {
-            Analytics.TrackEvent("GestionePrenotazioni | LeggiPrenotazioni");
+            Analytics.TrackEvent("GestionePrenotazioni | " + funzione);
 
             return await Policy.Handle<System.Net.WebException>()
                 .Or<HttpRequestException>()
@@ -129,11 +141,11 @@ namespace TeldeVex.ViewModels
                 .WaitAndRetryAsync(5, retryAttempt => TimeSpan.FromSeconds(Math.Pow(2, retryAttempt)))
                 .ExecuteAsync(async () =>
                 {
-                    return await LeggiPrenotazioni2();
+                    return await ChiamaFunzione2(funzione, mapInfo);
                 });
         }
 
-        private async Task<ObservableCollection<PrenotazioneInChiaro>> LeggiPrenotazioni2()
+        private async Task<string> ChiamaFunzione2(string funzione, Dictionary<string, string> mapInfo)
         {
             string risultato = "";
             Exception exception = null;
@@ -141,68 +153,9 @@ namespace TeldeVex.ViewModels
             {
                 using (HttpClient client = new HttpClient())
                 {
-                    string urlLetturaDati = App.IndirizzoFunctions + "/api/ListaPrenotazioniCliente";
-
-                    client.DefaultRequestHeaders.Add("x-functions-key", await LeggiInformazioniMancanti.RecuperaKey(urlLetturaDati));
-
-                    var mapInfo = new Dictionary<string, string>();
-                    mapInfo.Add("id_barbiere", App.ID_Barbiere);
-                    mapInfo.Add("id_clienteneutro", App.ID_ClienteNeutro);
-
-                    var content = new StringContent(JsonConvert.SerializeObject(mapInfo), Encoding.UTF8, "application/json");
-                    HttpResponseMessage messageH = await client.PostAsync(urlLetturaDati, content);
-
-                    risultato = await messageH.Content.ReadAsStringAsync();
-                }
-            }
-            catch (Exception ex)
-            {
-                exception = ex;
-            }
-
-            if (exception != null)
-            {
-                Analytics.TrackEvent("GestionePrenotazioni | LeggiPrenotazioni2 | KO");
-                await App.Current.MainPage.DisplayAlert(AppResources.Prenotazioni, "Ci sono stati dei problemi nella lettura delle prenotazioni, riprova per favore", AppResources.AlertOK);
-                return new ObservableCollection<PrenotazioneInChiaro>();
-            }
-            if (risultato == "Ci sono stati dei problemi")
-            {
-                return new ObservableCollection<PrenotazioneInChiaro>();
-            }
-            return JsonConvert.DeserializeObject<ObservableCollection<PrenotazioneInChiaro>>(risultato);
-        }
-
-        private async Task<string> CancellaPrenotazione(PrenotazioneInChiaro prenotazione)
-        {
-            Analytics.TrackEvent("GestionePrenotazioni | CancellaPrenotazione");
-
-            return await Policy.Handle<System.Net.WebException>()
-                .Or<HttpRequestException>()
-                .Or<TimeoutException>()
-                .WaitAndRetryAsync(5, retryAttempt => TimeSpan.FromSeconds(Math.Pow(2, retryAttempt)))
-                .ExecuteAsync(async () =>
-                {
-                    return await CancellaPrenotazione2(prenotazione);
-                });
-        }
-
-        private async Task<string> CancellaPrenotazione2(PrenotazioneInChiaro prenotazione)
-        {
-            string risultato = "";
-            Exception exception = null;
-            try
-            {
-                using (HttpClient client = new HttpClient())
-                {
-                    string url = App.IndirizzoFunctions + "/api/CancellaPrenotazione";
+                    string url = App.IndirizzoFunctions + "/api/" + funzione;
 
                     client.DefaultRequestHeaders.Add("x-functions-key", await LeggiInformazioniMancanti.RecuperaKey(url));
-
-                    var mapInfo = new Dictionary<string, string>();
-                    mapInfo.Add("id_barbiere", App.ID_Barbiere);
-                    mapInfo.Add("id_clienteneutro", App.ID_ClienteNeutro);
-                    mapInfo.Add("id_prenotazione", prenotazione.ID.ToString());
 
                     var content = new StringContent(JsonConvert.SerializeObject(mapInfo), Encoding.UTF8, "application/json");
                     HttpResponseMessage messageH = await client.PostAsync(url, content);
@@ -217,7 +170,7 @@ namespace TeldeVex.ViewModels
 
             if (exception != null)
             {
-                Analytics.TrackEvent("GestionePrenotazioni | CancellaPrenotazione2 | KO");
+                Analytics.TrackEvent("GestionePrenotazioni | " + funzione + " | KO");
                 await App.Current.MainPage.DisplayAlert(AppResources.Prenotazioni, "Ci sono stati dei problemi con il collegamento, riprova per favore", AppResources.AlertOK);
                 return "";
             }

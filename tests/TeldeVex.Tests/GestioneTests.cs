@@ -119,6 +119,19 @@ namespace TeldeVex.Tests
         }
 
         [Fact]
+        public void UnaPrenotazioneGiaCancellataMostraLaRispostaDelBackend()
+        {
+            using var app = Avvia();
+            var pagina = ApriLeMiePrenotazioni(app);
+            app.ChiamaBackend("CancellaPrenotazione", new Dictionary<string, string> { ["id_barbiere"] = "1", ["id_clienteneutro"] = "1", ["id_prenotazione"] = "1" });
+            Piattaforma.RispostaAlert = a => true;
+
+            Vm(pagina).SelectItemCommand.Execute(Prenotazione(pagina, 1));
+
+            app.AttendiMostrato("Errore: prenotazione non trovata");
+        }
+
+        [Fact]
         public void UnaPrenotazioneBloccataNonSiCancella()
         {
             using var app = Avvia();
