@@ -14,6 +14,7 @@ var secondi = args.Length > 1 ? int.Parse(args[1]) : 5;
 Platform.Piattaforma.Avvia();
 Platform.Piattaforma.Mostrato = Console.WriteLine;
 var app = new App();
+Platform.Piattaforma.Collega(app);
 Page mostrata = null;
 for (var fine = DateTime.UtcNow.AddSeconds(secondi); DateTime.UtcNow < fine; Thread.Sleep(100))
 {

@@ -56,6 +56,25 @@ namespace Platform
             });
         }
 
+        static readonly PropertyInfo IsPlatformEnabled = typeof(VisualElement).GetProperty("IsPlatformEnabled", BindingFlags.Instance | BindingFlags.NonPublic);
+
+        /// <summary>
+        /// Shows the app as the phone's renderers do: every page and view of it, now and as it is added, is given its platform,
+        /// which lets its alerts, sheets and prompts through.
+        /// </summary>
+        public static void Collega(Application app)
+        {
+            app.DescendantAdded += (s, e) => Abilita(e.Element);
+            foreach (var elemento in app.Descendants())
+                Abilita(elemento);
+        }
+
+        static void Abilita(Element elemento)
+        {
+            if (elemento is VisualElement vista)
+                IsPlatformEnabled.SetValue(vista, true);
+        }
+
         class InfoDispositivo : DeviceInfo
         {
             public override Size PixelScreenSize => new Size(1080, 1920);
@@ -114,7 +133,7 @@ namespace Platform
 
             public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => new System.Net.Http.HttpClient().GetStreamAsync(uri);
 
-            public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+            public IIsolatedStorageFile GetUserStoreForApplication() => new ArchivioUtente();
 
             public void OpenUriAction(Uri uri) => Mostrato("OpenUri: " + uri);
 
@@ -135,6 +154,30 @@ namespace Platform
             }
 
             public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(new Size(100, 40));
+        }
+
+        /// <summary>The app's own storage, a folder under the machine's temp folder.</summary>
+        class ArchivioUtente : IIsolatedStorageFile
+        {
+            static readonly string Radice = Path.Combine(Path.GetTempPath(), "TeldeVex-" + System.Diagnostics.Process.GetCurrentProcess().Id);
+
+            static string Percorso(string path) => Path.Combine(Radice, path);
+
+            public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Percorso(path)));
+
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Percorso(path)));
+
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Percorso(path)));
+
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Percorso(path))));
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(Percorso(path)));
+                return Task.FromResult<Stream>(new FileStream(Percorso(path), mode, access, share));
+            }
         }
 
         /// <summary>No display refreshes here: animations jump to their end.</summary>

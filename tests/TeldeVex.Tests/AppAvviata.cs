@@ -47,6 +47,7 @@ namespace TeldeVex.Tests
             };
             primaDellAvvio?.Invoke();
             avviata.App = new App();
+            Piattaforma.Collega(avviata.App);
             return avviata;
         }
 
