@@ -45,6 +45,7 @@ namespace TeldeVex.Tests
                 lock (avviata.Mostrati)
                     avviata.Mostrati.Add(testo);
             };
+            Xamarin.Essentials.Preferences.Clear();
             primaDellAvvio?.Invoke();
             avviata.App = new App();
             Piattaforma.Collega(avviata.App);
