@@ -56,8 +56,6 @@ namespace Platform
             });
         }
 
-        static readonly PropertyInfo IsPlatformEnabled = typeof(VisualElement).GetProperty("IsPlatformEnabled", BindingFlags.Instance | BindingFlags.NonPublic);
-
         /// <summary>
         /// Shows the app as the phone's renderers do: every page and view of it, now and as it is added, is given its platform,
         /// which lets its alerts, sheets and prompts through.
@@ -72,7 +70,7 @@ namespace Platform
         static void Abilita(Element elemento)
         {
             if (elemento is VisualElement vista)
-                IsPlatformEnabled.SetValue(vista, true);
+                vista.IsPlatformEnabled = true;
         }
 
         class InfoDispositivo : DeviceInfo
