@@ -28,8 +28,6 @@ namespace TeldeVex.Tests
         {
             new PageNavigationService(app.PaginaCorrente).NavigateAsync("GestionePrenotazioni").Wait();
             var pagina = app.AttendiPagina<GestionePrenotazioni>();
-            // What the phone's renderer does for the page it shows: its alerts are shown at once.
-            Application.Current.MainPage.IsPlatformEnabled = true;
             app.Attendi(() => Vm(pagina).IsWaiting, attesa => !attesa);
             return pagina;
         }
