@@ -68,6 +68,7 @@ namespace TeldeVex
         protected override async void OnInitialized()
         {
             // area: theme
+            Resources.MergedDictionaries.Add(new ThemeResources.BarbiereTheme());
             await NavigationService.NavigateAsync("NavigationPage/FirstPage");
         }
     }

@@ -1,5 +1,6 @@
 using FFImageLoading.Forms;
 using FFImageLoading.Svg.Forms;
+using TeldeVex.Converters;
 using TeldeVex.CustomControls;
 using TeldeVex.Helpers;
 using Lottie.Forms;
@@ -10,7 +11,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.Xaml.Internals;
-using Xamarin.Toolkit.Effects;
 
 namespace TeldeVex.ThemeResources
 {
@@ -31,6 +31,8 @@ namespace TeldeVex.ThemeResources
             Add("BodyFontFamily", bodyFontFamily);
             Add("HelveticaNeue", helveticaNeue);
             Add("HelveticaNeueThin", helveticaNeueThin);
+            Add("InterBold", "Inter-Bold");
+            Add("InterRegular", "Inter-Regular");
 
             Add("ColoreBgPagina", Color.FromHex("#051A1F"));
             Add("ColoreStanghetta", Color.FromHex("#3D4246"));
@@ -78,8 +80,11 @@ namespace TeldeVex.ThemeResources
             Add("GrigioBarraRicerca", Color.FromHex("#B4B7B7"));
             Add("FrameBackgroundColor_Dark", Color.White);
             Add("FrameBackgroundColor_Light", Color.White);
+            Add("PrimaryColorPink", Color.Pink);
+            Add("PantoneChili", Color.FromHex("#9B1B30"));
             Add("PlaceHolderColor", new OnPlatform<string> { Android = "#3D4246", iOS = "#2A3338" });
             Add("DimensioniActivityIndicator", 150d);
+            Add("PrezzoConverter", new DecimalToCurrencyConverter());
 
             Add("Plus", new Style(typeof(SvgCachedImage))
             {
@@ -268,6 +273,10 @@ namespace TeldeVex.ThemeResources
                     new Setter { Property = Label.TextColorProperty, Value = this["Giallo"] },
                 }
             });
+
+            Add("Standar text", this["StandarLabel"]);
+            Add("Standard text", this["StandarLabel"]);
+            Add("CercaStore", new Style(typeof(Label)));
 
             Add("Waiting", new Style(typeof(AnimationView))
             {
