@@ -5,15 +5,8 @@ using Xamarin.Forms.Xaml;
 
 namespace TeldeVex.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DettaglioDocumento : ContentPage
     {
-        public DettaglioDocumento()
-        {
-            InitializeComponent();
-            CreaLayout();
-        }
-
         private void CreaLayout()
         {
             var indietro = new Button { Text = "<", HorizontalOptions = LayoutOptions.Start };

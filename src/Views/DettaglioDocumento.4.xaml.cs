@@ -16,7 +16,7 @@ namespace TeldeVex.Views {
 			internal object LoadDataTemplate() {
 				// Both resource lookups throw if the key is missing from the application
 				// resources, and the cast throws if the stored value has another type.
-				var fontFamily = (string)Application.Current.Resources["HelveticaNeue"];
+				var fontFamily = (string)(OnPlatform<string>)Application.Current.Resources["HelveticaNeue"];
 				var coloreTestiOro = (Color)Application.Current.Resources["ColoreTestiOro"];
 				var microSize = Device.GetNamedSize(NamedSize.Micro, typeof(Label));
 

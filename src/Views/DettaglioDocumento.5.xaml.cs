@@ -1,6 +1,6 @@
 using TeldeVex.Controllers;
 using System;
-using TeldeVex.Extensions;
+using System.Linq;
 using TeldeVex.Models;
 using TeldeVex.Resources;
 using TeldeVex.ViewModels;
@@ -20,6 +20,27 @@ namespace TeldeVex.Views
         /// handlers.
         /// </summary>
         decimal totale = 0;
+
+        DettaglioDocumentoViewModel vm => BindingContext as DettaglioDocumentoViewModel;
+
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            if (vm == null)
+            {
+                return;
+            }
+            // The running total starts from the rows that the view model reads.
+            vm.PropertyChanged += (s, e) =>
+            {
+                if (e.PropertyName == nameof(DettaglioDocumentoViewModel.ListaDaVisualizzare))
+                {
+                    totale = vm.ListaDaVisualizzare.Sum(r => r.Importo);
+                    lblSubtotal.Text = totale.ToString("0.00");
+                }
+            };
+        }
+
         private async void MenoClicked(object sender, EventArgs e)
         {
             var data = ((Button)sender).BindingContext as RigaDocumento;
@@ -28,7 +49,7 @@ namespace TeldeVex.Views
             // this button.
             if (data.Quantita == 1)
             {
-                await DisplayAlert(Resource.Attenzione, Resource.RimuoviSingoloProdotto, Resource.Ok);
+                await DisplayAlert(AppResources.Attenzione, AppResources.RimuoviSingoloProdotto, AppResources.AlertOK);
                 return;
             }
 

@@ -1,10 +1,5 @@
 using Xamarin.Forms;
-using AAB.Essential;
-using SkiaSharp;
-using SkiaSharp.Views.Forms;
 using Prism;
-using Prism.Events;
-using TeldeVex.DbClasses;
 using Prism.Services;
 using TeldeVex.Models;
 using TeldeVex.Helpers;
