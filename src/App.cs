@@ -62,7 +62,11 @@ namespace TeldeVex
             // area: gestione
             // area: listini
             // area: documenti
+            containerRegistry.RegisterForNavigation<Views.GestioneDocumenti>();
+            containerRegistry.RegisterForNavigation<Views.DettaglioDocumento>();
+            containerRegistry.RegisterForNavigation<Views.MieiDocumenti>();
             // area: premi
+            containerRegistry.RegisterForNavigation<Views.Premi>();
         }
 
         protected override async void OnInitialized()
