@@ -29,7 +29,7 @@ namespace TeldeVex.ViewModels
             _navigationService = navigationService;
             _dialogService = dialogService;
             BackCommand = new DelegateCommand(async () => await _navigationService.GoBackAsync());
-            CaricaPremi();
+            _ = CaricaPremi();
         }
 
         public DelegateCommand BackCommand { get; }

@@ -27,7 +27,7 @@ namespace TeldeVex.ViewModels
             _navigationService = navigationService;
             _dialogService = dialogService;
             BackCommand = new DelegateCommand(async () => await _navigationService.GoBackAsync());
-            CaricaPremiCliente();
+            _ = CaricaPremiCliente();
         }
 
         public DelegateCommand BackCommand { get; }

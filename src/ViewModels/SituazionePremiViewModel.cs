@@ -26,7 +26,7 @@ namespace TeldeVex.ViewModels
             _navigationService = navigationService;
             _dialogService = dialogService;
             BackCommand = new DelegateCommand(async () => await _navigationService.GoBackAsync());
-            CaricaSituazione();
+            _ = CaricaSituazione();
         }
 
         public DelegateCommand BackCommand { get; }

@@ -10,9 +10,9 @@ namespace TeldeVex.Tests
     public class PremiTests
     {
         // The customer and the barber that the login leaves in App.
-        static AppAvviata AvviaConCliente(string id_barbiere = "1") => AppAvviata.Avvia(() =>
+        static AppAvviata AvviaConCliente(string id_cliente = "1", string id_barbiere = "1") => AppAvviata.Avvia(() =>
         {
-            App.ID_ClienteNeutro = "1";
+            App.ID_ClienteNeutro = id_cliente;
             App.ID_Barbiere = id_barbiere;
         });
 
@@ -70,11 +70,7 @@ namespace TeldeVex.Tests
         [Fact]
         public void UnClienteCheIlBackendNonConosceVedeLAvvisoELeListeVuote()
         {
-            using var app = AppAvviata.Avvia(() =>
-            {
-                App.ID_ClienteNeutro = "99";
-                App.ID_Barbiere = "1";
-            });
+            using var app = AvviaConCliente(id_cliente: "99");
             var (_, premi) = ApriPremi(app);
 
             app.AttendiMostrato("problemi con il collegamento");
