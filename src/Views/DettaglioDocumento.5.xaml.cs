@@ -49,7 +49,7 @@ namespace TeldeVex.Views
             // this button.
             if (data.Quantita == 1)
             {
-                await DisplayAlert(AppResources.Attenzione, AppResources.RimuoviSingoloProdotto, AppResources.AlertOK);
+                await DisplayAlert(AppResources.Attenzione, AppResources.RimuoviSingoloProdotto, AppResources.Ok);
                 return;
             }
 
