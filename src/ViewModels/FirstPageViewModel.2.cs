@@ -8,7 +8,6 @@ namespace TeldeVex.ViewModels
     using Newtonsoft.Json;
     using Plugin.Fingerprint;
     using Plugin.Fingerprint.Abstractions;
-    using Plugin.LocalNotifications;
     using Polly;
     using Prism.Mvvm;
     using Prism.Navigation;
@@ -165,13 +164,13 @@ namespace TeldeVex.ViewModels
                         ddr = await VerificaEmail1(emailAuth);
                         Password = ddr;
                         emailDaAltroProvider = emailAuth;
-                        FaiLogin(true);
+                        LoginCommandExe(true);
                     }
                     else
                     {
                         Password = ddr;
                         emailDaAltroProvider = emailAuth;
-                        FaiLogin(true);
+                        LoginCommandExe(true);
                     }
                 }
             }
@@ -273,7 +272,7 @@ namespace TeldeVex.ViewModels
             }
             using (var client = new HttpClient())
             {
-                const string url = "https://salon-backend.example/api/invioUrlRecuperoPassword";
+                string url = App.IndirizzoSalonBackend + "/api/invioUrlRecuperoPassword";
                 client.DefaultRequestHeaders.Add("x-functions-key", await Helpers.LeggiInformazioniMancanti.RecuperaKey(url));
 
                 var info = new Dictionary<string, string>
@@ -295,7 +294,7 @@ namespace TeldeVex.ViewModels
 
         public void Entra()
         {
-            FaiLogin(false);
+            LoginCommandExe(false);
         }
 
         private async Task FaiLogin(bool NoControlloCellulare)
@@ -548,7 +547,7 @@ namespace TeldeVex.ViewModels
             {
                 using (var client = new HttpClient())
                 {
-                    const string url = "https://salon-backend.example/api/AssociaBarbiereCliente";
+                    string url = App.IndirizzoSalonBackend + "/api/AssociaBarbiereCliente";
                     client.DefaultRequestHeaders.Add("x-functions-key", await Helpers.LeggiInformazioniMancanti.RecuperaKey(url));
 
                     var info = new Dictionary<string, string>
@@ -607,7 +606,7 @@ namespace TeldeVex.ViewModels
             {
                 using (var client = new HttpClient())
                 {
-                    const string url = "https://salon-backend.example/api/LoginCliente";
+                    string url = App.IndirizzoSalonBackend + "/api/LoginCliente";
                     client.DefaultRequestHeaders.Add("x-functions-key", await Helpers.LeggiInformazioniMancanti.RecuperaKey(url));
 
                     var info = new Dictionary<string, string>
@@ -813,7 +812,7 @@ namespace TeldeVex.ViewModels
             }
             else
             {
-                await this._navigationService.NavigateAsync(nameof(page));
+                await this._navigationService.NavigateAsync(nameof(RegistrazioneRenderer));
             }
         }
 
@@ -842,7 +841,7 @@ namespace TeldeVex.ViewModels
             {
                 using (var client = new HttpClient())
                 {
-                    const string url = "https://salon-backend.example/api/CreaClienteNeutro";
+                    string url = App.IndirizzoSalonBackend + "/api/CreaClienteNeutro";
                     client.DefaultRequestHeaders.Add("x-functions-key", await Helpers.LeggiInformazioniMancanti.RecuperaKey(url));
 
                     var info = new Dictionary<string, string>
@@ -923,7 +922,7 @@ namespace TeldeVex.ViewModels
             {
                 using (var client = new HttpClient())
                 {
-                    const string url = "https://salon-backend.example/api/VerificaEmail";
+                    string url = App.IndirizzoSalonBackend + "/api/VerificaEmail";
                     client.DefaultRequestHeaders.Add("x-functions-key", await Helpers.LeggiInformazioniMancanti.RecuperaKey(url));
 
                     var info = new Dictionary<string, string>
@@ -981,7 +980,7 @@ namespace TeldeVex.ViewModels
             {
                 using (var client = new HttpClient())
                 {
-                    const string url = "https://salon-backend.example/api/RicavaEmailDaAppleUserID";
+                    string url = App.IndirizzoSalonBackend + "/api/RicavaEmailDaAppleUserID";
                     client.DefaultRequestHeaders.Add("x-functions-key", await Helpers.LeggiInformazioniMancanti.RecuperaKey(url));
 
                     var info = new Dictionary<string, string>
@@ -1051,6 +1050,10 @@ namespace TeldeVex.ViewModels
             if (parameters.ContainsKey("email"))
             {
                 this.Email1 = (string)parameters["email"];
+            }
+            if (parameters.ContainsKey("_sonoInFirstPage"))
+            {
+                this.SonoInFirstPage = (bool)parameters["_sonoInFirstPage"];
             }
             if (App.ID_BarbiereAppPersonalizzata > 0)
             {

@@ -1,12 +1,14 @@
 using Acr.UserDialogs;
 using FFImageLoading.Forms;
 using TeldeVex.Helpers;
+using TeldeVex.Models;
 using TeldeVex.Resources;
 using TeldeVex.Views;
 using Newtonsoft.Json;
 using Prism.Commands;
 using Prism.Mvvm;
 using Prism.Navigation;
+using Prism.Services.Dialogs;
 using Syncfusion.Buttons.XForms;
 using System;
 using System.Collections.Generic;
@@ -24,14 +26,6 @@ namespace TeldeVex.ViewModels
     {
 
         public IAsyncCommand RecuperaPasswordCommand { get; set; }
-
-        private string nCellulare;
-
-        public string NCellulare
-        {
-            get { return nCellulare; }
-            set { SetProperty(ref nCellulare, value); }
-        }
 
 
         public AsyncCommand LoginPasswordlessCommand { get; set; }
@@ -54,23 +48,53 @@ namespace TeldeVex.ViewModels
             set { SetProperty(ref enableRegistrazioneButton, value); }
         }
 
-        public DelegateCommand ShakeCommandP { get; }
-        public DelegateCommand ShakeCommandC { get; }
-
-        public async Task InitializeAsync(INavigationParameters parameters)
-        {
-        }
-
         private NavigationMode NavigationMode;
-        public FirstPageViewModel()
+        public FirstPageViewModel(INavigationService navigationService, IDialogService dialogService)
         {
+            _navigationService = navigationService;
+            _dialogService = dialogService;
             ShakeCommandP = new DelegateCommand(ShakeAnimationP);
             ShakeCommandC = new DelegateCommand(ShakeAnimationC);
 
             RecuperaPasswordCommand = new AsyncCommand(RecuperaPasswordCommandMethod);
 
             LoginPasswordlessCommand = new AsyncCommand(LoginPasswordlessCommandMethod);
-            RegistrazioneCommand = new AsyncCommand(RegistrazioneCommandMethod);
+            RegistrazioneCommand = new AsyncCommand(CreaCliente);
+
+            ShakeCommandCognome = new DelegateCommand(() => Scuoti(nameof(Cognome)));
+            ShakeCommandNome = new DelegateCommand(() => Scuoti(nameof(Nome)));
+            ShakeCommandD = new DelegateCommand(() => Scuoti(nameof(Descrizione)));
+            ShakeCommandE = new DelegateCommand(() => Scuoti(nameof(Email1)));
+            ShowDialogPrefissiCommand = new DelegateCommand<Prefisso>(prefisso => _dialogService.ShowDialog("DialogPrefissi", new DialogParameters { { "PrefissoScelto", PrefissoScelto } }, CloseDialogCallback));
+        }
+
+        /// <summary>
+        /// True unless navigation hands in _sonoInFirstPage = false: the registration page is then pushed on this
+        /// page's stack and closes back to it.
+        /// </summary>
+        public bool SonoInFirstPage { get; set; } = true;
+
+        private void ShakeAnimationP()
+        {
+            Scuoti(nameof(Password));
+        }
+
+        private void ShakeAnimationC()
+        {
+            Scuoti(nameof(NCellulare));
+        }
+
+        /// <summary>Asks the view to shake the field bound to this property.</summary>
+        private void Scuoti(string proprieta)
+        {
+            MessagingCenter.Send(this, "Scuoti", proprieta);
+        }
+
+        /// <summary>Login with no PIN typed: the credentials kept on the device, once Touch/Face ID confirms.</summary>
+        private Task LoginPasswordlessCommandMethod()
+        {
+            GoID();
+            return Task.CompletedTask;
         }
 
         /// <summary>
@@ -221,7 +245,7 @@ namespace TeldeVex.ViewModels
                                     using (var httpClient = new HttpClient())
                                     {
 
-                                        var URLFunction = "https://passwordservice.example/api/InviaPasswordCliente";
+                                        var URLFunction = App.IndirizzoPasswordService + "/api/InviaPasswordCliente";
 
                                         var headerSms = httpClient.DefaultRequestHeaders;
                                         var KeySms = await LeggiInformazioniMancanti.RecuperaKey(URLFunction);

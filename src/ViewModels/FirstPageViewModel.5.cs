@@ -13,7 +13,6 @@ using Xamarin.Forms;
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
-using TeldeVex.Settings;
 using TeldeVex.Helpers;
 using FFImageLoading.Svg.Forms;
 

@@ -66,14 +66,6 @@ namespace TeldeVex.ViewModels
             }
         }
 
-        public Prism.Commands.DelegateCommand RecuperaPasswordCommand
-        {
-            get
-            {
-                return new Prism.Commands.DelegateCommand(RecuperaPassword);
-            }
-        }
-
         public Prism.Commands.DelegateCommand IDCommand
         {
             get

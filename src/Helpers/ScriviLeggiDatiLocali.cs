@@ -1,0 +1,75 @@
+using System.Threading.Tasks;
+using Xamarin.Essentials;
+
+namespace TeldeVex.Helpers
+{
+    /// <summary>
+    /// The customer's credentials and barber, kept on the device. The phone number, the PIN and the customer's id
+    /// share their keys with the ones the login of FirstPageViewModel.2 writes.
+    /// </summary>
+    public static class ScriviLeggiDatiLocali
+    {
+        public static Task ScriviID_ClienteNeutro(int valore)
+        {
+            Preferences.Set("IDClienteNeutro", valore.ToString());
+            return Task.CompletedTask;
+        }
+
+        public static Task ScriviGUID_ClienteNeutro(string valore)
+        {
+            Preferences.Set("GUIDClienteNeutro", valore);
+            return Task.CompletedTask;
+        }
+
+        public static Task ScriviNCellulare(string valore)
+        {
+            Preferences.Set("NCellulareUtenteLoggato", valore);
+            return Task.CompletedTask;
+        }
+
+        public static Task<string> LeggiNCellulare()
+        {
+            return Task.FromResult(Preferences.Get("NCellulareUtenteLoggato", ""));
+        }
+
+        public static Task ScriviPassword(string valore)
+        {
+            Preferences.Set("PasswordUtenteLoggato", valore);
+            return Task.CompletedTask;
+        }
+
+        public static Task<string> LeggiPassword()
+        {
+            return Task.FromResult(Preferences.Get("PasswordUtenteLoggato", ""));
+        }
+
+        public static Task ScriviID_Barbiere(int valore)
+        {
+            Preferences.Set("IDBarbiere", valore);
+            return Task.CompletedTask;
+        }
+
+        public static Task<int> LeggiID_Barbiere()
+        {
+            return Task.FromResult(Preferences.Get("IDBarbiere", 0));
+        }
+
+        public static Task ScriviGUID_Barbiere(string valore)
+        {
+            Preferences.Set("GUIDBarbiere", valore);
+            return Task.CompletedTask;
+        }
+
+        public static Task ScriviID_Cliente(int valore)
+        {
+            Preferences.Set("IDCliente", valore);
+            return Task.CompletedTask;
+        }
+
+        public static Task ScriviPayPalID(string valore)
+        {
+            Preferences.Set("PayPalID", valore);
+            return Task.CompletedTask;
+        }
+    }
+}
