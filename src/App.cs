@@ -36,6 +36,12 @@ namespace TeldeVex
         public static string UriImmagineDiBase { get; set; } = "resource://TeldeVex.Resources.";
         public static string TokenFCM { get; set; }
 
+        /// <summary>Push notifications belong to the phone (a stand-in here): the device token of the logged-in customer is kept.</summary>
+        public static void AddDeviceUser(string token)
+        {
+            Xamarin.Essentials.Preferences.Set("TokenFCM", token);
+        }
+
         // statics: home
 
         // statics: booking
@@ -57,6 +63,11 @@ namespace TeldeVex
         {
             containerRegistry.RegisterForNavigation<NavigationPage>();
             // area: login
+            containerRegistry.RegisterForNavigation<Views.FirstPage>();
+            containerRegistry.RegisterForNavigation<Views.CondizioniGenerali>();
+            containerRegistry.RegisterForNavigation<Views.Privacy>();
+            containerRegistry.RegisterForNavigation<Views.AggiungiIscrizioneServizio>();
+            containerRegistry.RegisterDialog<Views.DialogPrefissi, ViewModels.DialogPrefissiViewModel>();
             // area: home
             // area: booking
             // area: gestione
@@ -68,7 +79,15 @@ namespace TeldeVex
         protected override async void OnInitialized()
         {
             // area: theme
-            await NavigationService.NavigateAsync("NavigationPage/FirstPage");
+            // Logged in: the login stored the customer's barber (FirstPageViewModel.LoginCommandExe).
+            if (await Helpers.ScriviLeggiDatiLocali.LeggiID_Barbiere() > 0)
+            {
+                await NavigationService.NavigateAsync("NavigationPage/MainPage");
+            }
+            else
+            {
+                await NavigationService.NavigateAsync("NavigationPage/FirstPage");
+            }
         }
     }
 }

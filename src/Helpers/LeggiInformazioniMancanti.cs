@@ -1,4 +1,10 @@
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Text;
 using System.Threading.Tasks;
+using Microsoft.AppCenter.Analytics;
+using Newtonsoft.Json;
 
 namespace TeldeVex.Helpers
 {
@@ -9,6 +15,51 @@ namespace TeldeVex.Helpers
         public static Task<string> RecuperaKey(string url)
         {
             return Task.FromResult(App.ChiaveFunzioni);
+        }
+
+        /// <summary>True when the backend holds this phone number as confirmed (the customer's registration completed).</summary>
+        public static async Task<bool> LeggiNCellulareConfermato(string ncellulare)
+        {
+            var info = new Dictionary<string, string>
+            {
+                { "ncellulare", ncellulare }
+            };
+            bool.TryParse(await Chiama("LeggiNCellulareConfermato", info), out bool confermato);
+            return confermato;
+        }
+
+        /// <summary>The GUID of the app's barber.</summary>
+        public static async Task<string> LeggiGUIDBarbiere()
+        {
+            return await Chiama("LeggiGUIDBarbiere", new Dictionary<string, string> { { "id_barbiere", App.ID_BarbiereAppPersonalizzata.ToString() } });
+        }
+
+        /// <summary>Reads the name of the app's barber into Settings.NomeBarbiere.</summary>
+        public static async Task LeggiNomeBarbiere()
+        {
+            Settings.NomeBarbiere = await Chiama("LeggiNomeBarbiere", new Dictionary<string, string> { { "id_barbiere", App.ID_BarbiereAppPersonalizzata.ToString() } });
+        }
+
+        /// <summary>POSTs the request to the salon backend's function and returns its reply, "" when the call fails.</summary>
+        private static async Task<string> Chiama(string funzione, Dictionary<string, string> info)
+        {
+            Analytics.TrackEvent("LeggiInformazioniMancanti | " + funzione);
+            try
+            {
+                using (var client = new HttpClient())
+                {
+                    string url = App.IndirizzoSalonBackend + "/api/" + funzione;
+                    client.DefaultRequestHeaders.Add("x-functions-key", await RecuperaKey(url));
+                    var content = new StringContent(JsonConvert.SerializeObject(info), Encoding.UTF8, "application/json");
+                    var response = await client.PostAsync(url, content);
+                    return await response.Content.ReadAsStringAsync();
+                }
+            }
+            catch (Exception)
+            {
+                Analytics.TrackEvent("LeggiInformazioniMancanti | " + funzione + " | KO");
+                return "";
+            }
         }
     }
 }

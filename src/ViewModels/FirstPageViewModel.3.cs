@@ -9,7 +9,6 @@ using Prism.Commands;
 using Prism.Mvvm;
 using Prism.Navigation;
 using Prism.Services.Dialogs;
-using Syncfusion.Buttons.XForms;
 using System;
 using System.Collections.Generic;
 using System.Linq;

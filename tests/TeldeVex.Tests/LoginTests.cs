@@ -1,0 +1,289 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Plugin.Fingerprint;
+using Prism.Navigation;
+using TeldeVex.Helpers;
+using TeldeVex.Renderers;
+using TeldeVex.Resources;
+using TeldeVex.ViewModels;
+using TeldeVex.Views;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xunit;
+
+namespace TeldeVex.Tests
+{
+    public class LoginTests
+    {
+        /// <summary>Starts the app with nothing kept on the device: it shows FirstPage.</summary>
+        static AppAvviata AvviaSenzaLogin(Action primaDellAvvio = null)
+        {
+            var app = AppAvviata.Avvia(() =>
+            {
+                Preferences.Clear();
+                primaDellAvvio?.Invoke();
+            });
+            app.AttendiPagina<FirstPage>();
+            return app;
+        }
+
+        static void Tocca(AppAvviata app, string nome) => app.Trova<Button>(nome).SendClicked();
+
+        static void Scrivi(AppAvviata app, string nome, string testo) => app.Trova<InputView>(nome).Text = testo;
+
+        static string Alert(string titolo, string messaggio) => "Alert: " + titolo + " | " + messaggio;
+
+        static string PasswordDi(AppAvviata app, string email) =>
+            app.ChiamaBackend("VerificaEmail", new Dictionary<string, string> { { "email", email } });
+
+        /// <summary>MainPage is shown, or (while MainPage is not in the build) navigation to it was asked for.</summary>
+        static void AttendiMainPage(AppAvviata app, List<string> errori) =>
+            app.Attendi(() => app.PaginaCorrente.GetType().Name == "MainPage" || errori.Any(e => e.Contains("MainPage")), v => v);
+
+        static List<string> RegistraErrori()
+        {
+            var errori = new List<string>();
+            PageNavigationService.Errore = e => { lock (errori) errori.Add(e.Message); };
+            return errori;
+        }
+
+        [Fact]
+        public void LoginConCellulareEPin()
+        {
+            var errori = RegistraErrori();
+            using (var app = AvviaSenzaLogin())
+            {
+                Scrivi(app, "EntryPassword", "123456");
+                Tocca(app, "BottoneLogin");
+                app.AttendiMostrato(Alert(AppResources.AlertLoginClienteWithTouch, AppResources.AlertMsgCellularePresente));
+
+                Scrivi(app, "EntryNCellulare", "3331234567");
+                Scrivi(app, "EntryPassword", "654321");
+                Tocca(app, "BottoneLogin");
+                app.AttendiMostrato(Alert(AppResources.AlertLoginClienteWithTouch, "T1"));
+                Assert.IsType<FirstPage>(app.PaginaCorrente);
+
+                Scrivi(app, "EntryPassword", "123456");
+                Tocca(app, "BottoneLogin");
+                AttendiMainPage(app, errori);
+            }
+
+            errori.Clear();
+            using (var app = AppAvviata.Avvia())
+            {
+                AttendiMainPage(app, errori);
+            }
+        }
+
+        [Fact]
+        public void PinNonDiSeiCifreNonParteIlLogin()
+        {
+            using var app = AvviaSenzaLogin();
+            Scrivi(app, "EntryNCellulare", "3331234567");
+            Scrivi(app, "EntryPassword", "12345");
+            Tocca(app, "BottoneLogin");
+
+            app.AttendiMostrato(Alert(AppResources.AlertLoginClienteWithTouch, AppResources.AlertPasswordNCifre));
+            Assert.Equal(0, ScriviLeggiDatiLocali.LeggiID_Barbiere().Result);
+            Assert.IsType<FirstPage>(app.PaginaCorrente);
+        }
+
+        [Fact]
+        public void RegistrazioneDiUnNuovoCliente()
+        {
+            using var app = AvviaSenzaLogin();
+            Scrivi(app, "EntryNCellulare", "3339876543");
+            Scrivi(app, "EntryNome", "Luigi");
+            Scrivi(app, "EntryCognome", "Verdi");
+            Scrivi(app, "EntryEmail", "luigi.verdi");
+            app.Trova<Switch>("SwitchCondizioniGenerali").IsToggled = true;
+            app.Trova<Switch>("SwitchPrivacy").IsToggled = true;
+            Tocca(app, "BottoneRegistrazione");
+            app.AttendiMostrato(Alert(AppResources.Registrazione, AppResources.MsgValidazioneEmail));
+            Assert.Equal("", PasswordDi(app, "luigi.verdi@example.com"));
+
+            var primaPagina = app.PaginaCorrente;
+            Scrivi(app, "EntryEmail", "luigi.verdi@example.com");
+            Tocca(app, "BottoneRegistrazione");
+            app.AttendiMostrato(Alert(AppResources.Registrazione, AppResources.RegistrazioneVerifica));
+
+            app.Attendi(() => app.PaginaCorrente, p => p is FirstPage && p != primaPagina);
+            Assert.Equal("3339876543", app.Trova<Entry>("EntryNCellulare").Text);
+            Assert.Equal("+39", app.Trova<Button>("BottonePrefisso").Text);
+            Assert.Matches("^[0-9]{6}$", PasswordDi(app, "luigi.verdi@example.com"));
+        }
+
+        [Fact]
+        public void RegistrazioneDiUnNumeroGiaRegistratoMostraLaRispostaDelBackend()
+        {
+            using var app = AvviaSenzaLogin();
+            Scrivi(app, "EntryNCellulare", "3331234567");
+            Scrivi(app, "EntryNome", "Mario");
+            Scrivi(app, "EntryCognome", "Rossi");
+            Scrivi(app, "EntryEmail", "mario.bis@example.com");
+            app.Trova<Switch>("SwitchCondizioniGenerali").IsToggled = true;
+            app.Trova<Switch>("SwitchPrivacy").IsToggled = true;
+            Tocca(app, "BottoneRegistrazione");
+
+            app.AttendiMostrato(Alert(AppResources.Registrazione, "Errore"));
+            Assert.Equal("", PasswordDi(app, "mario.bis@example.com"));
+        }
+
+        [Fact]
+        public void RecuperoPassword()
+        {
+            using var app = AvviaSenzaLogin();
+            app.ChiamaBackend("CreaClienteNeutro", new Dictionary<string, string>
+            {
+                { "prefissoncellulare", "+39" }, { "ncellulare", "3401112223" }, { "descrizione", "Anna Bianchi" }, { "nomeapp", "Bottega Modello" }
+            });
+
+            Scrivi(app, "EntryNCellulare", "3401112");
+            Tocca(app, "BottoneRecuperaPassword");
+            app.AttendiMostrato(Alert(AppResources.AlertRecuperaPassword, AppResources.AlertMsgCifreCellulare));
+            Assert.Equal(0, Settings.NumeroRichiestePassword);
+
+            Scrivi(app, "EntryNCellulare", "3401112223");
+            Tocca(app, "BottoneRecuperaPassword");
+            app.AttendiMostrato(Alert(AppResources.RecuperoPasswordCliente, AppResources.AlertMsgRecuperoPswConSms));
+            Assert.Equal(1, Settings.NumeroRichiestePassword);
+        }
+
+        [Fact]
+        public void RecuperoPasswordDiUnNumeroSconosciuto()
+        {
+            using var app = AvviaSenzaLogin();
+            Scrivi(app, "EntryNCellulare", "3409999999");
+            Tocca(app, "BottoneRecuperaPassword");
+            app.AttendiMostrato(Alert(AppResources.RecuperoPasswordCliente, AppResources.AlertMsgCellulareValido));
+        }
+
+        [Fact]
+        public void SceltaDelPrefisso()
+        {
+            using var app = AvviaSenzaLogin();
+            Assert.Equal("+39", app.Trova<Button>("BottonePrefisso").Text);
+            Tocca(app, "BottonePrefisso");
+
+            var dialogo = app.Attendi(() => (app.PaginaCorrente as ContentPage)?.Content, c => c is DialogPrefissi);
+            ((Grid)dialogo).Children.OfType<SearchBar>().Single(s => s.IsVisible).Text = "fran";
+            var viewModel = (DialogPrefissiViewModel)dialogo.BindingContext;
+            viewModel.SelectItemCommand.Execute(Assert.Single(viewModel.ListaPrefissi));
+
+            app.AttendiPagina<FirstPage>();
+            Assert.Equal("+33", app.Trova<Button>("BottonePrefisso").Text);
+
+            Tocca(app, "BottonePrefisso");
+            dialogo = app.Attendi(() => (app.PaginaCorrente as ContentPage)?.Content, c => c is DialogPrefissi);
+            ((DialogPrefissiViewModel)dialogo.BindingContext).CloseCommand.Execute();
+            app.AttendiPagina<FirstPage>();
+            Assert.Equal("+33", app.Trova<Button>("BottonePrefisso").Text);
+        }
+
+        [Fact]
+        public void LoginConTouchIdEICredenzialiSalvate()
+        {
+            var errori = RegistraErrori();
+            try
+            {
+                using var app = AvviaSenzaLogin(() =>
+                {
+                    CrossFingerprint.Current.Available = true;
+                    CrossFingerprint.Current.Recognized = true;
+                    ScriviLeggiDatiLocali.ScriviNCellulare("3331234567");
+                    ScriviLeggiDatiLocali.ScriviPassword("123456");
+                });
+                var bottone = app.Attendi(() => app.Trova<Button>("BottoneID"), b => b.IsVisible);
+                Assert.Equal("TouchID", bottone.Text);
+                bottone.SendClicked();
+                AttendiMainPage(app, errori);
+            }
+            finally
+            {
+                CrossFingerprint.Current.Available = false;
+                CrossFingerprint.Current.Recognized = false;
+            }
+        }
+
+        [Fact]
+        public void TouchIdNonRiconosciuto()
+        {
+            try
+            {
+                using var app = AvviaSenzaLogin(() =>
+                {
+                    CrossFingerprint.Current.Available = true;
+                    ScriviLeggiDatiLocali.ScriviNCellulare("3331234567");
+                    ScriviLeggiDatiLocali.ScriviPassword("123456");
+                });
+                app.Attendi(() => app.Trova<Button>("BottoneID"), b => b.IsVisible).SendClicked();
+                app.AttendiMostrato(Alert(AppResources.AlertLoginClienteWithTouch, AppResources.AlertMsgInvalidAuth));
+                Assert.Equal(0, ScriviLeggiDatiLocali.LeggiID_Barbiere().Result);
+            }
+            finally
+            {
+                CrossFingerprint.Current.Available = false;
+            }
+        }
+
+        [Fact]
+        public void AccessoConGoogle()
+        {
+            var errori = RegistraErrori();
+            try
+            {
+                using var app = AvviaSenzaLogin(() => WebAuthenticator.Result = new WebAuthenticatorResult(new Dictionary<string, string>
+                {
+                    { "email", "mario.rossi%40example.com" }, { "givenName", "Mario" }, { "surName", "Rossi" }
+                }));
+                Tocca(app, "BottoneGoogle");
+                AttendiMainPage(app, errori);
+                Assert.EndsWith("Google|1", Uri.UnescapeDataString(WebAuthenticator.LastUrl.ToString()));
+            }
+            finally
+            {
+                WebAuthenticator.Result = null;
+            }
+        }
+
+        [Fact]
+        public void AccessoConGoogleDiUnNuovoClienteApreLaRegistrazione()
+        {
+            try
+            {
+                using var app = AvviaSenzaLogin(() => WebAuthenticator.Result = new WebAuthenticatorResult(new Dictionary<string, string>
+                {
+                    { "email", "nuovo@example.com" }, { "givenName", "Nuovo" }, { "surName", "Cliente" }
+                }));
+                Tocca(app, "BottoneGoogle");
+                var campi = ((StackLayout)app.AttendiPagina<RegistrazioneRenderer>().Content).Children;
+                foreach (var interruttore in campi.OfType<StackLayout>().SelectMany(riga => riga.Children.OfType<Switch>()))
+                {
+                    interruttore.IsToggled = true;
+                }
+                campi.OfType<Button>().Single().SendClicked();
+
+                app.AttendiPagina<FirstPage>();
+                Assert.Matches("^[0-9]{6}$", PasswordDi(app, "nuovo@example.com"));
+            }
+            finally
+            {
+                WebAuthenticator.Result = null;
+            }
+        }
+
+        [Fact]
+        public void CondizioniGeneraliEPrivacy()
+        {
+            using var app = AvviaSenzaLogin();
+            ((TapGestureRecognizer)app.Trova<Label>("LinkCondizioniGenerali").GestureRecognizers[0]).Command.Execute(null);
+            app.AttendiPagina<CondizioniGenerali>();
+            app.PaginaCorrente.Navigation.PopAsync();
+            app.AttendiPagina<FirstPage>();
+
+            ((TapGestureRecognizer)app.Trova<Label>("LinkPrivacy").GestureRecognizers[0]).Command.Execute(null);
+            app.AttendiPagina<Privacy>();
+        }
+    }
+}
