@@ -79,6 +79,7 @@ namespace TeldeVex
         protected override async void OnInitialized()
         {
             // area: theme
+            Resources.MergedDictionaries.Add(new ThemeResources.BarbiereTheme());
             // Logged in: the login stored the customer's barber (FirstPageViewModel.LoginCommandExe).
             if (await Helpers.ScriviLeggiDatiLocali.LeggiID_Barbiere() > 0)
             {
