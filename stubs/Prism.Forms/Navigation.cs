@@ -149,13 +149,17 @@ namespace Prism.Navigation
         {
             if (radice == null)
                 return null;
-            if (radice.Navigation.ModalStack.Count > 0)
-                return PaginaInCima(radice.Navigation.ModalStack.Last());
-            if (radice is NavigationPage np)
-                return np.CurrentPage == null ? np : PaginaInCima(np.CurrentPage);
-            if (radice is TabbedPage tp && tp.CurrentPage != null)
+            // The modal stack is the application's: every page's Navigation.ModalStack is the same list.
+            return PaginaVisibile(radice.Navigation.ModalStack.Count > 0 ? radice.Navigation.ModalStack.Last() : radice);
+        }
+
+        static Page PaginaVisibile(Page pagina)
+        {
+            if (pagina is NavigationPage np)
+                return np.CurrentPage == null ? np : PaginaVisibile(np.CurrentPage);
+            if (pagina is TabbedPage tp && tp.CurrentPage != null)
                 return tp.CurrentPage;
-            return radice;
+            return pagina;
         }
 
         static Page Contenuto(Page p) => p is NavigationPage np ? Contenuto(np.CurrentPage) : p;

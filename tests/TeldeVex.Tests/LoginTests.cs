@@ -19,11 +19,7 @@ namespace TeldeVex.Tests
         /// <summary>Starts the app with nothing kept on the device: it shows FirstPage.</summary>
         static AppAvviata AvviaSenzaLogin(Action primaDellAvvio = null)
         {
-            var app = AppAvviata.Avvia(() =>
-            {
-                Preferences.Clear();
-                primaDellAvvio?.Invoke();
-            });
+            var app = AppAvviata.Avvia(primaDellAvvio);
             app.AttendiPagina<FirstPage>();
             return app;
         }
@@ -69,8 +65,11 @@ namespace TeldeVex.Tests
                 AttendiMainPage(app, errori);
             }
 
+            // A new start on the same device (the fixture starts with empty preferences: the barber the login kept is put back).
+            int idBarbiere = ScriviLeggiDatiLocali.LeggiID_Barbiere().Result;
+            Assert.Equal(1, idBarbiere);
             errori.Clear();
-            using (var app = AppAvviata.Avvia())
+            using (var app = AppAvviata.Avvia(() => ScriviLeggiDatiLocali.ScriviID_Barbiere(idBarbiere)))
             {
                 AttendiMainPage(app, errori);
             }
@@ -126,7 +125,7 @@ namespace TeldeVex.Tests
             app.Trova<Switch>("SwitchPrivacy").IsToggled = true;
             Tocca(app, "BottoneRegistrazione");
 
-            app.AttendiMostrato(Alert(AppResources.Registrazione, "Errore"));
+            app.AttendiMostrato("Errore: il numero di cellulare");
             Assert.Equal("", PasswordDi(app, "mario.bis@example.com"));
         }
 
