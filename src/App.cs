@@ -81,8 +81,12 @@ namespace TeldeVex
             // area: theme
             Resources.MergedDictionaries.Add(new ThemeResources.BarbiereTheme());
             // Logged in: the login stored the customer's barber (FirstPageViewModel.LoginCommandExe).
-            if (await Helpers.ScriviLeggiDatiLocali.LeggiID_Barbiere() > 0)
+            int idBarbiere = await Helpers.ScriviLeggiDatiLocali.LeggiID_Barbiere();
+            if (idBarbiere > 0)
             {
+                ID_Barbiere = idBarbiere.ToString();
+                ID_ClienteNeutro = await Helpers.ScriviLeggiDatiLocali.LeggiID_ClienteNeutro();
+                IDClienteCorrente = (await Helpers.ScriviLeggiDatiLocali.LeggiID_Cliente()).ToString();
                 await NavigationService.NavigateAsync("NavigationPage/MainPage");
             }
             else

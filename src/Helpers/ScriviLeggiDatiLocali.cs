@@ -5,14 +5,21 @@ namespace TeldeVex.Helpers
 {
     /// <summary>
     /// The customer's credentials and barber, kept on the device. The phone number, the PIN and the customer's id
-    /// share their keys with the ones the login of FirstPageViewModel.2 writes.
+    /// share their keys with the ones the login of FirstPageViewModel.2 writes; the ids are also the App values that
+    /// the other pages read.
     /// </summary>
     public static class ScriviLeggiDatiLocali
     {
         public static Task ScriviID_ClienteNeutro(int valore)
         {
             Preferences.Set("IDClienteNeutro", valore.ToString());
+            App.ID_ClienteNeutro = valore.ToString();
             return Task.CompletedTask;
+        }
+
+        public static Task<string> LeggiID_ClienteNeutro()
+        {
+            return Task.FromResult(Preferences.Get("IDClienteNeutro", ""));
         }
 
         public static Task ScriviGUID_ClienteNeutro(string valore)
@@ -46,6 +53,7 @@ namespace TeldeVex.Helpers
         public static Task ScriviID_Barbiere(int valore)
         {
             Preferences.Set("IDBarbiere", valore);
+            App.ID_Barbiere = valore.ToString();
             return Task.CompletedTask;
         }
 
@@ -63,7 +71,13 @@ namespace TeldeVex.Helpers
         public static Task ScriviID_Cliente(int valore)
         {
             Preferences.Set("IDCliente", valore);
+            App.IDClienteCorrente = valore.ToString();
             return Task.CompletedTask;
+        }
+
+        public static Task<int> LeggiID_Cliente()
+        {
+            return Task.FromResult(Preferences.Get("IDCliente", 0));
         }
 
         public static Task ScriviPayPalID(string valore)

@@ -63,6 +63,7 @@ namespace TeldeVex.Tests
                 Scrivi(app, "EntryPassword", "123456");
                 Tocca(app, "BottoneLogin");
                 AttendiMainPage(app, errori);
+                Assert.Equal(("1", "1", "101"), (App.ID_Barbiere, App.ID_ClienteNeutro, App.IDClienteCorrente));
             }
 
             // A new start on the same device (the fixture starts with empty preferences: the barber the login kept is put back).
@@ -73,6 +74,24 @@ namespace TeldeVex.Tests
             {
                 AttendiMainPage(app, errori);
             }
+        }
+
+        [Fact]
+        public void LoginDiUnClienteSenzaBarbiereLoAssociaAlBarbiereDellApp()
+        {
+            var errori = RegistraErrori();
+            using var app = AvviaSenzaLogin();
+            app.ChiamaBackend("CreaClienteNeutro", new Dictionary<string, string>
+            {
+                { "prefissoncellulare", "+39" }, { "ncellulare", "3401112223" }, { "descrizione", "Anna Bianchi" }, { "email", "anna@example.com" }
+            });
+            Scrivi(app, "EntryNCellulare", "3401112223");
+            Scrivi(app, "EntryPassword", PasswordDi(app, "anna@example.com"));
+            Tocca(app, "BottoneLogin");
+
+            AttendiMainPage(app, errori);
+            Assert.Equal(("1", "2", "102"), (App.ID_Barbiere, App.ID_ClienteNeutro, App.IDClienteCorrente));
+            Assert.Equal("Barberia Modello", Settings.NomeBarbiere);
         }
 
         [Fact]
