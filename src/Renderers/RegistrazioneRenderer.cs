@@ -1,3 +1,4 @@
+// Stand-in for the registration page that a social sign-in opens (a platform renderer on the phone): a plain page.
 using System;
 using Xamarin.Forms;
 

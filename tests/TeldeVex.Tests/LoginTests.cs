@@ -30,6 +30,18 @@ namespace TeldeVex.Tests
 
         static string Alert(string titolo, string messaggio) => "Alert: " + titolo + " | " + messaggio;
 
+        /// <summary>Fills the registration form, accepts conditions and privacy and taps its button.</summary>
+        static void Registrati(AppAvviata app, string cellulare, string nome, string cognome, string email)
+        {
+            Scrivi(app, "EntryNCellulare", cellulare);
+            Scrivi(app, "EntryNome", nome);
+            Scrivi(app, "EntryCognome", cognome);
+            Scrivi(app, "EntryEmail", email);
+            app.Trova<Switch>("SwitchCondizioniGenerali").IsToggled = true;
+            app.Trova<Switch>("SwitchPrivacy").IsToggled = true;
+            Tocca(app, "BottoneRegistrazione");
+        }
+
         static string PasswordDi(AppAvviata app, string email) =>
             app.ChiamaBackend("VerificaEmail", new Dictionary<string, string> { { "email", email } });
 
@@ -111,13 +123,7 @@ namespace TeldeVex.Tests
         public void RegistrazioneDiUnNuovoCliente()
         {
             using var app = AvviaSenzaLogin();
-            Scrivi(app, "EntryNCellulare", "3339876543");
-            Scrivi(app, "EntryNome", "Luigi");
-            Scrivi(app, "EntryCognome", "Verdi");
-            Scrivi(app, "EntryEmail", "luigi.verdi");
-            app.Trova<Switch>("SwitchCondizioniGenerali").IsToggled = true;
-            app.Trova<Switch>("SwitchPrivacy").IsToggled = true;
-            Tocca(app, "BottoneRegistrazione");
+            Registrati(app, "3339876543", "Luigi", "Verdi", "luigi.verdi");
             app.AttendiMostrato(Alert(AppResources.Registrazione, AppResources.MsgValidazioneEmail));
             Assert.Equal("", PasswordDi(app, "luigi.verdi@example.com"));
 
@@ -136,13 +142,7 @@ namespace TeldeVex.Tests
         public void RegistrazioneDiUnNumeroGiaRegistratoMostraLaRispostaDelBackend()
         {
             using var app = AvviaSenzaLogin();
-            Scrivi(app, "EntryNCellulare", "3331234567");
-            Scrivi(app, "EntryNome", "Mario");
-            Scrivi(app, "EntryCognome", "Rossi");
-            Scrivi(app, "EntryEmail", "mario.bis@example.com");
-            app.Trova<Switch>("SwitchCondizioniGenerali").IsToggled = true;
-            app.Trova<Switch>("SwitchPrivacy").IsToggled = true;
-            Tocca(app, "BottoneRegistrazione");
+            Registrati(app, "3331234567", "Mario", "Rossi", "mario.bis@example.com");
 
             app.AttendiMostrato("Errore: il numero di cellulare");
             Assert.Equal("", PasswordDi(app, "mario.bis@example.com"));
