@@ -68,8 +68,8 @@ namespace TeldeVex.ViewModels
         }
 
         /// <summary>
-        /// True unless navigation hands in _sonoInFirstPage = false: the registration page is then pushed on this
-        /// page's stack and closes back to it.
+        /// True unless navigation hands in _sonoInFirstPage = false. While true, the registration page of a social
+        /// sign-in is pushed on this page's stack and a registration returns to this page.
         /// </summary>
         public bool SonoInFirstPage { get; set; } = true;
 
