@@ -11,6 +11,8 @@ namespace TeldeVex.Views
     {
         private sealed partial class z
         {
+            internal object[] parentValues;
+
             /// <summary>
             /// Builds one cart row as a 4-row, 2-column grid. The row's binding context is the cart
             /// item, and every plain Binding path below is read from it.
@@ -23,7 +25,7 @@ namespace TeldeVex.Views
                 double piccolo = Device.GetNamedSize(NamedSize.Small, typeof(Label));
                 // Each key must resolve. Risorsa returns null for a missing key, and unboxing null
                 // to Color throws, so a missing colour key fails the whole row.
-                string carattere = (string)Risorsa("HelveticaNeue");
+                string carattere = (OnPlatform<string>)Risorsa("HelveticaNeue");
                 Color coloreTesto = (Color)Risorsa("ColoreTesto");
                 Color giallo = (Color)Risorsa("Giallo");
 
@@ -204,7 +206,7 @@ namespace TeldeVex.Views
                     FontSize = piccolo,
                     TextColor = giallo
                 };
-                valoreImporto.SetBinding(Label.TextProperty, new Binding("Prezzo"));
+                valoreImporto.SetBinding(Label.TextProperty, new Binding("Importo"));
                 gruppoImporto.Children.Add(valoreImporto);
 
                 var simboloImporto = new Label

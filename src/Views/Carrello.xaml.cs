@@ -1,8 +1,5 @@
-using TeldeVex.Controllers;
-using TeldeVex.Views.Controls;
 using TeldeVex.Models;
 using TeldeVex.ViewModels;
-using TeldeVex.Views.Layout;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

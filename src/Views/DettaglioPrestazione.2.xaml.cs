@@ -4,15 +4,9 @@ using Xamarin.Forms.Xaml;
 
 namespace TeldeVex.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DettaglioPrestazione : ContentPage
     {
         private IndicatorView indicatorView;
-
-        public DettaglioPrestazione()
-        {
-            Content = CreaContenuto();
-        }
 
         private View CreaContenuto()
         {
@@ -110,6 +104,25 @@ namespace TeldeVex.Views
                 }
                 return bordo;
             });
+        }
+
+        /// <summary>
+        /// La foto della prestazione nel carosello; toccarla apre la galleria.
+        /// </summary>
+        private sealed class FotoDataTemplate
+        {
+            internal object[] parentValues;
+            internal DettaglioPrestazione root;
+
+            internal object LoadDataTemplate()
+            {
+                var foto = (View)root.CreaTemplateFoto().CreateContent();
+                var tocco = new TapGestureRecognizer();
+                tocco.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("SelectItemCommand", source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(ViewModels.DettaglioPrestazioneViewModel))));
+                tocco.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
+                foto.GestureRecognizers.Add(tocco);
+                return foto;
+            }
         }
     }
 }

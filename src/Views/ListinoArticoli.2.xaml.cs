@@ -18,16 +18,6 @@ namespace TeldeVex.Views
     /// </summary>
     public partial class ListinoArticoli : ContentPage
     {
-        /// <summary>
-        /// Costruttore di default della pagina
-        /// </summary>
-        public ListinoArticoli()
-        {
-            // Builds the whole UI in code, so any binding path named here must match a property on
-            // the autowired view model.
-            InitializeComponent();
-        }
-
         private void InitializeComponent()
         {
             Resources = new ResourceDictionary
@@ -147,7 +137,7 @@ namespace TeldeVex.Views
             {
                 Margin = new Thickness(0),
                 SelectionMode = SelectionMode.None,
-                ItemTemplate = new DataTemplate(LoadDataTemplate)
+                ItemTemplate = new DataTemplate(CreateArticoloTemplate)
             };
             elenco.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsEmptyList", converter: new NotBooleanConverter()));
             elenco.SetBinding(ItemsView.ItemsSourceProperty, "ListaDaVisualizzare");

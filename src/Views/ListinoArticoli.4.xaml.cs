@@ -32,7 +32,7 @@ namespace TeldeVex.Views
         {
             return new Label
             {
-                FontFamily = (string)FindResource("HelveticaNeue"),
+                FontFamily = Risorsa<string>("HelveticaNeue"),
                 FontSize = Device.GetNamedSize(size, typeof(Label)),
                 TextColor = (Color)FindResource(colorKey)
             };
@@ -135,7 +135,7 @@ namespace TeldeVex.Views
             var descrizione = new Label
             {
                 FontAttributes = FontAttributes.None,
-                FontFamily = (string)FindResource("HelveticaNeue"),
+                FontFamily = Risorsa<string>("HelveticaNeue"),
                 FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label)),
                 LineBreakMode = LineBreakMode.TailTruncation,
                 MaxLines = 2,

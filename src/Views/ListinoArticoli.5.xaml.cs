@@ -8,15 +8,9 @@ using Xamarin.Forms.Xaml;
 
 namespace TeldeVex.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     [XamlFilePath("Views\\ecommerce\\ListinoArticoli.xaml")]
     public partial class ListinoArticoli : ContentPage
     {
-        public ListinoArticoli()
-        {
-            InitializeComponent();
-        }
-
         private static DataTemplate CreaTemplateArticolo()
         {
             // The factory runs once per shown item, so each gets its own views.

@@ -11,11 +11,6 @@ namespace TeldeVex.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ListinoPrestazioni : ContentPage
     {
-        public ListinoPrestazioni()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds the page in code: converters are registered before any control reads them.
         /// </summary>
@@ -105,7 +100,7 @@ namespace TeldeVex.Views
                 Orientation = StackOrientation.Horizontal
             };
             listaOrdinamenti.SetBinding(BindableLayout.ItemsSourceProperty, "ListaOrdinamenti");
-            BindableLayout.SetItemTemplate(listaOrdinamenti, new DataTemplate(CaricaTemplateOrdinamento));
+            BindableLayout.SetItemTemplate(listaOrdinamenti, new DataTemplate(new af { parentValues = new object[] { listaOrdinamenti, scrollOrdinamenti, contenuto, griglia, this }, root = this }.LoadDataTemplate));
             scrollOrdinamenti.Content = listaOrdinamenti;
             contenuto.Children.Add(scrollOrdinamenti);
 
@@ -155,6 +150,46 @@ namespace TeldeVex.Views
             if (Resources != null && Resources.TryGetValue(chiave, out var valore))
                 return valore;
             return Application.Current.Resources[chiave];
+        }
+
+        /// <summary>
+        /// Una riga del listino: icona, nome e durata, prezzo; toccarla apre il dettaglio della prestazione.
+        /// </summary>
+        private object CaricaTemplatePrestazione()
+        {
+            var riga = new Grid
+            {
+                ColumnDefinitions =
+                {
+                    new ColumnDefinition { Width = 50 },
+                    new ColumnDefinition { Width = GridLength.Star },
+                    new ColumnDefinition { Width = GridLength.Auto }
+                }
+            };
+            var tocco = new TapGestureRecognizer();
+            tocco.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("SelectItemCommand", source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(ViewModels.ListinoPrestazioniViewModel))));
+            tocco.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
+            riga.GestureRecognizers.Add(tocco);
+
+            var icona = new SvgCachedImage { WidthRequest = 40, HeightRequest = 40 };
+            icona.SetBinding(CachedImage.SourceProperty, "Immagine");
+            riga.Children.Add(icona);
+
+            var testi = new StackLayout { Margin = new Thickness(10, 15, 0, 15) };
+            Grid.SetColumn(testi, 1);
+            var descrizione = new Label { FontFamily = (OnPlatform<string>)TrovaRisorsa("HelveticaNeue"), TextColor = (Color)TrovaRisorsa("ColoreTesto") };
+            descrizione.SetBinding(Label.TextProperty, "Descrizione");
+            var durata = new Label { FontFamily = descrizione.FontFamily, TextColor = descrizione.TextColor, FontSize = Device.GetNamedSize(NamedSize.Micro, typeof(Label)) };
+            durata.SetBinding(Label.TextProperty, "NMinuti", stringFormat: "{0} min.");
+            testi.Children.Add(descrizione);
+            testi.Children.Add(durata);
+            riga.Children.Add(testi);
+
+            var prezzo = new Label { FontFamily = descrizione.FontFamily, TextColor = (Color)TrovaRisorsa("Giallo"), VerticalOptions = LayoutOptions.Center, Margin = new Thickness(0, 0, 20, 0) };
+            Grid.SetColumn(prezzo, 2);
+            prezzo.SetBinding(Label.TextProperty, "Prezzo", stringFormat: "{0:0.00} €");
+            riga.Children.Add(prezzo);
+            return riga;
         }
     }
 }

@@ -58,7 +58,7 @@ namespace TeldeVex.Views
                 label.SetValue(Grid.ColumnProperty, 1);
                 label.SetValue(Label.HorizontalTextAlignmentProperty, new TextAlignmentConverter().ConvertFromInvariantString("Center"));
                 label.SetValue(Label.VerticalTextAlignmentProperty, new TextAlignmentConverter().ConvertFromInvariantString("Center"));
-                label.FontFamily = (string)FindStaticResource("HelveticaNeue", label, grid);
+                label.FontFamily = (OnPlatform<string>)FindStaticResource("HelveticaNeue", label, grid);
                 label.SetBinding(Label.TextColorProperty, new Binding("ColorePeriodo"));
                 // Binding paths are case-sensitive, and a renamed property leaves the text empty
                 // without an error.
@@ -80,11 +80,10 @@ namespace TeldeVex.Views
             private object FindStaticResource(string key, params object[] elements)
             {
                 // Lookup order is the given elements, then parentValues, then the application; the
-                // first match wins. IsResourcesCreated is checked so that reading never creates an
-                // empty dictionary.
+                // first match wins.
                 foreach (object element in elements.Concat(parentValues))
                 {
-                    if (element is IResourcesProvider resourcesProvider && resourcesProvider.IsResourcesCreated && resourcesProvider.Resources.TryGetValue(key, out object value))
+                    if (element is VisualElement resourcesProvider && resourcesProvider.Resources.TryGetValue(key, out object value))
                     {
                         return value;
                     }
@@ -98,13 +97,13 @@ namespace TeldeVex.Views
             }
         }
 
-        private sealed partial class ag
+        private sealed partial class af
         {
             internal object[] parentValues;
 
             internal ListinoPrestazioni root;
 
-            public ag()
+            public af()
             {
             }
         }

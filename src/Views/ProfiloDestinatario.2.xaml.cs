@@ -14,11 +14,6 @@ namespace TeldeVex.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ProfiloDestinatario : ContentPage
     {
-        public ProfiloDestinatario()
-        {
-            InitializeComponent();
-        }
-
         private void InitializeComponent()
         {
             Resources = new ResourceDictionary
@@ -178,7 +173,7 @@ namespace TeldeVex.Views
                 Orientation = StackOrientation.Horizontal
             };
             listaPagamenti.SetBinding(BindableLayout.ItemsSourceProperty, "ListaPagamentoMerce");
-            BindableLayout.SetItemTemplate(listaPagamenti, new DataTemplate(CreaElementoPagamento));
+            BindableLayout.SetItemTemplate(listaPagamenti, new DataTemplate(new cc { parentValues = new object[] { listaPagamenti, scorrimentoPagamenti, corpo, scorrimento, pagina, contenitore, this } }.LoadDataTemplate));
             scorrimentoPagamenti.Content = listaPagamenti;
             corpo.Children.Add(scorrimentoPagamenti);
 
@@ -197,7 +192,7 @@ namespace TeldeVex.Views
                 VerticalTextAlignment = TextAlignment.Center,
                 BackgroundColor = Color.Transparent,
                 FontAttributes = FontAttributes.Bold,
-                FontFamily = (string)Risorsa("HelveticaNeue"),
+                FontFamily = (OnPlatform<string>)Risorsa("HelveticaNeue"),
                 FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label)),
                 TextColor = (Color)Risorsa("Giallo")
             };

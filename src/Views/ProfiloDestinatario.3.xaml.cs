@@ -8,6 +8,8 @@ namespace TeldeVex.Views
 	{
 		private sealed partial class cc
 		{
+			internal object[] parentValues;
+
 			internal object LoadDataTemplate()
 			{
 				var grid = new Grid
@@ -73,7 +75,7 @@ namespace TeldeVex.Views
 				};
 				Grid.SetRow(label, 1);
 				Grid.SetColumn(label, 1);
-				label.FontFamily = (string)FindStaticResource("HelveticaNeue");
+				label.FontFamily = (OnPlatform<string>)FindStaticResource("HelveticaNeue");
 				label.SetBinding(Label.TextColorProperty, new Binding("ColorePeriodo"));
 				label.SetBinding(Label.TextProperty, new Binding("descrizione"));
 				grid.Children.Add(label);

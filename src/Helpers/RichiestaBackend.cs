@@ -1,0 +1,53 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using Microsoft.AppCenter.Analytics;
+using Newtonsoft.Json;
+using Polly;
+using Xamarin.Forms;
+
+namespace TeldeVex.Helpers
+{
+    /// <summary>
+    /// Le chiamate dei listini, del carrello e del destinatario alle funzioni del backend.
+    /// </summary>
+    public static class RichiestaBackend
+    {
+        /// <summary>
+        /// Manda info alla funzione nome e ne rende la risposta; se il collegamento non riesce nemmeno
+        /// dopo i tentativi avvisa l'utente e rende null.
+        /// </summary>
+        public static async Task<string> Chiama(string nome, Dictionary<string, string> info)
+        {
+            Analytics.TrackEvent("Listini | " + nome);
+            try
+            {
+                return await Policy.Handle<WebException>().Or<HttpRequestException>().Or<TimeoutException>()
+                    .WaitAndRetryAsync(3, tentativo => TimeSpan.FromSeconds(Math.Pow(2, tentativo)))
+                    .ExecuteAsync(async () => await Chiama2(nome, info));
+            }
+            catch (Exception)
+            {
+                Analytics.TrackEvent("Listini | " + nome + " | KO");
+                await Application.Current.MainPage.DisplayAlert(nome, "Ci sono stati dei problemi con il collegamento, riprova per favore", "OK");
+                return null;
+            }
+        }
+
+        private static async Task<string> Chiama2(string nome, Dictionary<string, string> info)
+        {
+            using (var client = new HttpClient())
+            {
+                string url = App.IndirizzoSalonBackend + "/api/" + nome;
+                client.DefaultRequestHeaders.Add("x-functions-key", await LeggiInformazioniMancanti.RecuperaKey(url));
+                var content = new StringContent(JsonConvert.SerializeObject(info), Encoding.UTF8, "application/json");
+                var risposta = await client.PostAsync(url, content);
+                risposta.EnsureSuccessStatusCode();
+                return await risposta.Content.ReadAsStringAsync();
+            }
+        }
+    }
+}
