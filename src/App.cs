@@ -61,6 +61,12 @@ namespace TeldeVex
             // area: booking
             // area: gestione
             // area: listini
+            containerRegistry.RegisterForNavigation<ListinoPrestazioni>();
+            containerRegistry.RegisterForNavigation<DettaglioPrestazione>();
+            containerRegistry.RegisterForNavigation<Galleria>();
+            containerRegistry.RegisterForNavigation<ListinoArticoli>();
+            containerRegistry.RegisterForNavigation<Carrello>();
+            containerRegistry.RegisterForNavigation<ProfiloDestinatario>();
             // area: documenti
             // area: premi
         }

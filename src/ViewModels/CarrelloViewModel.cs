@@ -56,7 +56,7 @@ namespace TeldeVex.ViewModels
         private async Task Leggi(string funzione, Dictionary<string, string> info)
         {
             IsWaiting = true;
-            info.Add("id_cliente", App.IDClienteCorrente);
+            info.Add("id_clienteneutro", App.ID_ClienteNeutro);
             info.Add("id_barbiere", App.ID_Barbiere);
             var risposta = await RichiestaBackend.Chiama(funzione, info);
             if (risposta != null)

@@ -56,7 +56,7 @@ namespace TeldeVex.ViewModels
         public DelegateCommand RefreshCommand { get; }
         public DelegateCommand<Articolo> SelectItemCommand { get; }
 
-        public bool IsVisibleCarrello => !string.IsNullOrEmpty(App.IDClienteCorrente);
+        public bool IsVisibleCarrello => !string.IsNullOrEmpty(App.ID_ClienteNeutro);
         public bool IsVisibleSearchBarForiOS => Device.RuntimePlatform == Device.iOS;
         public bool IsVisibleNRighe => NRigheCarrello > 0;
 
@@ -155,7 +155,7 @@ namespace TeldeVex.ViewModels
         /// </summary>
         private async Task LeggiCarrello(string funzione, Dictionary<string, string> info)
         {
-            info.Add("id_cliente", App.IDClienteCorrente);
+            info.Add("id_clienteneutro", App.ID_ClienteNeutro);
             info.Add("id_barbiere", App.ID_Barbiere);
             var risposta = await RichiestaBackend.Chiama(funzione, info);
             if (risposta != null)

@@ -102,7 +102,7 @@ namespace TeldeVex.ViewModels
             parameters.TryGetValue("IsVisibleConferma", out bool conferma);
             IsVisibleConferma = conferma;
             IsWaiting = true;
-            var risposta = await RichiestaBackend.Chiama("LeggiDestinatario", new Dictionary<string, string> { { "id_cliente", App.IDClienteCorrente } });
+            var risposta = await RichiestaBackend.Chiama("LeggiDestinatario", new Dictionary<string, string> { { "id_clienteneutro", App.ID_ClienteNeutro } });
             IsWaiting = false;
             if (risposta == null)
                 return;
@@ -133,7 +133,7 @@ namespace TeldeVex.ViewModels
             IsWaiting = true;
             var risposta = await RichiestaBackend.Chiama("SalvaDestinatario", new Dictionary<string, string>
             {
-                { "id_cliente", App.IDClienteCorrente },
+                { "id_clienteneutro", App.ID_ClienteNeutro },
                 { "destinatario", Destinatario },
                 { "indirizzo", DestinatarioIndirizzo },
                 { "comune", DestinatarioComune },

@@ -53,14 +53,14 @@ namespace Backend
             {
                 var barbiere = stato.TrovaBarbiere(richiesta.Numero("id_barbiere"));
                 int id_articolo = richiesta.Numero("id_articolo");
-                if (barbiere == null || stato.TrovaCliente(richiesta.Numero("id_cliente")) == null || barbiere.Articoli.All(a => a.ID != id_articolo))
+                if (barbiere == null || stato.TrovaCliente(richiesta.Numero("id_clienteneutro")) == null || barbiere.Articoli.All(a => a.ID != id_articolo))
                 {
                     return RigheCarrello(stato, richiesta);
                 }
                 var riga = TrovaRiga(stato, richiesta, id_articolo);
                 if (riga == null)
                 {
-                    stato.Listini.Carrelli.Add(new RigaCarrello { ID_Cliente = richiesta.Numero("id_cliente"), ID_Barbiere = barbiere.ID, ID_Articolo = id_articolo, Quantita = 1 });
+                    stato.Listini.Carrelli.Add(new RigaCarrello { ID_Cliente = richiesta.Numero("id_clienteneutro"), ID_Barbiere = barbiere.ID, ID_Articolo = id_articolo, Quantita = 1 });
                 }
                 else
                 {
@@ -77,7 +77,7 @@ namespace Backend
             // The customer's goods recipient and the ways to pay, as a JSON object.
             app.Funzione(stato, "LeggiDestinatario", richiesta =>
             {
-                var destinatario = stato.Listini.Destinatari.FirstOrDefault(d => d.ID_Cliente == richiesta.Numero("id_cliente")) ?? new Destinatario();
+                var destinatario = stato.Listini.Destinatari.FirstOrDefault(d => d.ID_Cliente == richiesta.Numero("id_clienteneutro")) ?? new Destinatario();
                 return JsonSerializer.Serialize(new
                 {
                     Destinatario = destinatario.Nome,
@@ -93,7 +93,7 @@ namespace Backend
             // Stores the recipient: "OK", or what is wrong with it.
             app.Funzione(stato, "SalvaDestinatario", richiesta =>
             {
-                int id_cliente = richiesta.Numero("id_cliente");
+                int id_cliente = richiesta.Numero("id_clienteneutro");
                 string cap = richiesta.Valore("cap");
                 if (stato.TrovaCliente(id_cliente) == null)
                 {
@@ -125,7 +125,7 @@ namespace Backend
 
         static RigaCarrello TrovaRiga(Stato stato, Dictionary<string, string> richiesta, int id_articolo)
         {
-            return stato.Listini.Carrelli.FirstOrDefault(r => r.ID_Cliente == richiesta.Numero("id_cliente")
+            return stato.Listini.Carrelli.FirstOrDefault(r => r.ID_Cliente == richiesta.Numero("id_clienteneutro")
                 && r.ID_Barbiere == richiesta.Numero("id_barbiere") && r.ID_Articolo == id_articolo);
         }
 
@@ -135,7 +135,7 @@ namespace Backend
             int id_barbiere = richiesta.Numero("id_barbiere");
             var articoli = stato.TrovaBarbiere(id_barbiere)?.Articoli ?? new List<Articolo>();
             return JsonSerializer.Serialize(stato.Listini.Carrelli
-                .Where(r => r.ID_Cliente == richiesta.Numero("id_cliente") && r.ID_Barbiere == id_barbiere)
+                .Where(r => r.ID_Cliente == richiesta.Numero("id_clienteneutro") && r.ID_Barbiere == id_barbiere)
                 .Join(articoli, r => r.ID_Articolo, a => a.ID, (r, a) =>
                 {
                     decimal prezzo = TrovaOfferta(stato, id_barbiere, a.ID)?.Prezzo ?? a.Prezzo;
