@@ -61,12 +61,12 @@ namespace TeldeVex
             // area: booking
             // area: gestione
             // area: listini
-            containerRegistry.RegisterForNavigation<ListinoPrestazioni>();
-            containerRegistry.RegisterForNavigation<DettaglioPrestazione>();
-            containerRegistry.RegisterForNavigation<Galleria>();
-            containerRegistry.RegisterForNavigation<ListinoArticoli>();
-            containerRegistry.RegisterForNavigation<Carrello>();
-            containerRegistry.RegisterForNavigation<ProfiloDestinatario>();
+            containerRegistry.RegisterForNavigation<Views.ListinoPrestazioni>();
+            containerRegistry.RegisterForNavigation<Views.DettaglioPrestazione>();
+            containerRegistry.RegisterForNavigation<Views.Galleria>();
+            containerRegistry.RegisterForNavigation<Views.ListinoArticoli>();
+            containerRegistry.RegisterForNavigation<Views.Carrello>();
+            containerRegistry.RegisterForNavigation<Views.ProfiloDestinatario>();
             // area: documenti
             // area: premi
         }

@@ -155,11 +155,13 @@ namespace TeldeVex.ViewModels
         /// </summary>
         private async Task LeggiCarrello(string funzione, Dictionary<string, string> info)
         {
+            IsWaiting = true;
             info.Add("id_clienteneutro", App.ID_ClienteNeutro);
             info.Add("id_barbiere", App.ID_Barbiere);
             var risposta = await RichiestaBackend.Chiama(funzione, info);
             if (risposta != null)
                 NRigheCarrello = JsonConvert.DeserializeObject<List<RigaCarrello>>(risposta).Count;
+            IsWaiting = false;
         }
     }
 }

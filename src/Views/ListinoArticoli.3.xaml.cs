@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
 using Syncfusion.XForms.Buttons;
-using Syncfusion.XForms.Graphics;
 using TeldeVex.Models;
 using TeldeVex.ViewModels;
 

@@ -4,7 +4,6 @@ namespace TeldeVex.Views
     using TeldeVex.Converters;
     using TeldeVex.Models;
     using TeldeVex.ViewModels;
-    using Prism.Events;
     using Prism.Navigation;
     using Xamarin.Forms;
     using Xamarin.Forms.PancakeView;

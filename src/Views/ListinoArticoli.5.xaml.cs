@@ -1,8 +1,6 @@
 using TeldeVex.Models;
-using Prism.Common;
 using Prism.Navigation;
 using Xamarin.CommunityToolkit.Converters;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
