@@ -18,6 +18,7 @@ namespace TeldeVex.Tests
         {
             var nome = app.PaginaCorrente is NavigationPage ? "/NavigationPage/" + pagina : pagina;
             new PageNavigationService(app.PaginaCorrente).NavigateAsync(nome, parametri).Wait();
+            Platform.Piattaforma.Collega(app.App);
         }
 
         /// <summary>The customer the login leaves signed in (Mario Rossi of the seed, at barber 1).</summary>
