@@ -28,6 +28,7 @@ namespace TeldeVex.ViewModels
         private bool _isRefreshing;
         private bool _isWaiting;
         private int _nRigheCarrello;
+        private bool _appenaAperta;
 
         public ListinoArticoliViewModel(INavigationService navigationService, IDialogService dialogService)
         {
@@ -108,6 +109,9 @@ namespace TeldeVex.ViewModels
         public async Task InitializeAsync(INavigationParameters parameters)
         {
             IsWaiting = true;
+            _appenaAperta = true;
+            if (IsVisibleCarrello)
+                await LeggiCarrello("Carrello", new Dictionary<string, string>());
             await Aggiorna();
             IsWaiting = false;
         }
@@ -117,11 +121,13 @@ namespace TeldeVex.ViewModels
         }
 
         /// <summary>
-        /// Al ritorno dal carrello il numero delle righe può essere cambiato.
+        /// Aperta la pagina, il carrello è già stato letto; al ritorno dal carrello il numero delle righe può essere cambiato.
         /// </summary>
         public async void OnNavigatedTo(INavigationParameters parameters)
         {
-            if (IsVisibleCarrello)
+            if (_appenaAperta)
+                _appenaAperta = false;
+            else if (IsVisibleCarrello)
                 await LeggiCarrello("Carrello", new Dictionary<string, string>());
         }
 
@@ -155,13 +161,11 @@ namespace TeldeVex.ViewModels
         /// </summary>
         private async Task LeggiCarrello(string funzione, Dictionary<string, string> info)
         {
-            IsWaiting = true;
             info.Add("id_clienteneutro", App.ID_ClienteNeutro);
             info.Add("id_barbiere", App.ID_Barbiere);
             var risposta = await RichiestaBackend.Chiama(funzione, info);
             if (risposta != null)
                 NRigheCarrello = JsonConvert.DeserializeObject<List<RigaCarrello>>(risposta).Count;
-            IsWaiting = false;
         }
     }
 }

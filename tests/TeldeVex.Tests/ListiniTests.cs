@@ -149,7 +149,7 @@ namespace TeldeVex.Tests
             var pagina = app.AttendiPagina<ListinoArticoli>();
             var vm = (ListinoArticoliViewModel)pagina.BindingContext;
             var elenco = Trova<CollectionView>(pagina);
-            app.Attendi(() => vm.IsWaiting, attesa => !attesa);
+            app.Attendi(() => vm.ListaDaVisualizzare.Count, n => n == 2);
             Assert.False(vm.IsVisibleNRighe);
 
             var olioNelListino = Riga(elenco, vm.ListaDaVisualizzare.Single(a => a.Descrizione == "Olio da barba"));
