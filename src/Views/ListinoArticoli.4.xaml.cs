@@ -4,7 +4,6 @@ namespace TeldeVex.Views
     using TeldeVex.Converters;
     using TeldeVex.Models;
     using TeldeVex.ViewModels;
-    using Prism.Events;
     using Prism.Navigation;
     using Xamarin.Forms;
     using Xamarin.Forms.PancakeView;
@@ -32,7 +31,7 @@ namespace TeldeVex.Views
         {
             return new Label
             {
-                FontFamily = (string)FindResource("HelveticaNeue"),
+                FontFamily = Risorsa<string>("HelveticaNeue"),
                 FontSize = Device.GetNamedSize(size, typeof(Label)),
                 TextColor = (Color)FindResource(colorKey)
             };
@@ -135,7 +134,7 @@ namespace TeldeVex.Views
             var descrizione = new Label
             {
                 FontAttributes = FontAttributes.None,
-                FontFamily = (string)FindResource("HelveticaNeue"),
+                FontFamily = Risorsa<string>("HelveticaNeue"),
                 FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label)),
                 LineBreakMode = LineBreakMode.TailTruncation,
                 MaxLines = 2,
