@@ -93,12 +93,12 @@ namespace TeldeVex.ViewModels
             }
             _inLettura = true;
             IsWaiting = true;
-            string risposta = await ChiamataFunzione.Invia("ListaRigheDocumento", new Dictionary<string, string>
+            string risposta = await RichiestaBackend.Chiama("ListaRigheDocumento", new Dictionary<string, string>
             {
                 { "id_clienteneutro", App.ID_ClienteNeutro },
                 { "id_documento", _documento.ID.ToString() }
             });
-            if (risposta != "")
+            if (risposta != null && risposta != "Ci sono stati dei problemi")
             {
                 ListaDaVisualizzare = JsonConvert.DeserializeObject<ObservableCollection<RigaDocumento>>(risposta);
             }
@@ -114,7 +114,7 @@ namespace TeldeVex.ViewModels
                 return;
             }
             var riga = Righe.FirstOrDefault(r => r.IdRiga == abbonamento.IdRiga);
-            await ChiamataFunzione.Invia("AggiornaRigaDocumento", new Dictionary<string, string>
+            await RichiestaBackend.Chiama("AggiornaRigaDocumento", new Dictionary<string, string>
             {
                 { "id_clienteneutro", App.ID_ClienteNeutro },
                 { "id_documento", abbonamento.TestataId.ToString() },

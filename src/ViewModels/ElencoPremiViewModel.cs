@@ -55,12 +55,12 @@ namespace TeldeVex.ViewModels
         private async Task CaricaPremi()
         {
             IsWaiting = true;
-            string risposta = await ChiamataFunzione.Invia("ListaPremi", new Dictionary<string, string>
+            string risposta = await RichiestaBackend.Chiama("ListaPremi", new Dictionary<string, string>
             {
                 { "id_barbiere", App.ID_Barbiere }
             });
             IsWaiting = false;
-            if (risposta != "")
+            if (risposta != null && risposta != "Ci sono stati dei problemi")
             {
                 ListaPremi = new ObservableCollection<Premio>(JArray.Parse(risposta).Select(premio => new Premio
                 {

@@ -72,12 +72,12 @@ namespace TeldeVex.ViewModels
             }
             _inLettura = true;
             IsWaiting = true;
-            string risposta = await ChiamataFunzione.Invia("ListaDocumentiCliente", new Dictionary<string, string>
+            string risposta = await RichiestaBackend.Chiama("ListaDocumentiCliente", new Dictionary<string, string>
             {
                 { "id_clienteneutro", App.ID_ClienteNeutro },
                 { "id_barbiere", App.ID_Barbiere }
             });
-            if (risposta != "")
+            if (risposta != null && risposta != "Ci sono stati dei problemi")
             {
                 ListaDaVisualizzare = JsonConvert.DeserializeObject<ObservableCollection<DocumentoPerElenco>>(risposta);
             }

@@ -83,13 +83,13 @@ namespace TeldeVex.ViewModels
         public async Task InitializeAsync(INavigationParameters parameters)
         {
             IsWaiting = true;
-            string risposta = await ChiamataFunzione.Invia("ListaFileCliente", new Dictionary<string, string>
+            string risposta = await RichiestaBackend.Chiama("ListaFileCliente", new Dictionary<string, string>
             {
                 { "id_clienteneutro", App.ID_ClienteNeutro },
                 { "id_barbiere", App.ID_Barbiere }
             });
             IsWaiting = false;
-            if (risposta != "")
+            if (risposta != null && risposta != "Ci sono stati dei problemi")
             {
                 _file = JsonConvert.DeserializeObject<List<ElementoBlob>>(risposta);
             }

@@ -53,13 +53,13 @@ namespace TeldeVex.ViewModels
         private async Task CaricaPremiCliente()
         {
             IsWaiting = true;
-            string risposta = await ChiamataFunzione.Invia("ListaPremiCliente", new Dictionary<string, string>
+            string risposta = await RichiestaBackend.Chiama("ListaPremiCliente", new Dictionary<string, string>
             {
                 { "id_clienteneutro", App.ID_ClienteNeutro },
                 { "id_barbiere", App.ID_Barbiere }
             });
             IsWaiting = false;
-            if (risposta != "")
+            if (risposta != null && risposta != "Ci sono stati dei problemi")
             {
                 ListaPremiCliente = JsonConvert.DeserializeObject<ObservableCollection<PremioCliente>>(risposta);
             }

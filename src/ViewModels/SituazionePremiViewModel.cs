@@ -58,13 +58,13 @@ namespace TeldeVex.ViewModels
         private async Task CaricaSituazione()
         {
             IsWaiting = true;
-            string risposta = await ChiamataFunzione.Invia("SituazionePuntiCliente", new Dictionary<string, string>
+            string risposta = await RichiestaBackend.Chiama("SituazionePuntiCliente", new Dictionary<string, string>
             {
                 { "id_clienteneutro", App.ID_ClienteNeutro },
                 { "id_barbiere", App.ID_Barbiere }
             });
             IsWaiting = false;
-            if (risposta != "")
+            if (risposta != null && risposta != "Ci sono stati dei problemi")
             {
                 var situazione = JObject.Parse(risposta);
                 NPunti = (int)situazione["NPunti"];

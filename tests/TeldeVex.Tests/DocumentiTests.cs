@@ -12,11 +12,11 @@ namespace TeldeVex.Tests
 {
     public class DocumentiTests
     {
-        // The customer and the barber that the login leaves in App.
-        static AppAvviata AvviaConCliente(string id_barbiere = "1") => AppAvviata.Avvia(() =>
+        // Started as after a login: the customer and the barber stored on the device as the login stores them.
+        static AppAvviata AvviaConCliente(int id_cliente = 1, int id_barbiere = 1) => AppAvviata.Avvia(() =>
         {
-            App.ID_ClienteNeutro = "1";
-            App.ID_Barbiere = id_barbiere;
+            Helpers.ScriviLeggiDatiLocali.ScriviID_ClienteNeutro(id_cliente).Wait();
+            Helpers.ScriviLeggiDatiLocali.ScriviID_Barbiere(id_barbiere).Wait();
         });
 
         // Opens a page of the home menu from the page the user sees, as the menu does.
@@ -66,7 +66,7 @@ namespace TeldeVex.Tests
         [Fact]
         public void SenzaDocumentiLaListaEVuota()
         {
-            using var app = AvviaConCliente(id_barbiere: "2");
+            using var app = AvviaConCliente(id_barbiere: 2);
             var vm = (GestioneDocumentiViewModel)ApriDalMenu<GestioneDocumenti>(app, "GestioneDocumenti").BindingContext;
 
             Assert.True(vm.ListaVuota);

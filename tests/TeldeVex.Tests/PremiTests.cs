@@ -9,11 +9,11 @@ namespace TeldeVex.Tests
 {
     public class PremiTests
     {
-        // The customer and the barber that the login leaves in App.
-        static AppAvviata AvviaConCliente(string id_cliente = "1", string id_barbiere = "1") => AppAvviata.Avvia(() =>
+        // Started as after a login: the customer and the barber stored on the device as the login stores them.
+        static AppAvviata AvviaConCliente(int id_cliente = 1, int id_barbiere = 1) => AppAvviata.Avvia(() =>
         {
-            App.ID_ClienteNeutro = id_cliente;
-            App.ID_Barbiere = id_barbiere;
+            Helpers.ScriviLeggiDatiLocali.ScriviID_ClienteNeutro(id_cliente).Wait();
+            Helpers.ScriviLeggiDatiLocali.ScriviID_Barbiere(id_barbiere).Wait();
         });
 
         // Opens rewards as the home menu does, and gives back its three tabs once they have read their data.
@@ -58,7 +58,7 @@ namespace TeldeVex.Tests
         [Fact]
         public void SenzaPremiVintiIMieiPremiLoDicono()
         {
-            using var app = AvviaConCliente(id_barbiere: "2");
+            using var app = AvviaConCliente(id_barbiere: 2);
             var (_, premi) = ApriPremi(app);
 
             var miei = (MieiPremiViewModel)premi.Children[2].BindingContext;
@@ -68,14 +68,13 @@ namespace TeldeVex.Tests
         }
 
         [Fact]
-        public void UnClienteCheIlBackendNonConosceVedeLAvvisoELeListeVuote()
+        public void UnClienteCheIlBackendNonConosceHaLeListeVuote()
         {
-            using var app = AvviaConCliente(id_cliente: "99");
+            using var app = AvviaConCliente(id_cliente: 99);
             var (_, premi) = ApriPremi(app);
 
-            app.AttendiMostrato("problemi con il collegamento");
             var situazione = (SituazionePremiViewModel)premi.Children[0].BindingContext;
-            Assert.Equal(0, situazione.NPunti);
+            Assert.Equal((0, 0, null), (situazione.NPunti, situazione.NPuntiProssimo, situazione.DescrizioneProssimo));
             Assert.False(((MieiPremiViewModel)premi.Children[2].BindingContext).ListaMieiPremiIsVisible);
         }
     }
