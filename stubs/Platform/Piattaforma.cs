@@ -63,6 +63,7 @@ namespace Platform
         public static void Collega(Application app)
         {
             app.DescendantAdded += (s, e) => Abilita(e.Element);
+            app.ModalPushed += (s, e) => Abilita(e.Modal);
             foreach (var elemento in app.Descendants())
                 Abilita(elemento);
         }

@@ -237,6 +237,8 @@ namespace Prism.Navigation
             {
                 parameters = parameters ?? new NavigationParameters();
                 var pagina = Contenuto(Pagina);
+                if (pagina.Parent is TabbedPage schede)
+                    pagina = schede;
                 if (pagina.Parent is NavigationPage np && np.Navigation.NavigationStack.Count > 1)
                     await np.PopAsync();
                 else
