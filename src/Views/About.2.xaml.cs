@@ -109,7 +109,7 @@ namespace TeldeVex.Views
                 HorizontalScrollBarVisibility = ScrollBarVisibility.Never,
                 SelectionMode = SelectionMode.None,
                 VerticalScrollBarVisibility = ScrollBarVisibility.Never,
-                ItemTemplate = new DataTemplate(LoadPersonaTemplate)
+                ItemTemplate = CreatePersonaTemplate()
             };
             people.SetBinding(ItemsView.ItemsSourceProperty, "PersoneInAzienda");
             content.Children.Add(people);
@@ -139,7 +139,7 @@ namespace TeldeVex.Views
                 HorizontalScrollBarVisibility = ScrollBarVisibility.Never,
                 SelectionMode = SelectionMode.None,
                 VerticalScrollBarVisibility = ScrollBarVisibility.Never,
-                ItemTemplate = new DataTemplate(LoadCreditsTemplate)
+                ItemTemplate = new DataTemplate(LoadCreditTemplate)
             };
             credits.SetBinding(ItemsView.ItemsSourceProperty, "CreditsToDisplay");
             creditsPanel.Children.Add(credits);
@@ -246,7 +246,8 @@ namespace TeldeVex.Views
 
         private static T Resource<T>(string key)
         {
-            return (T)Application.Current.Resources[key];
+            var value = Application.Current.Resources[key];
+            return value is OnPlatform<T> perPiattaforma ? perPiattaforma : (T)value;
         }
     }
 }

@@ -3,14 +3,12 @@ using FFImageLoading.Forms;
 using FFImageLoading.Svg.Forms;
 using TeldeVex.Helpers;
 using TeldeVex.Models;
-using TeldeVex.Services;
 using PanCakeView = Xamarin.Forms.PancakeView.PancakeView;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace TeldeVex.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Skip)]
     public partial class About : ContentPage
     {
         /// <summary>

@@ -6,13 +6,7 @@ using Xamarin.Forms.Xaml;
 
 namespace TeldeVex.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class About : ContentPage
     {
-        public About()
-        {
-            // Loads the XAML layout; named elements stay null until this runs.
-            InitializeComponent();
-        }
     }
 }

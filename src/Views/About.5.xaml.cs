@@ -64,9 +64,9 @@ namespace TeldeVex.Views
         /// </summary>
         private T FindResource<T>(string key)
         {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-                return (T)value;
-            return (T)Application.Current.Resources[key];
+            if (Resources == null || !Resources.TryGetValue(key, out var value))
+                value = Xamarin.Forms.Application.Current.Resources[key];
+            return value is OnPlatform<T> perPiattaforma ? perPiattaforma : (T)value;
         }
     }
 }

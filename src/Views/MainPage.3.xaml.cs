@@ -83,7 +83,7 @@ namespace TeldeVex.Views
                 // Uses the same drawer colour as the grid, so the label background blends into the
                 // row.
                 labelControl.BackgroundColor = (Color)FindResource("ColoreDrawerUc");
-                labelControl.FontFamily = (string)FindResource("HelveticaNeueThin");
+                labelControl.FontFamily = (OnPlatform<string>)FindResource("HelveticaNeueThin");
                 labelControl.SetValue(Label.FontSizeProperty,
                 (double)new FontSizeConverter().ConvertFromInvariantString("Medium"));
                 labelControl.TextColor = (Color)FindResource("ColoreTesto");

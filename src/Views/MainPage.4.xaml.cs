@@ -1,10 +1,7 @@
 using TeldeVex.Models;
 using TeldeVex.Resources;
-using TeldeVex.Services;
-using TeldeVex.View;
 using TeldeVex.ViewModels;
 using Xamarin.CommunityToolkit.Extensions;
-using Xamarin.CommunityToolkit.ValueConverters;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -26,7 +26,8 @@ namespace TeldeVex.Views
         public MainPage()
         {
             InitializeComponent();
-            var vmHome = BindingContext as HomeVm;
+            BindableLayout.SetItemTemplate(StackLayoutMenu, LoadDataTemplate());
+            var vmHome = BindingContext as MainPageViewModel;
             Execute = true;
 
             ImageNuovaPrenotazioneIsEnabled.IsEnabled = true;
@@ -45,7 +46,7 @@ namespace TeldeVex.Views
         }
         protected override void OnAppearing()
         {
-            var vm = BindingContext as HomeVm;
+            var vm = BindingContext as MainPageViewModel;
             base.OnAppearing();
         }
         protected override void OnDisappearing()
