@@ -58,6 +58,12 @@ namespace TeldeVex
             containerRegistry.RegisterForNavigation<NavigationPage>();
             // area: login
             // area: home
+            containerRegistry.RegisterForNavigation<Views.MainPage>();
+            containerRegistry.RegisterForNavigation<Views.About>();
+            containerRegistry.RegisterForNavigation<Views.Bacheca>();
+            containerRegistry.RegisterForNavigation<Views.ChatBot, ViewModels.ChatBotViewModel>();
+            containerRegistry.RegisterForNavigation<Views.FeedBack, ViewModels.FeedBackViewModel>();
+            containerRegistry.RegisterForNavigation<Views.PopUpAttivaNotifiche>();
             // area: booking
             // area: gestione
             // area: listini

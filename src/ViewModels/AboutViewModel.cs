@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Microsoft.AppCenter.Analytics;
 using Prism.Commands;
@@ -6,6 +7,7 @@ using Prism.Navigation;
 using Prism.Services.Dialogs;
 using TeldeVex.Models;
 using Xamarin.Essentials;
+using Xamarin.Forms;
 
 namespace TeldeVex.ViewModels
 {
@@ -54,22 +56,22 @@ namespace TeldeVex.ViewModels
         public DelegateCommand TokenCommand => new DelegateCommand(async () =>
             await Prism.PrismApplicationBase.Current.MainPage.DisplayAlert("Token", App.TokenFCM, "OK"));
 
-        public DelegateCommand SitoCommand => new DelegateCommand(async () => await Launcher.OpenAsync(App.IndirizzoSalonBackend));
-        public DelegateCommand FacebookCommand => new DelegateCommand(async () => await Launcher.OpenAsync("https://www.facebook.com"));
-        public DelegateCommand InstagramCommand => new DelegateCommand(async () => await Launcher.OpenAsync("https://www.instagram.com"));
+        public DelegateCommand SitoCommand => new DelegateCommand(() => Device.OpenUri(new Uri(App.IndirizzoSalonBackend)));
+        public DelegateCommand FacebookCommand => new DelegateCommand(() => Device.OpenUri(new Uri("https://www.facebook.com")));
+        public DelegateCommand InstagramCommand => new DelegateCommand(() => Device.OpenUri(new Uri("https://www.instagram.com")));
 
         public DelegateCommand LogOutCommand => new DelegateCommand(LogOut);
 
         private async void LogOut()
         {
             Analytics.TrackEvent("About | LogOut");
-            IsWaiting = true;
-            await Helpers.ScriviLeggiDatiLocali.ScriviID_Cliente("");
+            await Helpers.ScriviLeggiDatiLocali.ScriviID_Barbiere(0);
+            await Helpers.ScriviLeggiDatiLocali.ScriviID_Cliente(0);
             Preferences.Set("GiaLoggatoCliente", false);
             App.GiaLoggatoCliente = false;
+            App.ID_Barbiere = "";
             App.IDClienteCorrente = "";
-            IsWaiting = false;
-            await _navigationService.NavigateAsync("/FirstPage");
+            await _navigationService.NavigateAsync("/NavigationPage/FirstPage");
         }
     }
 }

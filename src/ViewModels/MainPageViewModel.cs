@@ -1,3 +1,4 @@
+using System;
 using System.Collections.ObjectModel;
 using Microsoft.AppCenter.Analytics;
 using Prism.Commands;
@@ -5,7 +6,6 @@ using Prism.Mvvm;
 using Prism.Navigation;
 using Prism.Services.Dialogs;
 using TeldeVex.Models;
-using Xamarin.Essentials;
 using Xamarin.Forms;
 
 namespace TeldeVex.ViewModels
@@ -26,8 +26,8 @@ namespace TeldeVex.ViewModels
         {
             _navigationService = navigationService;
             _dialogService = dialogService;
-            DefaultWidth = DeviceDisplay.MainDisplayInfo.Width / DeviceDisplay.MainDisplayInfo.Density;
-            DefaultHeight = DeviceDisplay.MainDisplayInfo.Height / DeviceDisplay.MainDisplayInfo.Density;
+            DefaultWidth = Device.Info.ScaledScreenSize.Width;
+            DefaultHeight = Device.Info.ScaledScreenSize.Height;
             ListaMenu = new ObservableCollection<MenuDrawer>
             {
                 Voce("Prenota", "Prenota"),
@@ -134,8 +134,8 @@ namespace TeldeVex.ViewModels
 
         public DelegateCommand ApriPopupSocialCommand => new DelegateCommand(() => IsVisiblePopupSocial = true);
         public DelegateCommand ChiudiPopupSocialCommand => new DelegateCommand(() => IsVisiblePopupSocial = false);
-        public DelegateCommand FacebookCommand => new DelegateCommand(async () => await Launcher.OpenAsync("https://www.facebook.com"));
-        public DelegateCommand InstagramCommand => new DelegateCommand(async () => await Launcher.OpenAsync("https://www.instagram.com"));
+        public DelegateCommand FacebookCommand => new DelegateCommand(() => Device.OpenUri(new Uri("https://www.facebook.com")));
+        public DelegateCommand InstagramCommand => new DelegateCommand(() => Device.OpenUri(new Uri("https://www.instagram.com")));
 
         /// <summary>
         /// Opens a page by its registered name; a name that is not registered leaves the home shown.

@@ -5,6 +5,22 @@ namespace Backend
     {
         public static void MapHome(WebApplication app, Stato stato)
         {
+            // {id_barbiere} -> the barber's board, as HTML; "" when the barber has none.
+            app.Funzione(stato, "LeggiBacheca", richiesta =>
+            {
+                return stato.Bacheche.TryGetValue(richiesta.Numero("id_barbiere"), out var html) ? html : "";
+            });
+
+            // {id_cliente, tipo, testo} -> "OK" once the message is kept, "KO" when the text is empty.
+            app.Funzione(stato, "InviaFeedBack", richiesta =>
+            {
+                if (richiesta.Valore("testo") == "")
+                {
+                    return "KO";
+                }
+                stato.FeedBack.Add(new Dictionary<string, string>(richiesta));
+                return "OK";
+            });
         }
     }
 }
