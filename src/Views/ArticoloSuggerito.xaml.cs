@@ -1,4 +1,3 @@
-using TeldeVex.Enum;
 
 using TeldeVex.Models;
 

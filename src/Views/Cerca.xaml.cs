@@ -1,12 +1,9 @@
 using TeldeVex.Helpers;
 using TeldeVex.Models;
-using TeldeVex.Services;
 using PanCakeView = Xamarin.Forms.PancakeView.PancakeView;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Linq;
-using Syncfusion.XForms.PopupLayout;
-using TeldeVex.Views.Popups;
 using FFImageLoading;
 
 namespace TeldeVex.Views

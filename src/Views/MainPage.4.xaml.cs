@@ -1,7 +1,6 @@
 using TeldeVex.Models;
 using TeldeVex.Resources;
 using TeldeVex.ViewModels;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

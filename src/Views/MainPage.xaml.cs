@@ -1,17 +1,11 @@
 using FFImageLoading.Svg.Forms;
-using TeldeVex.Utils;
-using TeldeVex.Utils.Helpers;
 using TeldeVex.ViewModels;
 using System;
 using Syncfusion.SfCarousel.XForms;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Plugin.Calendars.Abstractions;
-using TeldeVex.Utils.Common;
 using TeldeVex.UserControls;
-using Plugin.Calendars;
 
 namespace TeldeVex.Views
 {
