@@ -59,7 +59,7 @@ namespace TeldeVex
             // area: login
             // area: home
             containerRegistry.RegisterForNavigation<Views.MainPage>();
-            containerRegistry.RegisterForNavigation<Views.About>();
+            containerRegistry.RegisterForNavigation<Views.About, ViewModels.AboutViewModel>();
             containerRegistry.RegisterForNavigation<Views.Bacheca>();
             containerRegistry.RegisterForNavigation<Views.ChatBot, ViewModels.ChatBotViewModel>();
             containerRegistry.RegisterForNavigation<Views.FeedBack, ViewModels.FeedBackViewModel>();

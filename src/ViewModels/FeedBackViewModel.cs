@@ -33,6 +33,7 @@ namespace TeldeVex.ViewModels
         {
             _navigationService = navigationService;
             _dialogService = dialogService;
+            ActionCommand = new DelegateCommand(Invia, () => !string.IsNullOrEmpty(Testo));
         }
 
         public bool IsWaiting
@@ -56,14 +57,21 @@ namespace TeldeVex.ViewModels
         public string Testo
         {
             get { return this._testo; }
-            set { SetProperty(ref this._testo, value); }
+            set
+            {
+                SetProperty(ref this._testo, value);
+                ActionCommand.RaiseCanExecuteChanged();
+            }
         }
 
         public DelegateCommand BackCommand => new DelegateCommand(async () => await _navigationService.GoBackAsync());
 
         public DelegateCommand SegmentChangedCommand => new DelegateCommand(() => DescrizioneEtichetta = Descrizioni[SelectedSegment]);
 
-        public DelegateCommand ActionCommand => new DelegateCommand(Invia);
+        /// <summary>
+        /// An empty text cannot be sent.
+        /// </summary>
+        public DelegateCommand ActionCommand { get; }
 
         private async void Invia()
         {

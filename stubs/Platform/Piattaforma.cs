@@ -85,7 +85,28 @@ namespace Platform
 
             public Ticker CreateTicker() => new TickerFermo();
 
-            public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
+            // A phone loads every assembly the app ships at start, and XAML looks its xmlns up among them once:
+            // here they are loaded on first use, so the ones the loaded assemblies reference are loaded too.
+            public Assembly[] GetAssemblies()
+            {
+                var assembly = new List<Assembly>(AppDomain.CurrentDomain.GetAssemblies());
+                for (int i = 0; i < assembly.Count; i++)
+                {
+                    foreach (var nome in assembly[i].GetReferencedAssemblies())
+                    {
+                        if (assembly.Exists(a => a.GetName().Name == nome.Name))
+                            continue;
+                        try
+                        {
+                            assembly.Add(Assembly.Load(nome));
+                        }
+                        catch (Exception)
+                        {
+                        }
+                    }
+                }
+                return assembly.ToArray();
+            }
 
             public string GetHash(string input) => Hash(input);
 
@@ -114,7 +135,8 @@ namespace Platform
 
             public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => new System.Net.Http.HttpClient().GetStreamAsync(uri);
 
-            public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+            // The app's private storage (UriImageSource keeps its cache there): a folder of the temporary directory.
+            public IIsolatedStorageFile GetUserStoreForApplication() => new Archivio(Path.Combine(Path.GetTempPath(), "TeldeVex.Archivio"));
 
             public void OpenUriAction(Uri uri) => Mostrato("OpenUri: " + uri);
 
@@ -135,6 +157,32 @@ namespace Platform
             }
 
             public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(new Size(100, 40));
+        }
+
+        class Archivio : IIsolatedStorageFile
+        {
+            readonly string _radice;
+
+            public Archivio(string radice)
+            {
+                _radice = radice;
+                Directory.CreateDirectory(radice);
+            }
+
+            string Percorso(string nome) => Path.Combine(_radice, nome);
+
+            public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Percorso(path)));
+
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Percorso(path)));
+
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Percorso(path)));
+
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Percorso(path))));
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) =>
+                Task.FromResult<Stream>(new FileStream(Percorso(path), mode, access, share));
         }
 
         /// <summary>No display refreshes here: animations jump to their end.</summary>

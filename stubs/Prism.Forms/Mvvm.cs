@@ -64,7 +64,7 @@ namespace Prism.Mvvm
             if (PrismApplicationBase.ViewModelPerVista.TryGetValue(viewType, out var registrato) && registrato != null)
                 return registrato;
             var nome = viewType.FullName.Replace(".Views.", ".ViewModels.");
-            return viewType.Assembly.GetType(nome + "ViewModel") ?? viewType.Assembly.GetType(nome);
+            return viewType.Assembly.GetType(nome + "ViewModel") ?? (nome == viewType.FullName ? null : viewType.Assembly.GetType(nome));
         }
 
         static void Autowire(Element view)
