@@ -56,6 +56,23 @@ namespace Platform
             });
         }
 
+        /// <summary>
+        /// Shows the app as the phone's renderers do: every page and view of it, now and as it is added, is given its platform,
+        /// which lets its alerts, sheets and prompts through.
+        /// </summary>
+        public static void Collega(Application app)
+        {
+            app.DescendantAdded += (s, e) => Abilita(e.Element);
+            foreach (var elemento in app.Descendants())
+                Abilita(elemento);
+        }
+
+        static void Abilita(Element elemento)
+        {
+            if (elemento is VisualElement vista)
+                vista.IsPlatformEnabled = true;
+        }
+
         class InfoDispositivo : DeviceInfo
         {
             public override Size PixelScreenSize => new Size(1080, 1920);
@@ -135,8 +152,7 @@ namespace Platform
 
             public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => new System.Net.Http.HttpClient().GetStreamAsync(uri);
 
-            // The app's private storage (UriImageSource keeps its cache there): a folder of the temporary directory.
-            public IIsolatedStorageFile GetUserStoreForApplication() => new Archivio(Path.Combine(Path.GetTempPath(), "TeldeVex.Archivio"));
+            public IIsolatedStorageFile GetUserStoreForApplication() => new ArchivioUtente();
 
             public void OpenUriAction(Uri uri) => Mostrato("OpenUri: " + uri);
 
@@ -159,17 +175,12 @@ namespace Platform
             public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(new Size(100, 40));
         }
 
-        class Archivio : IIsolatedStorageFile
+        /// <summary>The app's own storage, a folder under the machine's temp folder.</summary>
+        class ArchivioUtente : IIsolatedStorageFile
         {
-            readonly string _radice;
+            static readonly string Radice = Path.Combine(Path.GetTempPath(), "TeldeVex-" + System.Diagnostics.Process.GetCurrentProcess().Id);
 
-            public Archivio(string radice)
-            {
-                _radice = radice;
-                Directory.CreateDirectory(radice);
-            }
-
-            string Percorso(string nome) => Path.Combine(_radice, nome);
+            static string Percorso(string path) => Path.Combine(Radice, path);
 
             public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Percorso(path)));
 
@@ -181,8 +192,11 @@ namespace Platform
 
             public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
 
-            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) =>
-                Task.FromResult<Stream>(new FileStream(Percorso(path), mode, access, share));
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(Percorso(path)));
+                return Task.FromResult<Stream>(new FileStream(Percorso(path), mode, access, share));
+            }
         }
 
         /// <summary>No display refreshes here: animations jump to their end.</summary>

@@ -45,8 +45,10 @@ namespace TeldeVex.Tests
                 lock (avviata.Mostrati)
                     avviata.Mostrati.Add(testo);
             };
+            Xamarin.Essentials.Preferences.Clear();
             primaDellAvvio?.Invoke();
             avviata.App = new App();
+            Piattaforma.Collega(avviata.App);
             return avviata;
         }
 
