@@ -16,7 +16,7 @@ namespace TeldeVex.ViewModels
 {
     /// <summary>
     /// Feedback to the app's maker: a kind (suggestion, problem, question) and a text, sent to the
-    /// backend. The page keeps "Invia" off while the text is empty.
+    /// backend. "Invia" stays off while the text is empty.
     /// </summary>
     public class FeedBackViewModel : BindableBase
     {
