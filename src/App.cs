@@ -36,6 +36,12 @@ namespace TeldeVex
         public static string UriImmagineDiBase { get; set; } = "resource://TeldeVex.Resources.";
         public static string TokenFCM { get; set; }
 
+        /// <summary>Push notifications belong to the phone (a stand-in here): the device token of the logged-in customer is kept.</summary>
+        public static void AddDeviceUser(string token)
+        {
+            Xamarin.Essentials.Preferences.Set("TokenFCM", token);
+        }
+
         // statics: home
 
         // statics: booking
@@ -57,6 +63,11 @@ namespace TeldeVex
         {
             containerRegistry.RegisterForNavigation<NavigationPage>();
             // area: login
+            containerRegistry.RegisterForNavigation<Views.FirstPage>();
+            containerRegistry.RegisterForNavigation<Views.CondizioniGenerali>();
+            containerRegistry.RegisterForNavigation<Views.Privacy>();
+            containerRegistry.RegisterForNavigation<Views.AggiungiIscrizioneServizio>();
+            containerRegistry.RegisterDialog<Views.DialogPrefissi, ViewModels.DialogPrefissiViewModel>();
             // area: home
             containerRegistry.RegisterForNavigation<Views.MainPage>();
             containerRegistry.RegisterForNavigation<Views.About, ViewModels.AboutViewModel>();
@@ -67,6 +78,12 @@ namespace TeldeVex
             // area: booking
             // area: gestione
             // area: listini
+            containerRegistry.RegisterForNavigation<Views.ListinoPrestazioni>();
+            containerRegistry.RegisterForNavigation<Views.DettaglioPrestazione>();
+            containerRegistry.RegisterForNavigation<Views.Galleria>();
+            containerRegistry.RegisterForNavigation<Views.ListinoArticoli>();
+            containerRegistry.RegisterForNavigation<Views.Carrello>();
+            containerRegistry.RegisterForNavigation<Views.ProfiloDestinatario>();
             // area: documenti
             // area: premi
         }
@@ -75,7 +92,19 @@ namespace TeldeVex
         {
             // area: theme
             Resources.MergedDictionaries.Add(new ThemeResources.BarbiereTheme());
-            await NavigationService.NavigateAsync("NavigationPage/FirstPage");
+            // Logged in: the login stored the customer's barber (FirstPageViewModel.LoginCommandExe).
+            int idBarbiere = await Helpers.ScriviLeggiDatiLocali.LeggiID_Barbiere();
+            if (idBarbiere > 0)
+            {
+                ID_Barbiere = idBarbiere.ToString();
+                ID_ClienteNeutro = await Helpers.ScriviLeggiDatiLocali.LeggiID_ClienteNeutro();
+                IDClienteCorrente = (await Helpers.ScriviLeggiDatiLocali.LeggiID_Cliente()).ToString();
+                await NavigationService.NavigateAsync("NavigationPage/MainPage");
+            }
+            else
+            {
+                await NavigationService.NavigateAsync("NavigationPage/FirstPage");
+            }
         }
     }
 }
