@@ -79,7 +79,7 @@ namespace TeldeVex.ViewModels
 
                     var info = new Dictionary<string, string>
                         {
-                            { "id_barbiere", (await Helpers.ScriviLeggiDatiLocali.LeggiID_Barbiere()).ToString() }
+                            { "id_barbiere", App.ID_Barbiere }
                         };
                     var json = JsonConvert.SerializeObject(info);
                     var content = new StringContent(json, Encoding.UTF8, "application/json");
