@@ -69,6 +69,12 @@ namespace TeldeVex
             containerRegistry.RegisterForNavigation<Views.AggiungiIscrizioneServizio>();
             containerRegistry.RegisterDialog<Views.DialogPrefissi, ViewModels.DialogPrefissiViewModel>();
             // area: home
+            containerRegistry.RegisterForNavigation<Views.MainPage>();
+            containerRegistry.RegisterForNavigation<Views.About, ViewModels.AboutViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Bacheca>();
+            containerRegistry.RegisterForNavigation<Views.ChatBot, ViewModels.ChatBotViewModel>();
+            containerRegistry.RegisterForNavigation<Views.FeedBack, ViewModels.FeedBackViewModel>();
+            containerRegistry.RegisterForNavigation<Views.PopUpAttivaNotifiche>();
             // area: booking
             // area: gestione
             // area: listini
