@@ -63,6 +63,7 @@ namespace Platform
         public static void Collega(Application app)
         {
             app.DescendantAdded += (s, e) => Abilita(e.Element);
+            app.ModalPushed += (s, e) => Abilita(e.Modal);
             foreach (var elemento in app.Descendants())
                 Abilita(elemento);
         }
@@ -102,7 +103,28 @@ namespace Platform
 
             public Ticker CreateTicker() => new TickerFermo();
 
-            public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
+            // A phone loads every assembly the app ships at start, and XAML looks its xmlns up among them once:
+            // here they are loaded on first use, so the ones the loaded assemblies reference are loaded too.
+            public Assembly[] GetAssemblies()
+            {
+                var assembly = new List<Assembly>(AppDomain.CurrentDomain.GetAssemblies());
+                for (int i = 0; i < assembly.Count; i++)
+                {
+                    foreach (var nome in assembly[i].GetReferencedAssemblies())
+                    {
+                        if (assembly.Exists(a => a.GetName().Name == nome.Name))
+                            continue;
+                        try
+                        {
+                            assembly.Add(Assembly.Load(nome));
+                        }
+                        catch (Exception)
+                        {
+                        }
+                    }
+                }
+                return assembly.ToArray();
+            }
 
             public string GetHash(string input) => Hash(input);
 
