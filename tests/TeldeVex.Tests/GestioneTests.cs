@@ -4,6 +4,7 @@ using System.Linq;
 using FFImageLoading.Svg.Forms;
 using Newtonsoft.Json.Linq;
 using Platform;
+using TeldeVex.Helpers;
 using Prism.Navigation;
 using TeldeVex.Models;
 using TeldeVex.ViewModels;
@@ -17,16 +18,26 @@ namespace TeldeVex.Tests
     public class GestioneTests
     {
         // The seed's customer 1 at barber 1 has two bookings: "Taglio" tomorrow at 10:00 on Poltrona 1 (ID 1), and
-        // "Barba" today at 12:30 on Poltrona 2 (ID 2), which is locked.
-        static AppAvviata Avvia(string cliente = "1") => AppAvviata.Avvia(() =>
+        // "Barba" today at 12:30 on Poltrona 2 (ID 2), which is locked. Started as after a login, on the home page.
+        static AppAvviata Avvia(int cliente = 1) => AppAvviata.Avvia(() =>
         {
-            App.ID_Barbiere = "1";
-            App.ID_ClienteNeutro = cliente;
+            ScriviLeggiDatiLocali.ScriviID_ClienteNeutro(cliente).Wait();
+            ScriviLeggiDatiLocali.ScriviID_Barbiere(1).Wait();
         });
+
+        /// <summary>A tap as the phone delivers it: a disabled view gets none.</summary>
+        static void Tocca(View vista)
+        {
+            if (!vista.IsEnabled)
+                return;
+            foreach (var tocco in vista.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
+                tocco.SendTapped(vista);
+        }
 
         static GestionePrenotazioni ApriLeMiePrenotazioni(AppAvviata app)
         {
-            new PageNavigationService(app.PaginaCorrente).NavigateAsync("GestionePrenotazioni").Wait();
+            var home = app.AttendiPagina<MainPage>();
+            Tocca(home.FindByName<StackLayout>("StackLayoutMenu").Children.First(r => ((MenuDrawer)r.BindingContext).Pagina == "GestionePrenotazioni"));
             var pagina = app.AttendiPagina<GestionePrenotazioni>();
             app.Attendi(() => Vm(pagina).IsWaiting, attesa => !attesa);
             return pagina;
@@ -87,7 +98,7 @@ namespace TeldeVex.Tests
         [Fact]
         public void SenzaPrenotazioniSiVedeIlMessaggio()
         {
-            using var app = Avvia(cliente: "2");
+            using var app = Avvia(cliente: 2);
             var pagina = ApriLeMiePrenotazioni(app);
 
             Assert.True(Vm(pagina).ListaVuota);
@@ -157,15 +168,9 @@ namespace TeldeVex.Tests
             try
             {
                 var piu = app.Trova<SvgCachedImage>("NuovaPrenotazioneDaGestionePrenotazioni");
-                // Two quick taps, as the phone delivers them to an enabled view.
-                for (int tocco = 0; tocco < 2; tocco++)
-                {
-                    if (piu.IsEnabled)
-                    {
-                        foreach (var riconoscitore in piu.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
-                            riconoscitore.SendTapped(piu);
-                    }
-                }
+                // Two quick taps.
+                Tocca(piu);
+                Tocca(piu);
 
                 // Until the booking flow is registered, its navigation fails and is reported here.
                 System.Threading.Thread.Sleep(200);
