@@ -185,6 +185,8 @@ namespace Prism.Navigation
                         parametriSegmento.Add(p.Key, p.Value);
                     var pagina = PrismApplicationBase.CreaPagina(parti[0]);
                     nuove.Add(pagina);
+                    if (!(pagina is NavigationPage))
+                        await Inizializza(pagina, parametriSegmento);
                     if (radice == null && assoluta)
                         Application.Current.MainPage = radice = pagina;
                     if (contenitore != null)
@@ -204,7 +206,7 @@ namespace Prism.Navigation
                 if (precedente?.BindingContext is INavigatedAware uscita)
                     uscita.OnNavigatedFrom(parameters);
                 foreach (var pagina in nuove.Where(p => !(p is NavigationPage)))
-                    await Avvisa(pagina, (INavigationParameters)pagina.GetValue(ParametriProperty), true);
+                    Avvisa(pagina, (INavigationParameters)pagina.GetValue(ParametriProperty));
                 return new NavigationResult { Success = true };
             }
             catch (Exception e)
@@ -216,17 +218,22 @@ namespace Prism.Navigation
 
         static readonly BindableProperty ParametriProperty = BindableProperty.CreateAttached("Parametri", typeof(INavigationParameters), typeof(PageNavigationService), null);
 
-        static async Task Avvisa(Page pagina, INavigationParameters parametri, bool nuova)
+        /// <summary>The new page and its view model are initialized before the page is shown.</summary>
+        static async Task Inizializza(Page pagina, INavigationParameters parametri)
         {
             foreach (var destinatario in new object[] { pagina, pagina.BindingContext }.Distinct())
             {
-                if (nuova && destinatario is IInitialize i)
+                if (destinatario is IInitialize i)
                     i.Initialize(parametri);
-                if (nuova && destinatario is IInitializeAsync ia)
+                if (destinatario is IInitializeAsync ia)
                     await ia.InitializeAsync(parametri);
-                if (destinatario is INavigatedAware na)
-                    na.OnNavigatedTo(parametri);
             }
+        }
+
+        static void Avvisa(Page pagina, INavigationParameters parametri)
+        {
+            foreach (var destinatario in new object[] { pagina, pagina.BindingContext }.Distinct())
+                (destinatario as INavigatedAware)?.OnNavigatedTo(parametri);
         }
 
         public Task<INavigationResult> GoBackAsync() => GoBackAsync(null);
@@ -244,7 +251,7 @@ namespace Prism.Navigation
                 else
                     await Application.Current.MainPage.Navigation.PopModalAsync();
                 (pagina.BindingContext as INavigatedAware)?.OnNavigatedFrom(parameters);
-                await Avvisa(PaginaInCima(Application.Current.MainPage), parameters, false);
+                Avvisa(PaginaInCima(Application.Current.MainPage), parameters);
                 return new NavigationResult { Success = true };
             }
             catch (Exception e)
@@ -260,7 +267,7 @@ namespace Prism.Navigation
             {
                 var pagina = Contenuto(Pagina);
                 await pagina.Navigation.PopToRootAsync();
-                await Avvisa(PaginaInCima(Application.Current.MainPage), new NavigationParameters(), false);
+                Avvisa(PaginaInCima(Application.Current.MainPage), new NavigationParameters());
                 return new NavigationResult { Success = true };
             }
             catch (Exception e)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using Backend;
@@ -29,9 +30,17 @@ namespace TeldeVex.Tests
 
         public List<string> Mostrati { get; } = new List<string>();
 
+        static readonly Dictionary<FieldInfo, object> StaticiIniziali = typeof(App).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+            .Where(c => !c.IsLiteral && !c.IsInitOnly).ToDictionary(c => c, c => c.GetValue(null));
+
         public static AppAvviata Avvia(Action primaDellAvvio = null)
         {
             var avviata = new AppAvviata();
+            // A phone starts each app in a new process: the statics of the previous start are reset, the cache emptied.
+            foreach (var campo in StaticiIniziali)
+                campo.Key.SetValue(null, campo.Value);
+            if (!string.IsNullOrEmpty(MonkeyCache.FileStore.Barrel.ApplicationId))
+                MonkeyCache.FileStore.Barrel.Current.EmptyAll();
             avviata.Backend = Server.Crea("http://127.0.0.1:0");
             avviata.Backend.StartAsync().GetAwaiter().GetResult();
             avviata.IndirizzoBackend = avviata.Backend.Urls.First();
