@@ -292,7 +292,7 @@ namespace TeldeVex.Tests
         }
 
         [Fact]
-        public void CondizioniGeneraliEPrivacy()
+        public void CondizioniGeneraliPrivacyEListinoDelBarbiere()
         {
             using var app = AvviaSenzaLogin();
             ((TapGestureRecognizer)app.Trova<Label>("LinkCondizioniGenerali").GestureRecognizers[0]).Command.Execute(null);
@@ -302,6 +302,12 @@ namespace TeldeVex.Tests
 
             ((TapGestureRecognizer)app.Trova<Label>("LinkPrivacy").GestureRecognizers[0]).Command.Execute(null);
             app.AttendiPagina<Privacy>();
+            app.PaginaCorrente.Navigation.PopAsync();
+            app.AttendiPagina<FirstPage>();
+
+            Tocca(app, "BottoneListino");
+            var listino = (ListinoPrestazioniViewModel)app.AttendiPagina<ListinoPrestazioni>().BindingContext;
+            app.Attendi(() => listino.ListaDaVisualizzare, lista => lista != null && lista.Any(p => p.Descrizione == "Taglio"));
         }
     }
 }
