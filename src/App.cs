@@ -69,6 +69,12 @@ namespace TeldeVex
             containerRegistry.RegisterForNavigation<Views.AggiungiIscrizioneServizio>();
             containerRegistry.RegisterDialog<Views.DialogPrefissi, ViewModels.DialogPrefissiViewModel>();
             // area: home
+            containerRegistry.RegisterForNavigation<Views.MainPage>();
+            containerRegistry.RegisterForNavigation<Views.About, ViewModels.AboutViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Bacheca>();
+            containerRegistry.RegisterForNavigation<Views.ChatBot, ViewModels.ChatBotViewModel>();
+            containerRegistry.RegisterForNavigation<Views.FeedBack, ViewModels.FeedBackViewModel>();
+            containerRegistry.RegisterForNavigation<Views.PopUpAttivaNotifiche>();
             // area: booking
             // area: gestione
             // area: listini
@@ -79,7 +85,11 @@ namespace TeldeVex
             containerRegistry.RegisterForNavigation<Views.Carrello>();
             containerRegistry.RegisterForNavigation<Views.ProfiloDestinatario>();
             // area: documenti
+            containerRegistry.RegisterForNavigation<Views.GestioneDocumenti>();
+            containerRegistry.RegisterForNavigation<Views.DettaglioDocumento>();
+            containerRegistry.RegisterForNavigation<Views.MieiDocumenti>();
             // area: premi
+            containerRegistry.RegisterForNavigation<Views.Premi>();
         }
 
         protected override async void OnInitialized()
