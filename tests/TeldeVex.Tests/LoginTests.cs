@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Plugin.Fingerprint;
-using Prism.Navigation;
 using TeldeVex.Helpers;
 using TeldeVex.Renderers;
 using TeldeVex.Resources;
@@ -45,21 +44,10 @@ namespace TeldeVex.Tests
         static string PasswordDi(AppAvviata app, string email) =>
             app.ChiamaBackend("VerificaEmail", new Dictionary<string, string> { { "email", email } });
 
-        /// <summary>MainPage is shown, or (while MainPage is not in the build) navigation to it was asked for.</summary>
-        static void AttendiMainPage(AppAvviata app, List<string> errori) =>
-            app.Attendi(() => app.PaginaCorrente.GetType().Name == "MainPage" || errori.Any(e => e.Contains("MainPage")), v => v);
-
-        static List<string> RegistraErrori()
-        {
-            var errori = new List<string>();
-            PageNavigationService.Errore = e => { lock (errori) errori.Add(e.Message); };
-            return errori;
-        }
 
         [Fact]
         public void LoginConCellulareEPin()
         {
-            var errori = RegistraErrori();
             using (var app = AvviaSenzaLogin())
             {
                 Scrivi(app, "EntryPassword", "123456");
@@ -74,24 +62,22 @@ namespace TeldeVex.Tests
 
                 Scrivi(app, "EntryPassword", "123456");
                 Tocca(app, "BottoneLogin");
-                AttendiMainPage(app, errori);
+                app.AttendiPagina<MainPage>();
                 Assert.Equal(("1", "1", "101"), (App.ID_Barbiere, App.ID_ClienteNeutro, App.IDClienteCorrente));
             }
 
             // A new start on the same device (the fixture starts with empty preferences: the barber the login kept is put back).
             int idBarbiere = ScriviLeggiDatiLocali.LeggiID_Barbiere().Result;
             Assert.Equal(1, idBarbiere);
-            errori.Clear();
             using (var app = AppAvviata.Avvia(() => ScriviLeggiDatiLocali.ScriviID_Barbiere(idBarbiere)))
             {
-                AttendiMainPage(app, errori);
+                app.AttendiPagina<MainPage>();
             }
         }
 
         [Fact]
         public void LoginDiUnClienteSenzaBarbiereLoAssociaAlBarbiereDellApp()
         {
-            var errori = RegistraErrori();
             using var app = AvviaSenzaLogin();
             app.ChiamaBackend("CreaClienteNeutro", new Dictionary<string, string>
             {
@@ -101,7 +87,7 @@ namespace TeldeVex.Tests
             Scrivi(app, "EntryPassword", PasswordDi(app, "anna@example.com"));
             Tocca(app, "BottoneLogin");
 
-            AttendiMainPage(app, errori);
+            app.AttendiPagina<MainPage>();
             Assert.Equal(("1", "2", "102"), (App.ID_Barbiere, App.ID_ClienteNeutro, App.IDClienteCorrente));
             Assert.Equal("Barberia Modello", Settings.NomeBarbiere);
         }
@@ -202,7 +188,6 @@ namespace TeldeVex.Tests
         [Fact]
         public void LoginConTouchIdEICredenzialiSalvate()
         {
-            var errori = RegistraErrori();
             try
             {
                 using var app = AvviaSenzaLogin(() =>
@@ -215,7 +200,7 @@ namespace TeldeVex.Tests
                 var bottone = app.Attendi(() => app.Trova<Button>("BottoneID"), b => b.IsVisible);
                 Assert.Equal("TouchID", bottone.Text);
                 bottone.SendClicked();
-                AttendiMainPage(app, errori);
+                app.AttendiPagina<MainPage>();
             }
             finally
             {
@@ -248,7 +233,6 @@ namespace TeldeVex.Tests
         [Fact]
         public void AccessoConGoogle()
         {
-            var errori = RegistraErrori();
             try
             {
                 using var app = AvviaSenzaLogin(() => WebAuthenticator.Result = new WebAuthenticatorResult(new Dictionary<string, string>
@@ -256,7 +240,7 @@ namespace TeldeVex.Tests
                     { "email", "mario.rossi%40example.com" }, { "givenName", "Mario" }, { "surName", "Rossi" }
                 }));
                 Tocca(app, "BottoneGoogle");
-                AttendiMainPage(app, errori);
+                app.AttendiPagina<MainPage>();
                 Assert.EndsWith("Google|1", Uri.UnescapeDataString(WebAuthenticator.LastUrl.ToString()));
             }
             finally
