@@ -50,6 +50,7 @@ namespace TeldeVex.Tests
         {
             using (var app = AvviaSenzaLogin())
             {
+                Assert.False(((View)app.Trova<Button>("BottoneID").Parent).IsVisible);
                 Scrivi(app, "EntryPassword", "123456");
                 Tocca(app, "BottoneLogin");
                 app.AttendiMostrato(Alert(AppResources.AlertLoginClienteWithTouch, AppResources.AlertMsgCellularePresente));
@@ -197,8 +198,8 @@ namespace TeldeVex.Tests
                     ScriviLeggiDatiLocali.ScriviNCellulare("3331234567");
                     ScriviLeggiDatiLocali.ScriviPassword("123456");
                 });
-                var bottone = app.Attendi(() => app.Trova<Button>("BottoneID"), b => b.IsVisible);
-                Assert.Equal("TouchID", bottone.Text);
+                var bottone = app.Attendi(() => app.Trova<Button>("BottoneID"), b => b.Text == "TouchID");
+                Assert.True(((View)bottone.Parent).IsVisible);
                 bottone.SendClicked();
                 app.AttendiPagina<MainPage>();
             }
@@ -220,7 +221,7 @@ namespace TeldeVex.Tests
                     ScriviLeggiDatiLocali.ScriviNCellulare("3331234567");
                     ScriviLeggiDatiLocali.ScriviPassword("123456");
                 });
-                app.Attendi(() => app.Trova<Button>("BottoneID"), b => b.IsVisible).SendClicked();
+                app.Attendi(() => app.Trova<Button>("BottoneID"), b => b.Text == "TouchID").SendClicked();
                 app.AttendiMostrato(Alert(AppResources.AlertLoginClienteWithTouch, AppResources.AlertMsgInvalidAuth));
                 Assert.Equal(0, ScriviLeggiDatiLocali.LeggiID_Barbiere().Result);
             }
