@@ -120,8 +120,7 @@ namespace TeldeVex.Tests
             app.AttendiMostrato(Alert(AppResources.Registrazione, AppResources.RegistrazioneVerifica));
 
             app.Attendi(() => app.PaginaCorrente, p => p is FirstPage && p != primaPagina);
-            Assert.Equal("3339876543", app.Trova<Entry>("EntryNCellulare").Text);
-            Assert.Equal("+39", app.Trova<Button>("BottonePrefisso").Text);
+            app.Attendi(() => (app.Trova<Entry>("EntryNCellulare").Text, app.Trova<Button>("BottonePrefisso").Text), campi => campi == ("3339876543", "+39"));
             Assert.Matches("^[0-9]{6}$", PasswordDi(app, "luigi.verdi@example.com"));
         }
 
@@ -168,7 +167,7 @@ namespace TeldeVex.Tests
         public void SceltaDelPrefisso()
         {
             using var app = AvviaSenzaLogin();
-            Assert.Equal("+39", app.Trova<Button>("BottonePrefisso").Text);
+            app.Attendi(() => app.Trova<Button>("BottonePrefisso").Text, prefisso => prefisso == "+39");
             Tocca(app, "BottonePrefisso");
 
             var dialogo = app.Attendi(() => (app.PaginaCorrente as ContentPage)?.Content, c => c is DialogPrefissi);
@@ -176,8 +175,7 @@ namespace TeldeVex.Tests
             var viewModel = (DialogPrefissiViewModel)dialogo.BindingContext;
             viewModel.SelectItemCommand.Execute(Assert.Single(viewModel.ListaPrefissi));
 
-            app.AttendiPagina<FirstPage>();
-            Assert.Equal("+33", app.Trova<Button>("BottonePrefisso").Text);
+            app.Attendi(() => app.Trova<Button>("BottonePrefisso").Text, prefisso => prefisso == "+33");
 
             Tocca(app, "BottonePrefisso");
             dialogo = app.Attendi(() => (app.PaginaCorrente as ContentPage)?.Content, c => c is DialogPrefissi);
