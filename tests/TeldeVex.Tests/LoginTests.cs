@@ -155,6 +155,18 @@ namespace TeldeVex.Tests
         }
 
         [Fact]
+        public void RecuperoPasswordDiUnNumeroConfermatoChiedeLEmail()
+        {
+            using var app = AvviaSenzaLogin();
+            Platform.Piattaforma.RispostaPrompt = richiesta => "mario.rossi@example.com";
+            Scrivi(app, "EntryNCellulare", "3331234567");
+            Tocca(app, "BottoneRecuperaPassword");
+
+            app.AttendiMostrato("Prompt: " + AppResources.RecuperoPasswordCliente);
+            app.AttendiMostrato(Alert(AppResources.RecuperoPasswordCliente, AppResources.AlertMsgRecuperoPswConEmail));
+        }
+
+        [Fact]
         public void RecuperoPasswordDiUnNumeroSconosciuto()
         {
             using var app = AvviaSenzaLogin();
