@@ -111,7 +111,7 @@ namespace TeldeVex.ViewModels
             if (NCellulare == null)
             {
                 await Application.Current.MainPage.DisplayAlert(AppResources.AlertRecuperaPassword, AppResources.AlertMsgCellularePresente, AppResources.AlertOK);
-                ShakeCommandP.Execute(null);
+                ShakeCommandC.Execute(null);
                 ControlloCampi = false;
             }
             else
