@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Plugin.Fingerprint;
-using Prism.Navigation;
 using TeldeVex.Helpers;
 using TeldeVex.Renderers;
 using TeldeVex.Resources;
@@ -45,23 +44,13 @@ namespace TeldeVex.Tests
         static string PasswordDi(AppAvviata app, string email) =>
             app.ChiamaBackend("VerificaEmail", new Dictionary<string, string> { { "email", email } });
 
-        /// <summary>MainPage is shown, or (while MainPage is not in the build) navigation to it was asked for.</summary>
-        static void AttendiMainPage(AppAvviata app, List<string> errori) =>
-            app.Attendi(() => app.PaginaCorrente.GetType().Name == "MainPage" || errori.Any(e => e.Contains("MainPage")), v => v);
-
-        static List<string> RegistraErrori()
-        {
-            var errori = new List<string>();
-            PageNavigationService.Errore = e => { lock (errori) errori.Add(e.Message); };
-            return errori;
-        }
 
         [Fact]
         public void LoginConCellulareEPin()
         {
-            var errori = RegistraErrori();
             using (var app = AvviaSenzaLogin())
             {
+                Assert.False(((View)app.Trova<Button>("BottoneID").Parent).IsVisible);
                 Scrivi(app, "EntryPassword", "123456");
                 Tocca(app, "BottoneLogin");
                 app.AttendiMostrato(Alert(AppResources.AlertLoginClienteWithTouch, AppResources.AlertMsgCellularePresente));
@@ -74,24 +63,22 @@ namespace TeldeVex.Tests
 
                 Scrivi(app, "EntryPassword", "123456");
                 Tocca(app, "BottoneLogin");
-                AttendiMainPage(app, errori);
+                app.AttendiPagina<MainPage>();
                 Assert.Equal(("1", "1", "101"), (App.ID_Barbiere, App.ID_ClienteNeutro, App.IDClienteCorrente));
             }
 
             // A new start on the same device (the fixture starts with empty preferences: the barber the login kept is put back).
             int idBarbiere = ScriviLeggiDatiLocali.LeggiID_Barbiere().Result;
             Assert.Equal(1, idBarbiere);
-            errori.Clear();
             using (var app = AppAvviata.Avvia(() => ScriviLeggiDatiLocali.ScriviID_Barbiere(idBarbiere)))
             {
-                AttendiMainPage(app, errori);
+                app.AttendiPagina<MainPage>();
             }
         }
 
         [Fact]
         public void LoginDiUnClienteSenzaBarbiereLoAssociaAlBarbiereDellApp()
         {
-            var errori = RegistraErrori();
             using var app = AvviaSenzaLogin();
             app.ChiamaBackend("CreaClienteNeutro", new Dictionary<string, string>
             {
@@ -101,7 +88,7 @@ namespace TeldeVex.Tests
             Scrivi(app, "EntryPassword", PasswordDi(app, "anna@example.com"));
             Tocca(app, "BottoneLogin");
 
-            AttendiMainPage(app, errori);
+            app.AttendiPagina<MainPage>();
             Assert.Equal(("1", "2", "102"), (App.ID_Barbiere, App.ID_ClienteNeutro, App.IDClienteCorrente));
             Assert.Equal("Barberia Modello", Settings.NomeBarbiere);
         }
@@ -133,8 +120,7 @@ namespace TeldeVex.Tests
             app.AttendiMostrato(Alert(AppResources.Registrazione, AppResources.RegistrazioneVerifica));
 
             app.Attendi(() => app.PaginaCorrente, p => p is FirstPage && p != primaPagina);
-            Assert.Equal("3339876543", app.Trova<Entry>("EntryNCellulare").Text);
-            Assert.Equal("+39", app.Trova<Button>("BottonePrefisso").Text);
+            app.Attendi(() => (app.Trova<Entry>("EntryNCellulare").Text, app.Trova<Button>("BottonePrefisso").Text), campi => campi == ("3339876543", "+39"));
             Assert.Matches("^[0-9]{6}$", PasswordDi(app, "luigi.verdi@example.com"));
         }
 
@@ -169,6 +155,18 @@ namespace TeldeVex.Tests
         }
 
         [Fact]
+        public void RecuperoPasswordDiUnNumeroConfermatoChiedeLEmail()
+        {
+            using var app = AvviaSenzaLogin();
+            Platform.Piattaforma.RispostaPrompt = richiesta => "mario.rossi@example.com";
+            Scrivi(app, "EntryNCellulare", "3331234567");
+            Tocca(app, "BottoneRecuperaPassword");
+
+            app.AttendiMostrato("Prompt: " + AppResources.RecuperoPasswordCliente);
+            app.AttendiMostrato(Alert(AppResources.RecuperoPasswordCliente, AppResources.AlertMsgRecuperoPswConEmail));
+        }
+
+        [Fact]
         public void RecuperoPasswordDiUnNumeroSconosciuto()
         {
             using var app = AvviaSenzaLogin();
@@ -181,7 +179,7 @@ namespace TeldeVex.Tests
         public void SceltaDelPrefisso()
         {
             using var app = AvviaSenzaLogin();
-            Assert.Equal("+39", app.Trova<Button>("BottonePrefisso").Text);
+            app.Attendi(() => app.Trova<Button>("BottonePrefisso").Text, prefisso => prefisso == "+39");
             Tocca(app, "BottonePrefisso");
 
             var dialogo = app.Attendi(() => (app.PaginaCorrente as ContentPage)?.Content, c => c is DialogPrefissi);
@@ -189,8 +187,7 @@ namespace TeldeVex.Tests
             var viewModel = (DialogPrefissiViewModel)dialogo.BindingContext;
             viewModel.SelectItemCommand.Execute(Assert.Single(viewModel.ListaPrefissi));
 
-            app.AttendiPagina<FirstPage>();
-            Assert.Equal("+33", app.Trova<Button>("BottonePrefisso").Text);
+            app.Attendi(() => app.Trova<Button>("BottonePrefisso").Text, prefisso => prefisso == "+33");
 
             Tocca(app, "BottonePrefisso");
             dialogo = app.Attendi(() => (app.PaginaCorrente as ContentPage)?.Content, c => c is DialogPrefissi);
@@ -202,7 +199,6 @@ namespace TeldeVex.Tests
         [Fact]
         public void LoginConTouchIdEICredenzialiSalvate()
         {
-            var errori = RegistraErrori();
             try
             {
                 using var app = AvviaSenzaLogin(() =>
@@ -212,10 +208,10 @@ namespace TeldeVex.Tests
                     ScriviLeggiDatiLocali.ScriviNCellulare("3331234567");
                     ScriviLeggiDatiLocali.ScriviPassword("123456");
                 });
-                var bottone = app.Attendi(() => app.Trova<Button>("BottoneID"), b => b.IsVisible);
-                Assert.Equal("TouchID", bottone.Text);
+                var bottone = app.Attendi(() => app.Trova<Button>("BottoneID"), b => b.Text == "TouchID");
+                Assert.True(((View)bottone.Parent).IsVisible);
                 bottone.SendClicked();
-                AttendiMainPage(app, errori);
+                app.AttendiPagina<MainPage>();
             }
             finally
             {
@@ -235,7 +231,7 @@ namespace TeldeVex.Tests
                     ScriviLeggiDatiLocali.ScriviNCellulare("3331234567");
                     ScriviLeggiDatiLocali.ScriviPassword("123456");
                 });
-                app.Attendi(() => app.Trova<Button>("BottoneID"), b => b.IsVisible).SendClicked();
+                app.Attendi(() => app.Trova<Button>("BottoneID"), b => b.Text == "TouchID").SendClicked();
                 app.AttendiMostrato(Alert(AppResources.AlertLoginClienteWithTouch, AppResources.AlertMsgInvalidAuth));
                 Assert.Equal(0, ScriviLeggiDatiLocali.LeggiID_Barbiere().Result);
             }
@@ -248,7 +244,6 @@ namespace TeldeVex.Tests
         [Fact]
         public void AccessoConGoogle()
         {
-            var errori = RegistraErrori();
             try
             {
                 using var app = AvviaSenzaLogin(() => WebAuthenticator.Result = new WebAuthenticatorResult(new Dictionary<string, string>
@@ -256,7 +251,7 @@ namespace TeldeVex.Tests
                     { "email", "mario.rossi%40example.com" }, { "givenName", "Mario" }, { "surName", "Rossi" }
                 }));
                 Tocca(app, "BottoneGoogle");
-                AttendiMainPage(app, errori);
+                app.AttendiPagina<MainPage>();
                 Assert.EndsWith("Google|1", Uri.UnescapeDataString(WebAuthenticator.LastUrl.ToString()));
             }
             finally
@@ -292,7 +287,7 @@ namespace TeldeVex.Tests
         }
 
         [Fact]
-        public void CondizioniGeneraliEPrivacy()
+        public void CondizioniGeneraliPrivacyEListinoDelBarbiere()
         {
             using var app = AvviaSenzaLogin();
             ((TapGestureRecognizer)app.Trova<Label>("LinkCondizioniGenerali").GestureRecognizers[0]).Command.Execute(null);
@@ -302,6 +297,12 @@ namespace TeldeVex.Tests
 
             ((TapGestureRecognizer)app.Trova<Label>("LinkPrivacy").GestureRecognizers[0]).Command.Execute(null);
             app.AttendiPagina<Privacy>();
+            app.PaginaCorrente.Navigation.PopAsync();
+            app.AttendiPagina<FirstPage>();
+
+            Tocca(app, "BottoneListino");
+            var listino = (ListinoPrestazioniViewModel)app.AttendiPagina<ListinoPrestazioni>().BindingContext;
+            app.Attendi(() => listino.ListaDaVisualizzare, lista => lista != null && lista.Any(p => p.Descrizione == "Taglio"));
         }
     }
 }
