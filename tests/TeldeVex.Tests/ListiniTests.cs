@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Prism.Navigation;
 using TeldeVex.Behaviors;
 using TeldeVex.Models;
@@ -13,12 +12,10 @@ namespace TeldeVex.Tests
 {
     public class ListiniTests
     {
-        /// <summary>Opens a page from the one the user sees, as the home menu does.</summary>
+        /// <summary>Opens a page with the app's navigation from the first page, as the home menu does.</summary>
         static void Apri(AppAvviata app, string pagina, NavigationParameters parametri = null)
         {
-            var nome = app.PaginaCorrente is NavigationPage ? "/NavigationPage/" + pagina : pagina;
-            new PageNavigationService(app.PaginaCorrente).NavigateAsync(nome, parametri).Wait();
-            Platform.Piattaforma.Collega(app.App);
+            new PageNavigationService(app.AttendiPagina<FirstPage>()).NavigateAsync(pagina, parametri).Wait();
         }
 
         /// <summary>The customer the login leaves signed in (Mario Rossi of the seed, at barber 1).</summary>
@@ -30,8 +27,7 @@ namespace TeldeVex.Tests
 
         static readonly Dictionary<string, string> Cliente = new Dictionary<string, string> { { "id_clienteneutro", "1" }, { "id_barbiere", "1" } };
 
-        static IEnumerable<Element> Tutti(Element elemento) =>
-            new[] { elemento }.Concat(((IElementController)elemento).LogicalChildren.SelectMany(Tutti));
+        static IEnumerable<Element> Tutti(Element elemento) => new[] { elemento }.Concat(elemento.Descendants());
 
         static T Trova<T>(Page pagina, System.Func<T, bool> condizione = null) where T : Element =>
             Tutti(pagina).OfType<T>().First(e => condizione == null || condizione(e));
@@ -40,7 +36,7 @@ namespace TeldeVex.Tests
         static void Tocca(View vista)
         {
             foreach (var tocco in vista.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
-                typeof(TapGestureRecognizer).GetMethod("SendTapped", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tocco, new object[] { vista });
+                tocco.SendTapped(vista);
         }
 
         /// <summary>The row the list shows for the item, built by its template inside the list.</summary>
@@ -56,7 +52,8 @@ namespace TeldeVex.Tests
         public void DallaFirstPageIlListinoDelBarbiereSiApreESiOrdina()
         {
             using var app = AppAvviata.Avvia();
-            Apri(app, "ListinoPrestazioni", new NavigationParameters { { "id_barbiere", App.ID_BarbiereAppPersonalizzata }, { "_sonoInFirstPage", true } });
+            app.AttendiPagina<FirstPage>();
+            app.Trova<Button>("BottoneListino").Command.Execute(null);
 
             var pagina = app.AttendiPagina<ListinoPrestazioni>();
             var vm = (ListinoPrestazioniViewModel)pagina.BindingContext;
@@ -77,7 +74,8 @@ namespace TeldeVex.Tests
         public void UnaPrestazioneApreIlSuoDettaglioELeSueFotoLaGalleria()
         {
             using var app = AppAvviata.Avvia();
-            Apri(app, "ListinoPrestazioni", new NavigationParameters { { "id_barbiere", 1 }, { "_sonoInFirstPage", true } });
+            app.AttendiPagina<FirstPage>();
+            app.Trova<Button>("BottoneListino").Command.Execute(null);
             var listino = app.AttendiPagina<ListinoPrestazioni>();
             var taglio = app.Attendi(() => ((ListinoPrestazioniViewModel)listino.BindingContext).ListaDaVisualizzare, l => l?.Count == 3).Single(p => p.Descrizione == "Taglio");
 
@@ -105,7 +103,8 @@ namespace TeldeVex.Tests
         public void UnaPrestazioneSenzaFotoNonMostraIlCarosello()
         {
             using var app = AppAvviata.Avvia();
-            Apri(app, "ListinoPrestazioni", new NavigationParameters { { "id_barbiere", 1 }, { "_sonoInFirstPage", true } });
+            app.AttendiPagina<FirstPage>();
+            app.Trova<Button>("BottoneListino").Command.Execute(null);
             var listino = app.AttendiPagina<ListinoPrestazioni>();
             var barba = app.Attendi(() => ((ListinoPrestazioniViewModel)listino.BindingContext).ListaDaVisualizzare, l => l?.Count == 3).Single(p => p.Descrizione == "Barba");
 
