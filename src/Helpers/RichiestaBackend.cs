@@ -12,7 +12,7 @@ using Xamarin.Forms;
 namespace TeldeVex.Helpers
 {
     /// <summary>
-    /// Le chiamate dei listini, del carrello e del destinatario alle funzioni del backend.
+    /// Le chiamate delle pagine alle funzioni del backend.
     /// </summary>
     public static class RichiestaBackend
     {
@@ -22,7 +22,7 @@ namespace TeldeVex.Helpers
         /// </summary>
         public static async Task<string> Chiama(string nome, Dictionary<string, string> info)
         {
-            Analytics.TrackEvent("Listini | " + nome);
+            Analytics.TrackEvent(nome);
             try
             {
                 return await Policy.Handle<WebException>().Or<HttpRequestException>().Or<TimeoutException>()
@@ -31,7 +31,7 @@ namespace TeldeVex.Helpers
             }
             catch (Exception)
             {
-                Analytics.TrackEvent("Listini | " + nome + " | KO");
+                Analytics.TrackEvent(nome + " | KO");
                 await Application.Current.MainPage.DisplayAlert(nome, "Ci sono stati dei problemi con il collegamento, riprova per favore", "OK");
                 return null;
             }

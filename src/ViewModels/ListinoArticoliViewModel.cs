@@ -133,7 +133,6 @@ namespace TeldeVex.ViewModels
 
         private async Task Aggiorna()
         {
-            IsRefreshing = true;
             var risposta = await RichiestaBackend.Chiama("ListinoArticoli", new Dictionary<string, string> { { "id_barbiere", App.ID_Barbiere } });
             if (risposta != null)
                 _articoli = JsonConvert.DeserializeObject<List<Articolo>>(risposta);

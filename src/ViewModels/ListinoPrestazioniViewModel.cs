@@ -91,7 +91,6 @@ namespace TeldeVex.ViewModels
 
         private async Task Aggiorna()
         {
-            IsRefreshing = true;
             var risposta = await RichiestaBackend.Chiama("ListinoPrestazioni", new Dictionary<string, string> { { "id_barbiere", _id_barbiere.ToString() } });
             if (risposta != null)
                 _prestazioni = JsonConvert.DeserializeObject<List<Prestazione>>(risposta);

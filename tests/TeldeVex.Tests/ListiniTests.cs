@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using Prism.Navigation;
 using TeldeVex.Behaviors;
+using TeldeVex.Helpers;
 using TeldeVex.Models;
 using TeldeVex.ViewModels;
 using TeldeVex.Views;
@@ -12,18 +12,24 @@ namespace TeldeVex.Tests
 {
     public class ListiniTests
     {
-        /// <summary>Opens a page with the app's navigation from the first page, as the home menu does.</summary>
-        static void Apri(AppAvviata app, string pagina, NavigationParameters parametri = null)
+        /// <summary>The app started with the seed customer (Mario Rossi, at barber 1) stored, as the login stores it: it opens on the home.</summary>
+        static AppAvviata AvviaConCliente()
         {
-            new PageNavigationService(app.AttendiPagina<FirstPage>()).NavigateAsync(pagina, parametri).Wait();
+            var app = AppAvviata.Avvia(() =>
+            {
+                ScriviLeggiDatiLocali.ScriviID_Barbiere(1).Wait();
+                ScriviLeggiDatiLocali.ScriviID_ClienteNeutro(1).Wait();
+            });
+            app.AttendiPagina<MainPage>();
+            return app;
         }
 
-        /// <summary>The customer the login leaves signed in (Mario Rossi of the seed, at barber 1).</summary>
-        static AppAvviata AvviaConCliente() => AppAvviata.Avvia(() =>
+        /// <summary>Opens a page through its entry in the home's menu.</summary>
+        static void Apri(AppAvviata app, string pagina)
         {
-            App.ID_ClienteNeutro = "1";
-            App.ID_Barbiere = "1";
-        });
+            var home = app.AttendiPagina<MainPage>();
+            Tocca(home.FindByName<StackLayout>("StackLayoutMenu").Children.First(r => ((MenuDrawer)r.BindingContext).Pagina == pagina));
+        }
 
         static readonly Dictionary<string, string> Cliente = new Dictionary<string, string> { { "id_clienteneutro", "1" }, { "id_barbiere", "1" } };
 
@@ -62,7 +68,7 @@ namespace TeldeVex.Tests
             var riga = Riga(Trova<CollectionView>(pagina), vm.ListaDaVisualizzare[1]);
             Assert.Contains(Tutti(riga).OfType<Label>(), l => l.Text == "30 min.");
 
-            var durata = Trova<Grid>(pagina, g => g.BindingContext is Ordinamento o && o.descrizione == "Durata");
+            var durata = app.Attendi(() => Trova<Grid>(pagina, g => g.BindingContext is Ordinamento o && o.descrizione == "Durata"), g => true);
             Tocca(durata);
 
             Assert.Equal(new[] { "Taglio", "Barba", "Taglio e barba" }, vm.ListaDaVisualizzare.Select(p => p.Descrizione));
@@ -117,7 +123,7 @@ namespace TeldeVex.Tests
         [Fact]
         public void GliArticoliSiFiltranoPerTestoEPerOfferta()
         {
-            using var app = AppAvviata.Avvia();
+            using var app = AvviaConCliente();
             Apri(app, "ListinoArticoli");
             var pagina = app.AttendiPagina<ListinoArticoli>();
             var vm = (ListinoArticoliViewModel)pagina.BindingContext;
@@ -154,11 +160,11 @@ namespace TeldeVex.Tests
             var olioNelListino = Riga(elenco, vm.ListaDaVisualizzare.Single(a => a.Descrizione == "Olio da barba"));
             Tocca(olioNelListino);
             app.Attendi(() => vm.NRigheCarrello, n => n == 1);
+            Tocca(Riga(elenco, vm.ListaDaVisualizzare.Single(a => a.Descrizione == "Cera opaca")));
+            app.Attendi(() => vm.NRigheCarrello, n => n == 2);
             Tocca(olioNelListino);
             app.Attendi(() => app.ChiamaBackend("Carrello", Cliente), r => r.Contains("\"Quantita\":2"));
-            Tocca(Riga(elenco, vm.ListaDaVisualizzare.Single(a => a.Descrizione == "Cera opaca")));
 
-            app.Attendi(() => vm.NRigheCarrello, n => n == 2);
             Assert.True(Trova<Label>(pagina, l => l.Text == "2").IsVisible);
             Tocca(Trova<View>(pagina, v => v.IsVisible && v.Behaviors.OfType<ViewTappedButtonBehavior>().Any(b => b.Command == vm.CarrelloCommand)));
 
@@ -214,7 +220,7 @@ namespace TeldeVex.Tests
             Assert.Equal("201", vm.DestinatarioCAP);
             campi[3].Text = "20121";
             campi[4].Text = "mi";
-            Tocca(Trova<Grid>(pagina, g => g.BindingContext is Ordinamento o && o.descrizione == "PayPal"));
+            Tocca(app.Attendi(() => Trova<Grid>(pagina, g => g.BindingContext is Ordinamento o && o.descrizione == "PayPal"), g => true));
             Assert.Equal(1, vm.ListaPagamentoMerce.Single(p => p.descrizione == "PayPal").Opacity);
 
             vm.SaveCommand.Execute();
@@ -232,7 +238,8 @@ namespace TeldeVex.Tests
         public void UnCapIncompletoNonSiSalva()
         {
             using var app = AvviaConCliente();
-            Apri(app, "ProfiloDestinatario");
+            Apri(app, "Carrello");
+            Trova<Button>(app.AttendiPagina<Carrello>(), b => b.Text == "Destinatario").Command.Execute(null);
             var vm = (ProfiloDestinatarioViewModel)app.AttendiPagina<ProfiloDestinatario>().BindingContext;
             app.Attendi(() => vm.ListaPagamentoMerce, l => l != null);
             vm.DestinatarioCAP = "201";
