@@ -77,6 +77,16 @@ namespace TeldeVex.Tests
         }
 
         [Fact]
+        public void DalMenuIlListinoEQuelloDelBarbiereDelCliente()
+        {
+            using var app = AvviaConCliente();
+            Apri(app, "ListinoPrestazioni");
+
+            var vm = (ListinoPrestazioniViewModel)app.AttendiPagina<ListinoPrestazioni>().BindingContext;
+            app.Attendi(() => vm.ListaDaVisualizzare, l => l?.Count == 3);
+        }
+
+        [Fact]
         public void UnaPrestazioneApreIlSuoDettaglioELeSueFotoLaGalleria()
         {
             using var app = AppAvviata.Avvia();
