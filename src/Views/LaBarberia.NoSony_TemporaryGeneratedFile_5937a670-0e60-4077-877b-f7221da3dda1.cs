@@ -4,6 +4,10 @@ namespace TeldeVex.Views {
     public partial class PrenotaOra : ContentPage {
         private sealed partial class ay {
 
+            internal object[] parentValues;
+
+            internal PrenotaOra root;
+
             /// <summary>
             /// Builds one step of the progress indicator: a 2-unit bar in row 0 and the step
             /// description in row 1, bound to the item's Opacity, Colore and Descrizione.
@@ -33,7 +37,7 @@ namespace TeldeVex.Views {
                 var label = new Label {
                     Margin = new Thickness(0, 5, 0, 0),
                     HorizontalTextAlignment = TextAlignment.Center,
-                    FontFamily = (string)FindResource("HelveticaNeue"),
+                    FontFamily = (OnPlatform<string>)FindResource("HelveticaNeue"),
                     FontSize = Device.GetNamedSize(NamedSize.Micro, typeof(Label)),
                     LineBreakMode = LineBreakMode.TailTruncation,
                     MaxLines = 2,
@@ -60,13 +64,6 @@ namespace TeldeVex.Views {
                 }
                 return Application.Current.Resources[key];
             }
-        }
-
-        private sealed partial class az {
-
-            internal object[] parentValues;
-
-            internal PrenotaOra root;
         }
     }
 }

@@ -1,7 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using TeldeVex.Models;
 using TeldeVex.ViewModels;
-using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -47,7 +46,7 @@ namespace TeldeVex.Views
                 // The casts assume both keys exist: an unknown font key yields a null family
                 // (default font), but an unknown colour key makes the unboxing cast to Color
                 // throw.
-                label.FontFamily = (string)FindStaticResource("HelveticaNeue");
+                label.FontFamily = (OnPlatform<string>)FindStaticResource("HelveticaNeue");
                 label.FontSize = Device.GetNamedSize(NamedSize.Micro, typeof(Label));
                 label.LineBreakMode = LineBreakMode.TailTruncation;
                 label.MaxLines = 2;

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace TeldeVex.Views
 {
-    [XamlFilePath("Views\\Prenotazione\\Prenota.xaml")]
     public partial class Prenota : ContentPage
     {
         private static DataTemplate CreaTemplateOrdinamento()

@@ -8,15 +8,8 @@ using Xamarin.Forms.Xaml;
 
 namespace TeldeVex.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Prenota : ContentPage
     {
-        public Prenota()
-        {
-            InitializeComponent();
-            NavigationPage.SetBackButtonTitle(this, Helpers.Constants.BackButtonText);
-        }
-
         /// <summary>
         /// Builds one service row as a four-column grid: a 5-unit marker column, a 50-unit icon
         /// column, a star column for name and duration, and an auto-sized price column. Every
@@ -256,15 +249,15 @@ namespace TeldeVex.Views
 
         /// <summary>
         /// Looks for a font name first in the page's resources and then in the application's, and
-        /// returns null when neither has the key, leaving the label on its default font. A value
-        /// under this key that is not a string throws an InvalidCastException.
+        /// returns null when neither has the key, leaving the label on its default font. A theme font
+        /// is an OnPlatform<string>, read through its conversion to string.
         /// </summary>
         private string FindStringResource(string key)
         {
             if (Resources != null && Resources.TryGetValue(key, out var value))
-                return (string)value;
+                return value as OnPlatform<string> ?? (string)value;
             if (Application.Current?.Resources != null && Application.Current.Resources.TryGetValue(key, out value))
-                return (string)value;
+                return value as OnPlatform<string> ?? (string)value;
             return null;
         }
     }

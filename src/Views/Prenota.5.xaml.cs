@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using TeldeVex.Utility.Helpers;
-using Syncfusion.SfRating.XForms;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -22,6 +21,7 @@ namespace TeldeVex.Views
         {
             // inizializzazione
             InitializeComponent();
+            NavigationPage.SetBackButtonTitle(this, Helpers.Constants.BackButtonText);
 
 
 
@@ -35,7 +35,7 @@ namespace TeldeVex.Views
             CambiaSelezioneSpa ??= new Command((b) => { if (b is Prestazione p) p.SelezioneAttiva = !p.SelezioneAttiva; });
 
             // inizializza
-            cambiaLayout();
+            CaricaLayout();
         }
 
         public async Task CaricaPrestazioni()

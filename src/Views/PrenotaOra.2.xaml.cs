@@ -1,8 +1,6 @@
 using TeldeVex.Models;
 using TeldeVex.ViewModels;
 using Syncfusion.XForms.Buttons;
-using Xamarin.CommunityToolkit.Extensions;
-using Xamarin.CommunityToolkit.Views;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;

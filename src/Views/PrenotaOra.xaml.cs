@@ -94,7 +94,7 @@ namespace TeldeVex.Views
             var tempo = new Label
             {
                 HorizontalTextAlignment = TextAlignment.Center,
-                FontFamily = Risorsa<string>("HelveticaNeue"),
+                FontFamily = Risorsa<OnPlatform<string>>("HelveticaNeue"),
                 FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label))
             };
             tempo.SetBinding(Label.TextColorProperty, "ColoreTestoTimer");
@@ -143,7 +143,7 @@ namespace TeldeVex.Views
             Grid.SetRow(passi, 1);
             Grid.SetColumnSpan(passi, 5);
             passi.SetBinding(BindableLayout.ItemsSourceProperty, "ListaStepsDaVisualizzare");
-            BindableLayout.SetItemTemplate(passi, new DataTemplate(CreaTemplateStep));
+            BindableLayout.SetItemTemplate(passi, new DataTemplate(new ay { root = this }.LoadDataTemplate));
 
             // Fasce del giorno e orari disponibili
             var fasce = new StackLayout
@@ -152,7 +152,7 @@ namespace TeldeVex.Views
                 Orientation = StackOrientation.Horizontal
             };
             fasce.SetBinding(BindableLayout.ItemsSourceProperty, "ListaFasceGiorno");
-            BindableLayout.SetItemTemplate(fasce, new DataTemplate(CreaTemplateFasciaGiorno));
+            BindableLayout.SetItemTemplate(fasce, FasciaGiornoTemplate());
 
             var scorrimentoFasce = new ScrollView
             {
@@ -218,7 +218,7 @@ namespace TeldeVex.Views
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 HorizontalTextAlignment = TextAlignment.Center,
                 VerticalTextAlignment = TextAlignment.Center,
-                FontFamily = Risorsa<string>("HelveticaNeue"),
+                FontFamily = Risorsa<OnPlatform<string>>("HelveticaNeue"),
                 FontSize = Device.GetNamedSize(NamedSize.Large, typeof(Label)),
                 TextColor = Risorsa<Color>("Giallo")
             };
@@ -246,7 +246,7 @@ namespace TeldeVex.Views
             rileggi.SetBinding(VisualElement.IsVisibleProperty, "IsVisibleRileggi");
 
             var seSiLibera = CreaPulsante("NonTroviLOra", "SeSiLiberaCommand", new Thickness(20, 10, 20, 20));
-            Grid.SetRow(seSiLibera, 4);
+            Grid.SetRow(seSiLibera, 5);
             seSiLibera.SetBinding(VisualElement.IsVisibleProperty, "IsVisibleSeSiLibera");
 
             // Attesa
@@ -301,7 +301,7 @@ namespace TeldeVex.Views
                 VerticalTextAlignment = TextAlignment.Center,
                 BackgroundColor = Color.Transparent,
                 FontAttributes = FontAttributes.Bold,
-                FontFamily = Risorsa<string>("HelveticaNeue"),
+                FontFamily = Risorsa<OnPlatform<string>>("HelveticaNeue"),
                 FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label)),
                 TextColor = Risorsa<Color>("Giallo")
             };

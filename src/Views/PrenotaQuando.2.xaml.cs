@@ -3,24 +3,12 @@ using TeldeVex.Models;
 using TeldeVex.ViewModels;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using Xamarin.Forms.PlatformConfiguration;
-using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
 
 namespace TeldeVex.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PrenotaQuando : ContentPage
     {
-        public PrenotaQuando()
-        {
-            InitializeComponent();
-
-            On<iOS>().SetUseSafeArea(true);
-
-            labelDallo.SizeChanged += LabelDallo_SizeChanged;
-            labelAlle.SizeChanged += LabelAlle_SizeChanged;
-        }
 
         /// <summary>
         /// Fires on every size change of labelAlle; once it is 100 or wider, the scroll view slides
@@ -93,7 +81,7 @@ namespace TeldeVex.Views
                 {
                     Margin = new Thickness(0, 5, 0, 0),
                     HorizontalTextAlignment = TextAlignment.Center,
-                    FontFamily = (string)TrovaRisorsa("HelveticaNeue"),
+                    FontFamily = (OnPlatform<string>)TrovaRisorsa("HelveticaNeue"),
                     FontSize = Device.GetNamedSize(NamedSize.Micro, typeof(Label)),
                     LineBreakMode = LineBreakMode.TailTruncation,
                     MaxLines = 2,

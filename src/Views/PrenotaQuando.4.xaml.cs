@@ -1,15 +1,9 @@
 namespace TeldeVex.Views
 {
-    using TeldeVex.Extensions;
     using Prism.Navigation;
     using TeldeVex.Models;
-    using SkiaSharp;
-    using SkiaSharp.Views.Forms;
     using Xamarin.Forms;
     using Syncfusion.SfCalendar.XForms;
-    using Syncfusion.Licensing;
-    using TeldeVex.Controls;
-    using TeldeVex.Interface;
     using TeldeVex.Resources;
 
     public partial class PrenotaQuando : ContentPage

@@ -98,7 +98,7 @@ namespace TeldeVex.Views
 			var timerLabel = new Label
 			{
 				HorizontalTextAlignment = TextAlignment.Center,
-				FontFamily = Resource<string>("HelveticaNeue")
+				FontFamily = Resource<OnPlatform<string>>("HelveticaNeue")
 			};
 			timerLabel.SetBinding(Label.TextColorProperty, new Binding("ColoreTestoTimer"));
 			timerLabel.SetBinding(Label.TextProperty, new Binding("Time", BindingMode.TwoWay, stringFormat: "{0}\""));
@@ -181,7 +181,7 @@ namespace TeldeVex.Views
 				VerticalOptions = LayoutOptions.FillAndExpand,
 				HorizontalTextAlignment = TextAlignment.Center,
 				VerticalTextAlignment = TextAlignment.Center,
-				FontFamily = Resource<string>("HelveticaNeue"),
+				FontFamily = Resource<OnPlatform<string>>("HelveticaNeue"),
 				FontSize = Device.GetNamedSize(NamedSize.Large, typeof(Label)),
 				TextColor = Resource<Color>("Giallo")
 			};
@@ -211,7 +211,7 @@ namespace TeldeVex.Views
 				VerticalTextAlignment = TextAlignment.Center,
 				BackgroundColor = Color.Transparent,
 				FontAttributes = FontAttributes.Bold,
-				FontFamily = Resource<string>("HelveticaNeue"),
+				FontFamily = Resource<OnPlatform<string>>("HelveticaNeue"),
 				FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label)),
 				TextColor = Resource<Color>("Giallo")
 			};

@@ -1,9 +1,8 @@
 using System;
 using System.Threading.Tasks;
+using TeldeVex.Helpers;
 using TeldeVex.Models;
-using TeldeVex.Models.Enumerations;
 using TeldeVex.Views.Popup;
-using TheChat.Core.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -18,6 +17,9 @@ namespace TeldeVex.Views
         public PrenotaQuando()
         {
             InitializeComponent ();
+
+            labelDallo.SizeChanged += LabelDallo_SizeChanged;
+            labelAlle.SizeChanged += LabelAlle_SizeChanged;
 
             // QUESTO EVENTO FA SCATTARE IL TIMER, OGNI VOLTA CHE APPARE A SCHERMO QUESTA VIEW
             this.Appearing += async (sender, e) =>
@@ -73,7 +75,7 @@ namespace TeldeVex.Views
                                     &&
                                     prenotaQuando.StatoBeautyAppointment != null)
                                 {
-                                    Task.Run(async () => await CqrsBeautyAppointmentExtension.LockAppuntamento(prenotaQuando.StatoBeautyAppointment, "VUOTO", "", prenotaQuando.StatoUtente.Id_Utente, Costanti.LockDurationInMinutes, "UNLOCK"));
+                                    Task.Run(async () => await CqrsBeautyAppointmentExtension.LockAppuntamento(prenotaQuando.StatoBeautyAppointment, "VUOTO", "", prenotaQuando.StatoUtente.Id_Utente, Constants.LockDurationInMinutes, "UNLOCK"));
                                 }
 
                                 var navContext1 = Application.Current.MainPage.ToNavigationContext();

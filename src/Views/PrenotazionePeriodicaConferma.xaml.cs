@@ -1,7 +1,5 @@
 using TeldeVex.Helpers;
 using TeldeVex.Models;
-using Syncfusion.SfRating.XForms;
-using System.Timers;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -46,7 +44,7 @@ namespace TeldeVex.Views
                 {
                     Margin = new Thickness(0, 5, 0, 0),
                     HorizontalTextAlignment = TextAlignment.Center,
-                    FontFamily = (string)FindResource("HelveticaNeue"),
+                    FontFamily = (OnPlatform<string>)FindResource("HelveticaNeue"),
                     FontSize = Device.GetNamedSize(NamedSize.Micro, typeof(Label)),
                     LineBreakMode = LineBreakMode.TailTruncation,
                     MaxLines = 2,

@@ -1,0 +1,8 @@
+namespace TeldeVex.Models.Enums
+{
+    /// <summary>Where an appointment takes place.</summary>
+    public enum TipologiaIndirizzo
+    {
+        Barbiere
+    }
+}

@@ -1,0 +1,13 @@
+namespace TeldeVex.Utility.Helpers
+{
+    public static class Texts
+    {
+        public const string Errore = "Errore";
+        public const string Annulla = "Annulla";
+    }
+
+    public static class Messaggi
+    {
+        public const string ErroreGenerico = "Ci sono stati dei problemi, riprova per favore";
+    }
+}
