@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Prism;
 using Prism.Ioc;
 using Xamarin.Forms;
@@ -40,6 +41,7 @@ namespace TeldeVex
 
         // statics: booking
         public static int NStepPrenotazione { get; set; }
+        public static IEnumerable<Models.Postazione> ElencoPostazioni { get; set; } = new List<Models.Postazione>();
 
         // statics: gestione
 
@@ -59,6 +61,17 @@ namespace TeldeVex
             // area: login
             // area: home
             // area: booking
+            containerRegistry.RegisterForNavigation<Views.Prenota>();
+            containerRegistry.RegisterForNavigation<Views.PrenotaData>();
+            containerRegistry.RegisterForNavigation<Views.PopUpSceltaData>();
+            containerRegistry.RegisterForNavigation<Views.PrenotaSceltaPostazione>();
+            containerRegistry.RegisterForNavigation<Views.PrenotaQuando>();
+            containerRegistry.RegisterForNavigation<Views.PrenotaOra>();
+            containerRegistry.RegisterForNavigation<Views.PrenotaQuando2>();
+            containerRegistry.RegisterForNavigation<Views.PrenotaConferma>();
+            containerRegistry.RegisterForNavigation<Views.PrenotazionePeriodicaGiorno, ViewModels.PrenotazionePeriodicaGiornoViewModel>();
+            containerRegistry.RegisterForNavigation<Views.PrenotazionePeriodicaConferma>();
+            containerRegistry.RegisterForNavigation<Views.Popup.PopupScadutoPrenotaQuando>();
             // area: gestione
             // area: listini
             // area: documenti

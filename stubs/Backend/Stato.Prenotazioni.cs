@@ -27,11 +27,25 @@ namespace Backend
             return id > 0 && id <= Fasce.Count ? Fasce[id - 1] : null;
         }
 
-        /// <summary>True when a booking of that postazione covers the moment.</summary>
+        /// <summary>True when a booking, or a hold not yet expired, of that postazione covers the moment.</summary>
         public bool Occupata(int id_barbiere, int id_postazione, DateTime momento)
         {
-            return Prenotazioni.Any(p => p.ID_Barbiere == id_barbiere && p.ID_Postazione == id_postazione
+            return Attive().Any(p => p.ID_Barbiere == id_barbiere && p.ID_Postazione == id_postazione
                 && p.DataOra <= momento && momento < p.DataOra.AddMinutes(p.NMinuti));
+        }
+
+        /// <summary>True when a booking or a hold of another customer overlaps that time of the postazione.</summary>
+        public bool Sovrapposta(int id_barbiere, int id_postazione, DateTime inizio, int minuti, int id_cliente)
+        {
+            return Attive().Any(p => p.ID_Barbiere == id_barbiere && p.ID_Postazione == id_postazione
+                && !(p.Scadenza != null && p.ID_Cliente == id_cliente)
+                && p.DataOra < inizio.AddMinutes(minuti) && inizio < p.DataOra.AddMinutes(p.NMinuti));
+        }
+
+        /// <summary>The bookings, and the holds not yet expired.</summary>
+        public IEnumerable<Prenotazione> Attive()
+        {
+            return Prenotazioni.Where(p => p.Scadenza == null || p.Scadenza > DateTime.Now);
         }
 
         private void PreparaPrenotazioni()
@@ -56,6 +70,10 @@ namespace Backend
         public DateTime DataOra { get; set; }
         public int NMinuti { get; set; }
         public string Note { get; set; }
+        // Days between the appointments of a periodic booking; 0 for a single one.
+        public int Frequenza { get; set; }
+        // Set on a hold (LockAppuntamento): the time is kept for the customer until then, and it is not yet a booking.
+        public DateTime? Scadenza { get; set; }
         // Seed only: the day counted from today and the time, which give DataOra when the seed is loaded.
         public int FraGiorni { get; set; }
         public string Ora { get; set; }

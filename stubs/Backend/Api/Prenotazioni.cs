@@ -1,5 +1,6 @@
 // Backend stand-in, booking: the functions that PrenotaQuando2 calls (free slots, bookings of a postazione, opening hours
-// of a day, the barber's slot length and booking timer).
+// of a day, the barber's slot length and booking timer), the services and postazioni lists, the booking itself and the
+// hold of a slot while the customer books it.
 using System.Text.Json;
 
 namespace Backend
@@ -46,7 +47,7 @@ namespace Backend
 
             // {id_barbiere, id_postazione, iniziogiorno, iniziomese, inizioanno, finegiorno, finemese, fineanno} -> the bookings of
             // that postazione between the two days, in time order: [{"ID":1,"ID_Postazione":1,"Postazione":"Poltrona 1",
-            // "ID_Prestazione":1,"Prestazione":"Taglio","DataOra":"2026-12-14T10:00:00+00:00","NMinuti":30,"Note":""}, ...].
+            // "ID_Prestazione":1,"Prestazione":"Taglio","DataOra":"2026-12-14T10:00:00+00:00","NMinuti":30,"Note":"","Locked":false}, ...]; a hold is listed with Locked true.
             app.Funzione(stato, "ListaPrenotazioni", richiesta =>
             {
                 var barbiere = stato.TrovaBarbiere(richiesta.Numero("id_barbiere"));
@@ -55,7 +56,7 @@ namespace Backend
                     return Problemi;
                 }
                 int id_postazione = richiesta.Numero("id_postazione");
-                var prenotazioni = stato.Prenotazioni
+                var prenotazioni = stato.Attive()
                     .Where(p => p.ID_Barbiere == barbiere.ID && p.ID_Postazione == id_postazione && p.DataOra >= inizio && p.DataOra < fine.AddDays(1))
                     .OrderBy(p => p.DataOra)
                     .Select(p => new
@@ -68,6 +69,7 @@ namespace Backend
                         DataOra = DataOraApp(p.DataOra),
                         p.NMinuti,
                         p.Note,
+                        Locked = p.Scadenza != null,
                     });
                 return JsonSerializer.Serialize(prenotazioni, Server.Json);
             });
@@ -96,6 +98,95 @@ namespace Backend
             app.Funzione(stato, "LeggiBarbiereTimerPrenotazione", richiesta =>
             {
                 return stato.TrovaBarbiere(richiesta.Numero("id"))?.SecondiTimerPrenotazione.ToString() ?? "";
+            });
+
+            // {id} -> the barber's services, [{"ID":1,"Descrizione":"Taglio","NMinuti":30,"Prezzo":18.0,"Attivo":true}, ...].
+            app.Funzione(stato, "ListaPrestazioni", richiesta =>
+            {
+                var barbiere = stato.TrovaBarbiere(richiesta.Numero("id"));
+                return barbiere == null ? Problemi : JsonSerializer.Serialize(barbiere.Prestazioni
+                    .Select(p => new { p.ID, p.Descrizione, NMinuti = p.Minuti, p.Prezzo, Attivo = true }), Server.Json);
+            });
+
+            // {id} -> the barber's postazioni, [{"ID":1,"Descrizione":"Poltrona 1"}, ...].
+            app.Funzione(stato, "ListaPostazioni", richiesta =>
+            {
+                var barbiere = stato.TrovaBarbiere(richiesta.Numero("id"));
+                return barbiere == null ? Problemi : JsonSerializer.Serialize(barbiere.Postazioni, Server.Json);
+            });
+
+            // {id_barbiere, id_postazione, dataora (yyyy-MM-ddTHH:mm), nminuti, id_utente, minuti, azione} -> "OK" or Problemi.
+            // "LOCK" holds the time for the customer for that many minutes, when nothing else covers it; "UNLOCK" releases
+            // the customer's hold.
+            app.Funzione(stato, "LockAppuntamento", richiesta =>
+            {
+                var barbiere = stato.TrovaBarbiere(richiesta.Numero("id_barbiere"));
+                if (barbiere == null || !DateTime.TryParse(richiesta.Valore("dataora"), System.Globalization.CultureInfo.InvariantCulture,
+                    System.Globalization.DateTimeStyles.None, out var dataOra))
+                {
+                    return Problemi;
+                }
+                int id_postazione = richiesta.Numero("id_postazione");
+                int id_cliente = richiesta.Numero("id_utente");
+                if (richiesta.Valore("azione") == "UNLOCK")
+                {
+                    return stato.Prenotazioni.RemoveAll(p => p.Scadenza != null && p.ID_Barbiere == barbiere.ID && p.ID_Postazione == id_postazione
+                        && p.DataOra == dataOra && p.ID_Cliente == id_cliente) > 0 ? "OK" : Problemi;
+                }
+                int minuti = richiesta.Numero("nminuti") > 0 ? richiesta.Numero("nminuti") : barbiere.MinutiFascia;
+                if (stato.Sovrapposta(barbiere.ID, id_postazione, dataOra, minuti, id_cliente))
+                {
+                    return Problemi;
+                }
+                stato.Prenotazioni.Add(new Prenotazione
+                {
+                    ID = stato.Prenotazioni.Select(p => p.ID).DefaultIfEmpty().Max() + 1,
+                    ID_Barbiere = barbiere.ID,
+                    ID_Postazione = id_postazione,
+                    ID_Cliente = id_cliente,
+                    DataOra = dataOra,
+                    NMinuti = minuti,
+                    Note = "",
+                    Scadenza = DateTime.Now.AddMinutes(richiesta.Numero("minuti"))
+                });
+                return "OK";
+            });
+
+            // {id_barbiere, id_disponibilita, data (yyyy-MM-dd), ora (HH:mm), nminuti, prestazioni (IDs, comma separated),
+            // descrizione, id_cliente, nome_cliente, frequenza (days, 0 for a single booking)} -> the new booking's ID, or Problemi
+            // when the time is past or taken by another customer. The postazione is the one of the free slot id_disponibilita;
+            // the customer's own hold of that time becomes the booking.
+            app.Funzione(stato, "InserisciPrenotazione", richiesta =>
+            {
+                var barbiere = stato.TrovaBarbiere(richiesta.Numero("id_barbiere"));
+                var fascia = stato.TrovaFascia(richiesta.Numero("id_disponibilita"));
+                if (barbiere == null || fascia == null || fascia.ID_Barbiere != barbiere.ID
+                    || !DateTime.TryParse(richiesta.Valore("data") + "T" + richiesta.Valore("ora"), System.Globalization.CultureInfo.InvariantCulture,
+                        System.Globalization.DateTimeStyles.None, out var dataOra))
+                {
+                    return Problemi;
+                }
+                int minuti = richiesta.Numero("nminuti") > 0 ? richiesta.Numero("nminuti") : barbiere.MinutiFascia;
+                int id_cliente = richiesta.Numero("id_cliente");
+                if (dataOra < DateTime.Now || stato.Sovrapposta(barbiere.ID, fascia.ID_Postazione, dataOra, minuti, id_cliente))
+                {
+                    return Problemi;
+                }
+                stato.Prenotazioni.RemoveAll(p => p.Scadenza != null && p.ID_Barbiere == barbiere.ID && p.ID_Cliente == id_cliente);
+                var prenotazione = new Prenotazione
+                {
+                    ID = stato.Prenotazioni.Select(p => p.ID).DefaultIfEmpty().Max() + 1,
+                    ID_Barbiere = barbiere.ID,
+                    ID_Postazione = fascia.ID_Postazione,
+                    ID_Cliente = id_cliente,
+                    ID_Prestazione = richiesta.Valore("prestazioni").Split(',').Select(id => int.TryParse(id, out int n) ? n : 0).FirstOrDefault(),
+                    DataOra = dataOra,
+                    NMinuti = minuti,
+                    Note = richiesta.Valore("descrizione"),
+                    Frequenza = richiesta.Numero("frequenza")
+                };
+                stato.Prenotazioni.Add(prenotazione);
+                return prenotazione.ID.ToString();
             });
         }
 
