@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Microsoft.AppCenter.Crashes;
 using Syncfusion.SfCalendar.XForms;
 using Xamarin.CommunityToolkit.Effects;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
