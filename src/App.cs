@@ -61,6 +61,8 @@ namespace TeldeVex
             // area: login
             // area: home
             // area: booking
+            // The cache the agenda of PrenotaQuando2 keeps its readings in.
+            MonkeyCache.FileStore.Barrel.ApplicationId = "TeldeVex";
             containerRegistry.RegisterForNavigation<Views.Prenota>();
             containerRegistry.RegisterForNavigation<Views.PrenotaData>();
             containerRegistry.RegisterForNavigation<Views.PopUpSceltaData>();

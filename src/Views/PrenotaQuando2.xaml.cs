@@ -61,13 +61,13 @@ namespace TeldeVex.Views
             //Definizione Colonne E Titoli
             //
 
+            Griglia.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(1, GridUnitType.Auto) });
+            Griglia.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(1, GridUnitType.Auto) });
             for (int nGiorno = 0; nGiorno < nGiorniVisibili; nGiorno++)
             {
                 foreach (Postazione itemPostazione in elencoPostazioni)
                 {
                     Griglia.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(1, GridUnitType.Star) });
-                    Griglia.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(1, GridUnitType.Auto) });
-                    Griglia.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(1, GridUnitType.Auto) });
 
                     var lblPostazione = new Label
                     {
@@ -123,8 +123,8 @@ namespace TeldeVex.Views
             await LeggiInformazioniMancanti.LeggiNMinutiFasciaOraria();
             int nminuti = Preferences.Get("NMinutiFasciaOraria", 30);
             TimeSpan fasciaoraria = new TimeSpan(0, nminuti, 0);
-            TimeSpan dim_mezza_fasciaoraria = new TimeSpan(0, fasciaoraria.Minutes / 2, 0);
-            nminutimezzafascia = fasciaoraria.Minutes / 2;
+            TimeSpan dim_mezza_fasciaoraria = new TimeSpan(0, (int)fasciaoraria.TotalMinutes / 2, 0);
+            nminutimezzafascia = (int)fasciaoraria.TotalMinutes / 2;
 
             string[] assa_a_b_c_d = (await ChiediMinMaxDisponibilita(giorno)).Split('|');
 
@@ -158,7 +158,7 @@ namespace TeldeVex.Views
             giorno = DateTime.Today;
             for (int addDays = 0; addDays < nGiorniVisibili; addDays++)
             {
-                PopolaGiorno(giorno, nColonna);
+                await PopolaGiorno(giorno, nColonna);
                 giorno = giorno.AddDays(1);
                 nColonna = nColonna + elencoPostazioni.Count;
             }
@@ -426,7 +426,7 @@ namespace TeldeVex.Views
             {
                 using (HttpClient client = new HttpClient())
                 {
-                    string urlLetturaDati = "https://functions.example/api/ListaDisponibilitaGiorno";
+                    string urlLetturaDati = App.IndirizzoFunctions + "/api/ListaDisponibilitaGiorno";
 
                     client.DefaultRequestHeaders.Add("x-functions-key", await LeggiInformazioniMancanti.RecuperaKey(urlLetturaDati));
 
@@ -496,7 +496,7 @@ namespace TeldeVex.Views
             {
                 using (HttpClient client = new HttpClient())
                 {
-                    string urlLetturaDati = "https://functions.example/api/ListaPrenotazioni";
+                    string urlLetturaDati = App.IndirizzoFunctions + "/api/ListaPrenotazioni";
 
                     client.DefaultRequestHeaders.Add("x-functions-key", await LeggiInformazioniMancanti.RecuperaKey(urlLetturaDati));
 
@@ -581,7 +581,7 @@ namespace TeldeVex.Views
             {
                 using (HttpClient client = new HttpClient())
                 {
-                    string urlLetturaDati = "https://functions.example/api/LeggiPrimaEUltimaDisponibilitaGiorno";
+                    string urlLetturaDati = App.IndirizzoFunctions + "/api/LeggiPrimaEUltimaDisponibilitaGiorno";
 
                     client.DefaultRequestHeaders.Add("x-functions-key", await LeggiInformazioniMancanti.RecuperaKey(urlLetturaDati));
 

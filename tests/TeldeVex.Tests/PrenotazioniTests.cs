@@ -77,5 +77,26 @@ namespace TeldeVex.Tests
             });
             Assert.Contains(JsonConvert.DeserializeObject<List<PrenotazioneInChiaro>>(prenotazioni), p => p.DataOra == libero.DataOra && !p.Locked && p.NMinuti == 30);
         }
+
+        [Fact]
+        public void NellaGrigliaSiScegliePostoLiberoENonQuelliPassatiOPresi()
+        {
+            using var app = AvviaEApriPrenota();
+            ScegliFinoAllOra(app).SeSiLiberaCommand.Execute();
+            var pagina = app.AttendiPagina<PrenotaQuando2>();
+            var griglia = pagina.FindByName<Grid>("Griglia");
+            // Tomorrow's columns are 2 (Poltrona 1) and 3 (Poltrona 2): the seed books Poltrona 1 at 10:00.
+            var domani = app.Attendi(() => griglia.Children.OfType<Button>().Where(b => Grid.GetColumn(b) >= 2 && Grid.GetColumn(b) <= 3).ToList(), l => l.Count > 20);
+            Assert.DoesNotContain(domani, b => Grid.GetColumn(b) == 2 && (b.Text == "10:00" || b.Text == "10:15"));
+            Assert.Contains(domani, b => Grid.GetColumn(b) == 3 && b.Text == "10:00");
+            Assert.DoesNotContain(griglia.Children.OfType<Button>(), b => Grid.GetColumn(b) < 2 && DateTime.Today + TimeSpan.Parse(b.Text) <= DateTime.Now);
+            // Two header rows, then one row every half slot (15 minutes) from 9:00 to 19:00.
+            Assert.Equal(2 + 40, griglia.RowDefinitions.Count);
+            Assert.Equal(2, Grid.GetRow(domani.First(b => b.Text == "09:00")));
+
+            domani.First(b => Grid.GetColumn(b) == 3 && b.Text == "10:00").SendClicked();
+            var conferma = Vm<PrenotaConfermaViewModel>(app.AttendiPagina<PrenotaConferma>());
+            Assert.Contains(DateTime.Today.AddDays(1).ToString("dddd dd/MM") + " 10:00", conferma.Riepilogo);
+        }
     }
 }
