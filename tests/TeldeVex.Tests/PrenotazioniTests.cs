@@ -13,11 +13,11 @@ namespace TeldeVex.Tests
 {
     public class PrenotazioniTests
     {
-        // The customer of the seed, logged in at barber 1 (two postazioni, no booking timer).
-        private static AppAvviata AvviaEApriPrenota()
+        // The customer of the seed, logged in at barber 1 (two postazioni, no booking timer) or 2 (one postazione, closed on Tuesday).
+        private static AppAvviata AvviaEApriPrenota(string barbiere = "1")
         {
             var app = AppAvviata.Avvia();
-            App.ID_Barbiere = "1";
+            App.ID_Barbiere = barbiere;
             App.ID_ClienteNeutro = "1";
             var r = new PageNavigationService(null).NavigateAsync("/NavigationPage/Prenota").Result; if (r.Exception != null) throw r.Exception;
             return app;
@@ -98,5 +98,89 @@ namespace TeldeVex.Tests
             var conferma = Vm<PrenotaConfermaViewModel>(app.AttendiPagina<PrenotaConferma>());
             Assert.Contains(DateTime.Today.AddDays(1).ToString("dddd dd/MM") + " 10:00", conferma.Riepilogo);
         }
+
+        [Fact]
+        public void AlloScadereDelTempoIlPostoTrattenutoTornaLibero()
+        {
+            using var app = AvviaEApriPrenota();
+            var quando = ScegliFinoAllOra(app);
+            // The phone shows the page: its countdown starts.
+            app.PaginaCorrente.SendAppearing();
+            app.Attendi(() => quando.Time, t => t > 250);
+            var libero = quando.ListaDisponibili.First();
+            quando.ChipsCommand.Execute(libero);
+            app.AttendiPagina<PrenotaConferma>();
+            Assert.DoesNotContain(Liberi(app, DateTime.Today.AddDays(1)), d => d.ID_Postazione == 1 && d.DataOra == libero.DataOra);
+
+            quando.Time = 2;
+            app.AttendiPagina<Views.Popup.PopupScadutoPrenotaQuando>();
+            app.Attendi(() => Liberi(app, DateTime.Today.AddDays(1)), l => l.Any(d => d.ID_Postazione == 1 && d.DataOra == libero.DataOra));
+        }
+
+        [Fact]
+        public void UnAltraDataSiSceglieNelCalendario()
+        {
+            using var app = AvviaEApriPrenota();
+            var prenota = Vm<PrenotaViewModel>(app.AttendiPagina<Prenota>());
+            app.Attendi(() => prenota.ListaDaVisualizzare.Count, n => n > 0);
+            prenota.SelectOrderDetailCommand.Execute(prenota.ListaDaVisualizzare.First());
+            prenota.AvantiCommand.Execute();
+            var data = Vm<PrenotaDataViewModel>(app.AttendiPagina<PrenotaData>());
+            app.Attendi(() => data.ListaGiorni, l => l != null);
+            data.SelectItemCommand.Execute(data.ListaGiorni.Last());
+
+            var giorno = DateTime.Today.AddDays(20);
+            app.AttendiPagina<PopUpSceltaData>().FindByName<Syncfusion.SfCalendar.XForms.SfCalendar>("calendar").SelectedDate = giorno;
+
+            var postazione = Vm<PrenotaSceltaPostazioneViewModel>(app.AttendiPagina<PrenotaSceltaPostazione>());
+            Assert.Equal(giorno.ToString("dd/MM"), postazione.ListaStepsDaVisualizzare[1].Descrizione);
+            postazione.SelectItemCommand.Execute(postazione.ListaDaVisualizzare.First());
+            var quando = Vm<PrenotaQuandoViewModel>(app.AttendiPagina<PrenotaQuando>());
+            Assert.All(app.Attendi(() => quando.ListaDisponibili, l => l?.Count > 0), d => Assert.Equal(giorno, d.DataOra.Date));
+        }
+
+        [Fact]
+        public void UnaPrenotazionePeriodicaHaFrequenzaEGiorno()
+        {
+            using var app = AvviaEApriPrenota();
+            var prenota = Vm<PrenotaViewModel>(app.AttendiPagina<Prenota>());
+            app.Attendi(() => prenota.ListaDaVisualizzare.Count, n => n > 0);
+            prenota.OrdinamentoCommand.Execute(prenota.ListaOrdinamenti.Single(o => o.Testo == "Periodica"));
+            prenota.SelectOrderDetailCommand.Execute(prenota.ListaDaVisualizzare.First());
+            prenota.AvantiCommand.Execute();
+
+            var periodica = Vm<PrenotazionePeriodicaGiornoViewModel>(app.AttendiPagina<PrenotazionePeriodicaGiorno>());
+            periodica.FrequenzaCommand.Execute(periodica.ListaFrequenze.Single(f => f.NGiorni == 14));
+            var giorno = periodica.ListaGiorniDaVisualizzare[2];
+            periodica.SelectItemCommand.Execute(giorno);
+
+            var conferma = Vm<PrenotazionePeriodicaConfermaViewModel>(app.AttendiPagina<PrenotazionePeriodicaConferma>());
+            Assert.Contains(giorno.Data.ToString("dddd dd/MM") + ", ogni 14 gg", conferma.Riepilogo);
+            conferma.AvantiCommand.Execute();
+            Assert.Equal(giorno.Data.ToString("dd/MM"), Vm<PrenotaSceltaPostazioneViewModel>(app.AttendiPagina<PrenotaSceltaPostazione>()).ListaStepsDaVisualizzare[1].Descrizione);
+        }
+
+        [Fact]
+        public void UnGiornoSenzaPostiLiberiMostraNessunaDisponibilita()
+        {
+            using var app = AvviaEApriPrenota("2");
+            var prenota = Vm<PrenotaViewModel>(app.AttendiPagina<Prenota>());
+            app.Attendi(() => prenota.ListaDaVisualizzare, l => l.Count == 1);
+            prenota.SelectOrderDetailCommand.Execute(prenota.ListaDaVisualizzare.First());
+            prenota.AvantiCommand.Execute();
+            var data = Vm<PrenotaDataViewModel>(app.AttendiPagina<PrenotaData>());
+            app.Attendi(() => data.ListaGiorni, l => l != null);
+            data.SelectItemCommand.Execute(data.ListaGiorni.Single(g => g.Data != DateTime.MinValue && g.Data.DayOfWeek == DayOfWeek.Tuesday));
+
+            var pagina = app.AttendiPagina<PrenotaOra>();
+            var ora = Vm<PrenotaOraViewModel>(pagina);
+            app.Attendi(() => ora.IsEmptyList, vuota => vuota);
+            var messaggio = Discendenti(pagina).OfType<Label>().Single(l => l.Text == Resources.AppResources.NessunaDisponibilita);
+            Assert.True(((VisualElement)messaggio.Parent.Parent).IsVisible);
+            Assert.False(ora.IsVisibleList);
+        }
+
+        private static IEnumerable<Element> Discendenti(Element elemento) =>
+            new[] { elemento }.Concat(((IElementController)elemento).LogicalChildren.SelectMany(Discendenti));
     }
 }
