@@ -19,7 +19,9 @@ namespace TeldeVex.Tests
             var app = AppAvviata.Avvia();
             App.ID_Barbiere = barbiere;
             App.ID_ClienteNeutro = "1";
-            var r = new PageNavigationService(null).NavigateAsync("/NavigationPage/Prenota").Result; if (r.Exception != null) throw r.Exception;
+            new PageNavigationService(null).NavigateAsync("/NavigationPage/Prenota").Wait();
+            // The new main page is shown as the phone shows it.
+            Platform.Piattaforma.Collega(app.App);
             return app;
         }
 
