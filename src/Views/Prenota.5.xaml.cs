@@ -22,6 +22,8 @@ namespace TeldeVex.Views
             // inizializzazione
             InitializeComponent();
             NavigationPage.SetBackButtonTitle(this, Helpers.Constants.BackButtonText);
+            BindableLayout.SetItemTemplate(ListaSteps, CreateStepTemplate());
+            ListaPrestazioni.ItemTemplate = new DataTemplate(CreatePrestazioneCell);
 
 
 
