@@ -126,7 +126,7 @@ namespace TeldeVex.Views
             TimeSpan dim_mezza_fasciaoraria = new TimeSpan(0, (int)fasciaoraria.TotalMinutes / 2, 0);
             nminutimezzafascia = (int)fasciaoraria.TotalMinutes / 2;
 
-            string[] assa_a_b_c_d = (await ChiediMinMaxDisponibilita(giorno)).Split('|');
+            string[] assa_a_b_c_d = await ChiediMinMaxGiorniVisibili();
 
             int index = 0;
             int giornoinizio, orainizio, minutoinizio, giornofine, minutofine;
@@ -539,6 +539,26 @@ namespace TeldeVex.Views
                     return JsonConvert.DeserializeObject<ObservableCollection<PrenotazioneInChiaro>>(risultato);
                 }
             }
+        }
+
+        /// <summary>The first opening and the last closing of the days shown, as hour|minute|hour|minute.</summary>
+        private async Task<string[]> ChiediMinMaxGiorniVisibili()
+        {
+            var orari = new List<TimeSpan[]>();
+            for (int nGiorno = 0; nGiorno < nGiorniVisibili; nGiorno++)
+            {
+                var parti = (await ChiediMinMaxDisponibilita(DateTime.Today.AddDays(nGiorno))).Split('|').Select(x => int.TryParse(x, out int n) ? n : 0).ToArray();
+                if (parti.Length == 4)
+                {
+                    orari.Add(new[] { new TimeSpan(parti[0], parti[1], 0), new TimeSpan(parti[2], parti[3], 0) });
+                }
+            }
+            if (orari.Count == 0)
+            {
+                return new string[0];
+            }
+            TimeSpan inizio = orari.Min(o => o[0]), fine = orari.Max(o => o[1]);
+            return new[] { inizio.Hours, inizio.Minutes, fine.Hours, fine.Minutes }.Select(n => n.ToString()).ToArray();
         }
 
         private async Task<string> ChiediMinMaxDisponibilita(DateTime giorno)

@@ -87,11 +87,14 @@ namespace TeldeVex.Tests
             ScegliFinoAllOra(app).SeSiLiberaCommand.Execute();
             var pagina = app.AttendiPagina<PrenotaQuando2>();
             var griglia = pagina.FindByName<Grid>("Griglia");
+            // The waiting animation goes once the three days are filled.
+            app.Attendi(() => pagina.FindByName<View>("Animation").IsVisible, visibile => !visibile);
+            var pulsanti = griglia.Children.OfType<Button>().ToList();
             // Tomorrow's columns are 2 (Poltrona 1) and 3 (Poltrona 2): the seed books Poltrona 1 at 10:00.
-            var domani = app.Attendi(() => griglia.Children.OfType<Button>().Where(b => Grid.GetColumn(b) >= 2 && Grid.GetColumn(b) <= 3).ToList(), l => l.Count > 20);
+            var domani = pulsanti.Where(b => Grid.GetColumn(b) >= 2 && Grid.GetColumn(b) <= 3).ToList();
             Assert.DoesNotContain(domani, b => Grid.GetColumn(b) == 2 && (b.Text == "10:00" || b.Text == "10:15"));
             Assert.Contains(domani, b => Grid.GetColumn(b) == 3 && b.Text == "10:00");
-            Assert.DoesNotContain(griglia.Children.OfType<Button>(), b => Grid.GetColumn(b) < 2 && DateTime.Today + TimeSpan.Parse(b.Text) <= DateTime.Now);
+            Assert.DoesNotContain(pulsanti, b => Grid.GetColumn(b) < 2 && DateTime.Today + TimeSpan.Parse(b.Text) <= DateTime.Now);
             // Two header rows, then one row every half slot (15 minutes) from 9:00 to 19:00.
             Assert.Equal(2 + 40, griglia.RowDefinitions.Count);
             Assert.Equal(2, Grid.GetRow(domani.First(b => b.Text == "09:00")));
