@@ -4,7 +4,7 @@ namespace TeldeVex.Models
 {
     /// <summary>
     /// A booking as the backend lists it (ListaPrenotazioni), or a slot held while the customer books it:
-    /// who, where (ID_Postazione), when (DataOra, the shop's wall-clock time) and for how long (NMinuti).
+    /// what, where (ID_Postazione), when (DataOra, the shop's wall-clock time) and for how long (NMinuti).
     /// </summary>
     public class PrenotazioneInChiaro
     {
@@ -19,10 +19,6 @@ namespace TeldeVex.Models
         public int NMinuti { get; set; }
 
         public string Prestazione { get; set; }
-
-        public string ID_Cliente { get; set; }
-
-        public string NomeCliente { get; set; }
 
         public string Note { get; set; }
 

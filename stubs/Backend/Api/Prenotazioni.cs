@@ -108,6 +108,23 @@ namespace Backend
                     .Select(p => new { p.ID, p.Descrizione, NMinuti = p.Minuti, p.Prezzo, Attivo = true }), Server.Json);
             });
 
+            // {id, prestazione (a service as ListaPrestazioni gives it)} -> the barber's service with that ID, its description,
+            // price and minutes changed, as ListaPrestazioni gives it; Problemi when there is no such service.
+            app.Funzione(stato, "AggiornaPrestazione", richiesta =>
+            {
+                var nuova = JsonSerializer.Deserialize<JsonElement>(richiesta.Valore("prestazione") is var testo && testo != "" ? testo : "{}");
+                var prestazione = nuova.TryGetProperty("ID", out var id)
+                    ? stato.TrovaBarbiere(richiesta.Numero("id"))?.Prestazioni.FirstOrDefault(p => p.ID == id.GetInt32()) : null;
+                if (prestazione == null)
+                {
+                    return Problemi;
+                }
+                prestazione.Descrizione = nuova.GetProperty("Descrizione").GetString();
+                prestazione.Prezzo = nuova.GetProperty("Prezzo").GetDecimal();
+                prestazione.Minuti = nuova.GetProperty("NMinuti").GetInt32();
+                return JsonSerializer.Serialize(new { prestazione.ID, prestazione.Descrizione, NMinuti = prestazione.Minuti, prestazione.Prezzo, Attivo = true }, Server.Json);
+            });
+
             // {id} -> the barber's postazioni, [{"ID":1,"Descrizione":"Poltrona 1"}, ...].
             app.Funzione(stato, "ListaPostazioni", richiesta =>
             {
