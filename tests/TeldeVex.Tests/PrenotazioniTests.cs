@@ -183,6 +183,14 @@ namespace TeldeVex.Tests
             var messaggio = Discendenti(pagina).OfType<Label>().Single(l => l.Text == Resources.AppResources.NessunaDisponibilita);
             Assert.True(((VisualElement)messaggio.Parent.Parent).IsVisible);
             Assert.False(ora.IsVisibleList);
+
+            // The agenda of the next days, with this barber's slots of an hour: a row every half hour from 9:00 to 18:00.
+            ora.SeSiLiberaCommand.Execute();
+            var agenda = app.AttendiPagina<PrenotaQuando2>();
+            app.Attendi(() => agenda.FindByName<View>("Animation").IsVisible, visibile => !visibile);
+            var griglia = agenda.FindByName<Grid>("Griglia");
+            Assert.Equal(2 + 18, griglia.RowDefinitions.Count);
+            Assert.Contains(griglia.Children.OfType<Button>(), b => Grid.GetColumn(b) > 0 && b.Text == "09:30");
         }
 
         private static IEnumerable<Element> Discendenti(Element elemento) =>
