@@ -22,7 +22,11 @@ namespace TeldeVex.Models
 
         public string Note { get; set; }
 
-        // True while the slot is only held (LockAppuntamento), not booked.
+        // The picture shown beside the booking in GestionePrenotazioni.
+        public string Immagine { get; set; }
+
+        // True while the slot is only held (LockAppuntamento), not booked; among the customer's bookings, one that can no
+        // longer be cancelled.
         public bool Locked { get; set; }
 
         // Grid rows the booking takes in the agenda of PrenotaQuando2.
