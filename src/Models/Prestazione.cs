@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Prism.Mvvm;
 using Xamarin.Forms;
 
@@ -41,5 +42,10 @@ namespace TeldeVex.Models
         }
 
         public Color ColoreTesto => SelezioneAttiva ? Color.FromHex("#C19556") : Color.White;
+
+        // The price list's detail page: the long description and the photos.
+        public string DescrizioneLunga { get; set; }
+
+        public List<PrestazioneFoto> Foto { get; set; } = new List<PrestazioneFoto>();
     }
 }

@@ -1,22 +1,14 @@
 using TeldeVex.Models;
-using Prism.Common;
 using Prism.Navigation;
 using Xamarin.CommunityToolkit.Converters;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace TeldeVex.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     [XamlFilePath("Views\\ecommerce\\ListinoArticoli.xaml")]
     public partial class ListinoArticoli : ContentPage
     {
-        public ListinoArticoli()
-        {
-            InitializeComponent();
-        }
-
         private static DataTemplate CreaTemplateArticolo()
         {
             // The factory runs once per shown item, so each gets its own views.

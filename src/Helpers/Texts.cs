@@ -1,4 +1,4 @@
-namespace TeldeVex.Utility.Helpers
+namespace TeldeVex.Helpers
 {
     public static class Texts
     {

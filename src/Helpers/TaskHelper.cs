@@ -2,7 +2,7 @@ using System;
 using System.Threading.Tasks;
 using Microsoft.AppCenter.Analytics;
 
-namespace TeldeVex.Utility.Helpers
+namespace TeldeVex.Helpers
 {
     public static class TaskHelper
     {

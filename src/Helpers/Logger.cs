@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Microsoft.AppCenter.Analytics;
 
-namespace TeldeVex.Utility.Helpers
+namespace TeldeVex.Helpers
 {
     public enum TipiErrore
     {
