@@ -71,6 +71,12 @@ namespace TeldeVex
             containerRegistry.RegisterForNavigation<Views.AggiungiIscrizioneServizio>();
             containerRegistry.RegisterDialog<Views.DialogPrefissi, ViewModels.DialogPrefissiViewModel>();
             // area: home
+            containerRegistry.RegisterForNavigation<Views.MainPage>();
+            containerRegistry.RegisterForNavigation<Views.About, ViewModels.AboutViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Bacheca>();
+            containerRegistry.RegisterForNavigation<Views.ChatBot, ViewModels.ChatBotViewModel>();
+            containerRegistry.RegisterForNavigation<Views.FeedBack, ViewModels.FeedBackViewModel>();
+            containerRegistry.RegisterForNavigation<Views.PopUpAttivaNotifiche>();
             // area: booking
             // The cache the agenda of PrenotaQuando2 keeps its readings in.
             MonkeyCache.FileStore.Barrel.ApplicationId = "TeldeVex";
@@ -94,7 +100,11 @@ namespace TeldeVex
             containerRegistry.RegisterForNavigation<Views.Carrello>();
             containerRegistry.RegisterForNavigation<Views.ProfiloDestinatario>();
             // area: documenti
+            containerRegistry.RegisterForNavigation<Views.GestioneDocumenti>();
+            containerRegistry.RegisterForNavigation<Views.DettaglioDocumento>();
+            containerRegistry.RegisterForNavigation<Views.MieiDocumenti>();
             // area: premi
+            containerRegistry.RegisterForNavigation<Views.Premi>();
         }
 
         protected override async void OnInitialized()

@@ -14,5 +14,8 @@ namespace TeldeVex.Models
         public bool InOfferta { get; set; }
         public decimal PrezzoVenditaInOfferta { get; set; }
         public bool IsVisibleActivityIndicator { get; set; }
+        // A document row's article (DettaglioDocumento): its name and colour.
+        public string Nome { get; set; }
+        public string CodiceColore { get; set; }
     }
 }

@@ -1,17 +1,11 @@
 using FFImageLoading.Svg.Forms;
-using TeldeVex.Utils;
-using TeldeVex.Utils.Helpers;
 using TeldeVex.ViewModels;
 using System;
 using Syncfusion.SfCarousel.XForms;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Plugin.Calendars.Abstractions;
-using TeldeVex.Utils.Common;
 using TeldeVex.UserControls;
-using Plugin.Calendars;
 
 namespace TeldeVex.Views
 {
@@ -26,7 +20,8 @@ namespace TeldeVex.Views
         public MainPage()
         {
             InitializeComponent();
-            var vmHome = BindingContext as HomeVm;
+            BindableLayout.SetItemTemplate(StackLayoutMenu, LoadDataTemplate());
+            var vmHome = BindingContext as MainPageViewModel;
             Execute = true;
 
             ImageNuovaPrenotazioneIsEnabled.IsEnabled = true;
@@ -45,7 +40,7 @@ namespace TeldeVex.Views
         }
         protected override void OnAppearing()
         {
-            var vm = BindingContext as HomeVm;
+            var vm = BindingContext as MainPageViewModel;
             base.OnAppearing();
         }
         protected override void OnDisappearing()
