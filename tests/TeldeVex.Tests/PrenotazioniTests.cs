@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
-using Prism.Navigation;
+using TeldeVex.Helpers;
 using TeldeVex.Models;
 using TeldeVex.ViewModels;
 using TeldeVex.Views;
@@ -13,15 +13,16 @@ namespace TeldeVex.Tests
 {
     public class PrenotazioniTests
     {
-        // The customer of the seed, logged in at barber 1 (two postazioni, no booking timer) or 2 (one postazione, closed on Tuesday).
-        private static AppAvviata AvviaEApriPrenota(string barbiere = "1")
+        // The seed's customer logged in, as the login leaves the device, at barber 1 (two postazioni, no booking timer) or 2
+        // (one postazione, closed on Tuesday); the home's new-booking button opens Prenota.
+        private static AppAvviata AvviaEApriPrenota(int barbiere = 1)
         {
-            var app = AppAvviata.Avvia();
-            App.ID_Barbiere = barbiere;
-            App.ID_ClienteNeutro = "1";
-            new PageNavigationService(null).NavigateAsync("/NavigationPage/Prenota").Wait();
-            // The new main page is shown as the phone shows it.
-            Platform.Piattaforma.Collega(app.App);
+            var app = AppAvviata.Avvia(() =>
+            {
+                ScriviLeggiDatiLocali.ScriviID_ClienteNeutro(1).Wait();
+                ScriviLeggiDatiLocali.ScriviID_Barbiere(barbiere).Wait();
+            });
+            ((MainPageViewModel)app.AttendiPagina<MainPage>().BindingContext).NuovaPrenotazioneCommand.Execute();
             return app;
         }
 
@@ -168,7 +169,7 @@ namespace TeldeVex.Tests
         [Fact]
         public void UnGiornoSenzaPostiLiberiMostraNessunaDisponibilita()
         {
-            using var app = AvviaEApriPrenota("2");
+            using var app = AvviaEApriPrenota(2);
             var prenota = Vm<PrenotaViewModel>(app.AttendiPagina<Prenota>());
             app.Attendi(() => prenota.ListaDaVisualizzare, l => l.Count == 1);
             prenota.SelectOrderDetailCommand.Execute(prenota.ListaDaVisualizzare.First());
