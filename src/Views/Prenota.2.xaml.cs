@@ -43,9 +43,8 @@ namespace TeldeVex.Views
                     HorizontalTextAlignment = TextAlignment.Center
                 };
                 Grid.SetRow(label, 1);
-                // The casts assume both keys exist: an unknown font key yields a null family
-                // (default font), but an unknown colour key makes the unboxing cast to Color
-                // throw.
+                // The casts assume both keys exist: the theme's font is an OnPlatform<string>, read
+                // through its conversion to string, and an unknown key makes either cast throw.
                 label.FontFamily = (OnPlatform<string>)FindStaticResource("HelveticaNeue");
                 label.FontSize = Device.GetNamedSize(NamedSize.Micro, typeof(Label));
                 label.LineBreakMode = LineBreakMode.TailTruncation;
