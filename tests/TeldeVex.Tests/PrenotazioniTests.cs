@@ -26,7 +26,9 @@ namespace TeldeVex.Tests
             return app;
         }
 
-        private static T Vm<T>(Page pagina) => (T)pagina.BindingContext;
+        /// <summary>The view model of the page the user sees, once the page has been handed what it was opened with.</summary>
+        private static T Vm<T>(AppAvviata app, Func<T, bool> pronto) where T : class =>
+            app.Attendi(() => app.PaginaCorrente.BindingContext as T, vm => vm != null && pronto(vm));
 
         private static List<DisponibilitaGiorno> Liberi(AppAvviata app, DateTime giorno) =>
             JsonConvert.DeserializeObject<List<DisponibilitaGiorno>>(app.ChiamaBackend("ListaDisponibilitaGiorno", new Dictionary<string, string>
@@ -38,21 +40,18 @@ namespace TeldeVex.Tests
         /// <summary>Service, day, postazione, time: the page PrenotaQuando with the times of Poltrona 1 tomorrow.</summary>
         private static PrenotaQuandoViewModel ScegliFinoAllOra(AppAvviata app)
         {
-            var prenota = Vm<PrenotaViewModel>(app.AttendiPagina<Prenota>());
-            app.Attendi(() => prenota.ListaDaVisualizzare.Count, n => n > 0);
+            var prenota = Vm<PrenotaViewModel>(app, vm => vm.ListaDaVisualizzare.Count > 0);
             prenota.SelectOrderDetailCommand.Execute(prenota.ListaDaVisualizzare.First(p => p.Descrizione == "Taglio"));
             Assert.True(prenota.IsVisibleAvanti);
             prenota.AvantiCommand.Execute();
 
-            var data = Vm<PrenotaDataViewModel>(app.AttendiPagina<PrenotaData>());
-            app.Attendi(() => data.ListaGiorni, l => l != null);
+            var data = Vm<PrenotaDataViewModel>(app, vm => vm.ListaGiorni != null);
             data.SelectItemCommand.Execute(data.ListaGiorni.Single(g => g.Data == DateTime.Today.AddDays(1)));
 
-            var postazione = Vm<PrenotaSceltaPostazioneViewModel>(app.AttendiPagina<PrenotaSceltaPostazione>());
+            var postazione = Vm<PrenotaSceltaPostazioneViewModel>(app, vm => vm.ListaDaVisualizzare != null);
             postazione.SelectItemCommand.Execute(postazione.ListaDaVisualizzare.Single(p => p.Descrizione == "Poltrona 1"));
 
-            var quando = Vm<PrenotaQuandoViewModel>(app.AttendiPagina<PrenotaQuando>());
-            app.Attendi(() => quando.ListaDisponibili, l => l?.Count > 0);
+            var quando = Vm<PrenotaQuandoViewModel>(app, vm => vm.ListaDisponibili?.Count > 0);
             return quando;
         }
 
@@ -65,7 +64,7 @@ namespace TeldeVex.Tests
             Assert.Contains(Liberi(app, DateTime.Today.AddDays(1)), d => d.ID_Postazione == 1 && d.DataOra == libero.DataOra);
 
             quando.ChipsCommand.Execute(libero);
-            var conferma = Vm<PrenotaConfermaViewModel>(app.AttendiPagina<PrenotaConferma>());
+            var conferma = Vm<PrenotaConfermaViewModel>(app, vm => vm.Riepilogo != null);
             Assert.Contains("Taglio", conferma.Riepilogo);
             Assert.Equal(new[] { "Taglio", DateTime.Today.AddDays(1).ToString("dd/MM"), "Poltrona 1", libero.Descrizione }, quando.ListaStepsDaVisualizzare.Select(s => s.Descrizione));
             conferma.ConfermaCommand.Execute();
@@ -101,7 +100,7 @@ namespace TeldeVex.Tests
             Assert.Equal(2, Grid.GetRow(domani.First(b => b.Text == "09:00")));
 
             domani.First(b => Grid.GetColumn(b) == 3 && b.Text == "10:00").SendClicked();
-            var conferma = Vm<PrenotaConfermaViewModel>(app.AttendiPagina<PrenotaConferma>());
+            var conferma = Vm<PrenotaConfermaViewModel>(app, vm => vm.Riepilogo != null);
             Assert.Contains(DateTime.Today.AddDays(1).ToString("dddd dd/MM") + " 10:00", conferma.Riepilogo);
         }
 
@@ -127,60 +126,55 @@ namespace TeldeVex.Tests
         public void UnAltraDataSiSceglieNelCalendario()
         {
             using var app = AvviaEApriPrenota();
-            var prenota = Vm<PrenotaViewModel>(app.AttendiPagina<Prenota>());
-            app.Attendi(() => prenota.ListaDaVisualizzare.Count, n => n > 0);
+            var prenota = Vm<PrenotaViewModel>(app, vm => vm.ListaDaVisualizzare.Count > 0);
             prenota.SelectOrderDetailCommand.Execute(prenota.ListaDaVisualizzare.First());
             prenota.AvantiCommand.Execute();
-            var data = Vm<PrenotaDataViewModel>(app.AttendiPagina<PrenotaData>());
-            app.Attendi(() => data.ListaGiorni, l => l != null);
+            var data = Vm<PrenotaDataViewModel>(app, vm => vm.ListaGiorni != null);
             data.SelectItemCommand.Execute(data.ListaGiorni.Last());
 
             var giorno = DateTime.Today.AddDays(20);
             app.AttendiPagina<PopUpSceltaData>().FindByName<Syncfusion.SfCalendar.XForms.SfCalendar>("calendar").SelectedDate = giorno;
 
-            var postazione = Vm<PrenotaSceltaPostazioneViewModel>(app.AttendiPagina<PrenotaSceltaPostazione>());
+            var postazione = Vm<PrenotaSceltaPostazioneViewModel>(app, vm => vm.ListaDaVisualizzare != null);
             Assert.Equal(giorno.ToString("dd/MM"), postazione.ListaStepsDaVisualizzare[1].Descrizione);
             postazione.SelectItemCommand.Execute(postazione.ListaDaVisualizzare.First());
-            var quando = Vm<PrenotaQuandoViewModel>(app.AttendiPagina<PrenotaQuando>());
-            Assert.All(app.Attendi(() => quando.ListaDisponibili, l => l?.Count > 0), d => Assert.Equal(giorno, d.DataOra.Date));
+            var quando = Vm<PrenotaQuandoViewModel>(app, vm => vm.ListaDisponibili?.Count > 0);
+            Assert.All(quando.ListaDisponibili, d => Assert.Equal(giorno, d.DataOra.Date));
         }
 
         [Fact]
         public void UnaPrenotazionePeriodicaHaFrequenzaEGiorno()
         {
             using var app = AvviaEApriPrenota();
-            var prenota = Vm<PrenotaViewModel>(app.AttendiPagina<Prenota>());
-            app.Attendi(() => prenota.ListaDaVisualizzare.Count, n => n > 0);
+            var prenota = Vm<PrenotaViewModel>(app, vm => vm.ListaDaVisualizzare.Count > 0);
             prenota.OrdinamentoCommand.Execute(prenota.ListaOrdinamenti.Single(o => o.Testo == "Periodica"));
             prenota.SelectOrderDetailCommand.Execute(prenota.ListaDaVisualizzare.First());
             prenota.AvantiCommand.Execute();
 
-            var periodica = Vm<PrenotazionePeriodicaGiornoViewModel>(app.AttendiPagina<PrenotazionePeriodicaGiorno>());
+            var periodica = Vm<PrenotazionePeriodicaGiornoViewModel>(app, vm => vm.ListaStepsDaVisualizzare != null);
             periodica.FrequenzaCommand.Execute(periodica.ListaFrequenze.Single(f => f.NGiorni == 14));
             var giorno = periodica.ListaGiorniDaVisualizzare[2];
             periodica.SelectItemCommand.Execute(giorno);
 
-            var conferma = Vm<PrenotazionePeriodicaConfermaViewModel>(app.AttendiPagina<PrenotazionePeriodicaConferma>());
+            var conferma = Vm<PrenotazionePeriodicaConfermaViewModel>(app, vm => vm.Riepilogo != null);
             Assert.Contains(giorno.Data.ToString("dddd dd/MM") + ", ogni 14 gg", conferma.Riepilogo);
             conferma.AvantiCommand.Execute();
-            Assert.Equal(giorno.Data.ToString("dd/MM"), Vm<PrenotaSceltaPostazioneViewModel>(app.AttendiPagina<PrenotaSceltaPostazione>()).ListaStepsDaVisualizzare[1].Descrizione);
+            Assert.Equal(giorno.Data.ToString("dd/MM"), Vm<PrenotaSceltaPostazioneViewModel>(app, vm => vm.ListaDaVisualizzare != null).ListaStepsDaVisualizzare[1].Descrizione);
         }
 
         [Fact]
         public void UnGiornoSenzaPostiLiberiMostraNessunaDisponibilita()
         {
             using var app = AvviaEApriPrenota(2);
-            var prenota = Vm<PrenotaViewModel>(app.AttendiPagina<Prenota>());
-            app.Attendi(() => prenota.ListaDaVisualizzare, l => l.Count == 1);
+            var prenota = Vm<PrenotaViewModel>(app, vm => vm.ListaDaVisualizzare.Count > 0);
+            Assert.Single(prenota.ListaDaVisualizzare);
             prenota.SelectOrderDetailCommand.Execute(prenota.ListaDaVisualizzare.First());
             prenota.AvantiCommand.Execute();
-            var data = Vm<PrenotaDataViewModel>(app.AttendiPagina<PrenotaData>());
-            app.Attendi(() => data.ListaGiorni, l => l != null);
+            var data = Vm<PrenotaDataViewModel>(app, vm => vm.ListaGiorni != null);
             data.SelectItemCommand.Execute(data.ListaGiorni.Single(g => g.Data != DateTime.MinValue && g.Data.DayOfWeek == DayOfWeek.Tuesday));
 
             var pagina = app.AttendiPagina<PrenotaOra>();
-            var ora = Vm<PrenotaOraViewModel>(pagina);
-            app.Attendi(() => ora.IsEmptyList, vuota => vuota);
+            var ora = Vm<PrenotaOraViewModel>(app, vm => vm.IsEmptyList);
             var messaggio = Discendenti(pagina).OfType<Label>().Single(l => l.Text == Resources.AppResources.NessunaDisponibilita);
             Assert.True(((VisualElement)messaggio.Parent.Parent).IsVisible);
             Assert.False(ora.IsVisibleList);
