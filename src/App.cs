@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Prism;
 using Prism.Ioc;
 using Xamarin.Forms;
@@ -46,6 +47,7 @@ namespace TeldeVex
 
         // statics: booking
         public static int NStepPrenotazione { get; set; }
+        public static IEnumerable<Models.Postazione> ElencoPostazioni { get; set; } = new List<Models.Postazione>();
 
         // statics: gestione
 
@@ -76,6 +78,19 @@ namespace TeldeVex
             containerRegistry.RegisterForNavigation<Views.FeedBack, ViewModels.FeedBackViewModel>();
             containerRegistry.RegisterForNavigation<Views.PopUpAttivaNotifiche>();
             // area: booking
+            // The cache the agenda of PrenotaQuando2 keeps its readings in.
+            MonkeyCache.FileStore.Barrel.ApplicationId = "TeldeVex";
+            containerRegistry.RegisterForNavigation<Views.Prenota>();
+            containerRegistry.RegisterForNavigation<Views.PrenotaData>();
+            containerRegistry.RegisterForNavigation<Views.PopUpSceltaData>();
+            containerRegistry.RegisterForNavigation<Views.PrenotaSceltaPostazione>();
+            containerRegistry.RegisterForNavigation<Views.PrenotaQuando>();
+            containerRegistry.RegisterForNavigation<Views.PrenotaOra>();
+            containerRegistry.RegisterForNavigation<Views.PrenotaQuando2>();
+            containerRegistry.RegisterForNavigation<Views.PrenotaConferma>();
+            containerRegistry.RegisterForNavigation<Views.PrenotazionePeriodicaGiorno, ViewModels.PrenotazionePeriodicaGiornoViewModel>();
+            containerRegistry.RegisterForNavigation<Views.PrenotazionePeriodicaConferma>();
+            containerRegistry.RegisterForNavigation<Views.Popup.PopupScadutoPrenotaQuando>();
             // area: gestione
             // area: listini
             containerRegistry.RegisterForNavigation<Views.ListinoPrestazioni>();

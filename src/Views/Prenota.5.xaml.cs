@@ -4,8 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using TeldeVex.Utility.Helpers;
-using Syncfusion.SfRating.XForms;
+using TeldeVex.Helpers;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -22,6 +21,9 @@ namespace TeldeVex.Views
         {
             // inizializzazione
             InitializeComponent();
+            NavigationPage.SetBackButtonTitle(this, Helpers.Constants.BackButtonText);
+            BindableLayout.SetItemTemplate(ListaSteps, CreateStepTemplate());
+            ListaPrestazioni.ItemTemplate = new DataTemplate(CreatePrestazioneCell);
 
 
 
@@ -35,7 +37,7 @@ namespace TeldeVex.Views
             CambiaSelezioneSpa ??= new Command((b) => { if (b is Prestazione p) p.SelezioneAttiva = !p.SelezioneAttiva; });
 
             // inizializza
-            cambiaLayout();
+            CaricaLayout();
         }
 
         public async Task CaricaPrestazioni()
