@@ -17,6 +17,24 @@ namespace TeldeVex.Helpers
             return Task.FromResult(App.ChiaveFunzioni);
         }
 
+        /// <summary>Stores the barber's slot length, in minutes, in Preferences under "NMinutiFasciaOraria" (kept as it was when unknown).</summary>
+        public static async Task LeggiNMinutiFasciaOraria()
+        {
+            string risposta = await Services.PrenotazioniService.Chiama("LeggiNMinutiFasciaOraria", new Dictionary<string, string> { { "id", App.ID_Barbiere } });
+            if (int.TryParse(risposta, out int minuti) && minuti > 0)
+            {
+                Xamarin.Essentials.Preferences.Set("NMinutiFasciaOraria", minuti);
+            }
+        }
+
+        /// <summary>The seconds the barber gives to complete a booking; 0 when there is no countdown.</summary>
+        public static async Task<int> LeggiBarbiereTimerPrenotazione()
+        {
+            string risposta = await Services.PrenotazioniService.Chiama("LeggiBarbiereTimerPrenotazione", new Dictionary<string, string> { { "id", App.ID_Barbiere } });
+            int.TryParse(risposta, out int secondi);
+            return secondi;
+        }
+
         /// <summary>True when the backend holds this phone number as confirmed (the customer's registration completed).</summary>
         public static async Task<bool> LeggiNCellulareConfermato(string ncellulare)
         {

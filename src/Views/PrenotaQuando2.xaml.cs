@@ -61,13 +61,13 @@ namespace TeldeVex.Views
             //Definizione Colonne E Titoli
             //
 
+            Griglia.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(1, GridUnitType.Auto) });
+            Griglia.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(1, GridUnitType.Auto) });
             for (int nGiorno = 0; nGiorno < nGiorniVisibili; nGiorno++)
             {
                 foreach (Postazione itemPostazione in elencoPostazioni)
                 {
                     Griglia.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(1, GridUnitType.Star) });
-                    Griglia.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(1, GridUnitType.Auto) });
-                    Griglia.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(1, GridUnitType.Auto) });
 
                     var lblPostazione = new Label
                     {
@@ -123,10 +123,10 @@ namespace TeldeVex.Views
             await LeggiInformazioniMancanti.LeggiNMinutiFasciaOraria();
             int nminuti = Preferences.Get("NMinutiFasciaOraria", 30);
             TimeSpan fasciaoraria = new TimeSpan(0, nminuti, 0);
-            TimeSpan dim_mezza_fasciaoraria = new TimeSpan(0, fasciaoraria.Minutes / 2, 0);
-            nminutimezzafascia = fasciaoraria.Minutes / 2;
+            TimeSpan dim_mezza_fasciaoraria = new TimeSpan(0, (int)fasciaoraria.TotalMinutes / 2, 0);
+            nminutimezzafascia = (int)fasciaoraria.TotalMinutes / 2;
 
-            string[] assa_a_b_c_d = (await ChiediMinMaxDisponibilita(giorno)).Split('|');
+            string[] assa_a_b_c_d = await ChiediMinMaxGiorniVisibili();
 
             int index = 0;
             int giornoinizio, orainizio, minutoinizio, giornofine, minutofine;
@@ -158,7 +158,7 @@ namespace TeldeVex.Views
             giorno = DateTime.Today;
             for (int addDays = 0; addDays < nGiorniVisibili; addDays++)
             {
-                PopolaGiorno(giorno, nColonna);
+                await PopolaGiorno(giorno, nColonna);
                 giorno = giorno.AddDays(1);
                 nColonna = nColonna + elencoPostazioni.Count;
             }
@@ -426,7 +426,7 @@ namespace TeldeVex.Views
             {
                 using (HttpClient client = new HttpClient())
                 {
-                    string urlLetturaDati = "https://functions.example/api/ListaDisponibilitaGiorno";
+                    string urlLetturaDati = App.IndirizzoFunctions + "/api/ListaDisponibilitaGiorno";
 
                     client.DefaultRequestHeaders.Add("x-functions-key", await LeggiInformazioniMancanti.RecuperaKey(urlLetturaDati));
 
@@ -496,7 +496,7 @@ namespace TeldeVex.Views
             {
                 using (HttpClient client = new HttpClient())
                 {
-                    string urlLetturaDati = "https://functions.example/api/ListaPrenotazioni";
+                    string urlLetturaDati = App.IndirizzoFunctions + "/api/ListaPrenotazioni";
 
                     client.DefaultRequestHeaders.Add("x-functions-key", await LeggiInformazioniMancanti.RecuperaKey(urlLetturaDati));
 
@@ -541,6 +541,26 @@ namespace TeldeVex.Views
             }
         }
 
+        /// <summary>The first opening and the last closing of the days shown, as hour|minute|hour|minute.</summary>
+        private async Task<string[]> ChiediMinMaxGiorniVisibili()
+        {
+            var orari = new List<TimeSpan[]>();
+            for (int nGiorno = 0; nGiorno < nGiorniVisibili; nGiorno++)
+            {
+                var parti = (await ChiediMinMaxDisponibilita(DateTime.Today.AddDays(nGiorno))).Split('|').Select(x => int.TryParse(x, out int n) ? n : 0).ToArray();
+                if (parti.Length == 4)
+                {
+                    orari.Add(new[] { new TimeSpan(parti[0], parti[1], 0), new TimeSpan(parti[2], parti[3], 0) });
+                }
+            }
+            if (orari.Count == 0)
+            {
+                return new string[0];
+            }
+            TimeSpan inizio = orari.Min(o => o[0]), fine = orari.Max(o => o[1]);
+            return new[] { inizio.Hours, inizio.Minutes, fine.Hours, fine.Minutes }.Select(n => n.ToString()).ToArray();
+        }
+
         private async Task<string> ChiediMinMaxDisponibilita(DateTime giorno)
         {
             Analytics.TrackEvent("PrenotaQuando2 | ChiediMinMaxDisponibilita");
@@ -581,7 +601,7 @@ namespace TeldeVex.Views
             {
                 using (HttpClient client = new HttpClient())
                 {
-                    string urlLetturaDati = "https://functions.example/api/LeggiPrimaEUltimaDisponibilitaGiorno";
+                    string urlLetturaDati = App.IndirizzoFunctions + "/api/LeggiPrimaEUltimaDisponibilitaGiorno";
 
                     client.DefaultRequestHeaders.Add("x-functions-key", await LeggiInformazioniMancanti.RecuperaKey(urlLetturaDati));
 

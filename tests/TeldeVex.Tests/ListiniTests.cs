@@ -1,8 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
-using Prism.Navigation;
 using TeldeVex.Behaviors;
+using TeldeVex.Helpers;
 using TeldeVex.Models;
 using TeldeVex.ViewModels;
 using TeldeVex.Views;
@@ -13,25 +12,28 @@ namespace TeldeVex.Tests
 {
     public class ListiniTests
     {
-        /// <summary>Opens a page from the one the user sees, as the home menu does.</summary>
-        static void Apri(AppAvviata app, string pagina, NavigationParameters parametri = null)
+        /// <summary>The app started with the seed customer (Mario Rossi, at barber 1) stored, as the login stores it: it opens on the home.</summary>
+        static AppAvviata AvviaConCliente()
         {
-            var nome = app.PaginaCorrente is NavigationPage ? "/NavigationPage/" + pagina : pagina;
-            new PageNavigationService(app.PaginaCorrente).NavigateAsync(nome, parametri).Wait();
-            Platform.Piattaforma.Collega(app.App);
+            var app = AppAvviata.Avvia(() =>
+            {
+                ScriviLeggiDatiLocali.ScriviID_Barbiere(1).Wait();
+                ScriviLeggiDatiLocali.ScriviID_ClienteNeutro(1).Wait();
+            });
+            app.AttendiPagina<MainPage>();
+            return app;
         }
 
-        /// <summary>The customer the login leaves signed in (Mario Rossi of the seed, at barber 1).</summary>
-        static AppAvviata AvviaConCliente() => AppAvviata.Avvia(() =>
+        /// <summary>Opens a page through its entry in the home's menu.</summary>
+        static void Apri(AppAvviata app, string pagina)
         {
-            App.ID_ClienteNeutro = "1";
-            App.ID_Barbiere = "1";
-        });
+            var home = app.AttendiPagina<MainPage>();
+            Tocca(home.FindByName<StackLayout>("StackLayoutMenu").Children.First(r => ((MenuDrawer)r.BindingContext).Pagina == pagina));
+        }
 
         static readonly Dictionary<string, string> Cliente = new Dictionary<string, string> { { "id_clienteneutro", "1" }, { "id_barbiere", "1" } };
 
-        static IEnumerable<Element> Tutti(Element elemento) =>
-            new[] { elemento }.Concat(((IElementController)elemento).LogicalChildren.SelectMany(Tutti));
+        static IEnumerable<Element> Tutti(Element elemento) => new[] { elemento }.Concat(elemento.Descendants());
 
         static T Trova<T>(Page pagina, System.Func<T, bool> condizione = null) where T : Element =>
             Tutti(pagina).OfType<T>().First(e => condizione == null || condizione(e));
@@ -40,7 +42,7 @@ namespace TeldeVex.Tests
         static void Tocca(View vista)
         {
             foreach (var tocco in vista.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
-                typeof(TapGestureRecognizer).GetMethod("SendTapped", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tocco, new object[] { vista });
+                tocco.SendTapped(vista);
         }
 
         /// <summary>The row the list shows for the item, built by its template inside the list.</summary>
@@ -56,7 +58,8 @@ namespace TeldeVex.Tests
         public void DallaFirstPageIlListinoDelBarbiereSiApreESiOrdina()
         {
             using var app = AppAvviata.Avvia();
-            Apri(app, "ListinoPrestazioni", new NavigationParameters { { "id_barbiere", App.ID_BarbiereAppPersonalizzata }, { "_sonoInFirstPage", true } });
+            app.AttendiPagina<FirstPage>();
+            app.Trova<Button>("BottoneListino").Command.Execute(null);
 
             var pagina = app.AttendiPagina<ListinoPrestazioni>();
             var vm = (ListinoPrestazioniViewModel)pagina.BindingContext;
@@ -65,7 +68,7 @@ namespace TeldeVex.Tests
             var riga = Riga(Trova<CollectionView>(pagina), vm.ListaDaVisualizzare[1]);
             Assert.Contains(Tutti(riga).OfType<Label>(), l => l.Text == "30 min.");
 
-            var durata = Trova<Grid>(pagina, g => g.BindingContext is Ordinamento o && o.descrizione == "Durata");
+            var durata = app.Attendi(() => Trova<Grid>(pagina, g => g.BindingContext is Ordinamento o && o.descrizione == "Durata"), g => true);
             Tocca(durata);
 
             Assert.Equal(new[] { "Taglio", "Barba", "Taglio e barba" }, vm.ListaDaVisualizzare.Select(p => p.Descrizione));
@@ -74,10 +77,21 @@ namespace TeldeVex.Tests
         }
 
         [Fact]
+        public void DalMenuIlListinoEQuelloDelBarbiereDelCliente()
+        {
+            using var app = AvviaConCliente();
+            Apri(app, "ListinoPrestazioni");
+
+            var vm = (ListinoPrestazioniViewModel)app.AttendiPagina<ListinoPrestazioni>().BindingContext;
+            app.Attendi(() => vm.ListaDaVisualizzare, l => l?.Count == 3);
+        }
+
+        [Fact]
         public void UnaPrestazioneApreIlSuoDettaglioELeSueFotoLaGalleria()
         {
             using var app = AppAvviata.Avvia();
-            Apri(app, "ListinoPrestazioni", new NavigationParameters { { "id_barbiere", 1 }, { "_sonoInFirstPage", true } });
+            app.AttendiPagina<FirstPage>();
+            app.Trova<Button>("BottoneListino").Command.Execute(null);
             var listino = app.AttendiPagina<ListinoPrestazioni>();
             var taglio = app.Attendi(() => ((ListinoPrestazioniViewModel)listino.BindingContext).ListaDaVisualizzare, l => l?.Count == 3).Single(p => p.Descrizione == "Taglio");
 
@@ -105,7 +119,8 @@ namespace TeldeVex.Tests
         public void UnaPrestazioneSenzaFotoNonMostraIlCarosello()
         {
             using var app = AppAvviata.Avvia();
-            Apri(app, "ListinoPrestazioni", new NavigationParameters { { "id_barbiere", 1 }, { "_sonoInFirstPage", true } });
+            app.AttendiPagina<FirstPage>();
+            app.Trova<Button>("BottoneListino").Command.Execute(null);
             var listino = app.AttendiPagina<ListinoPrestazioni>();
             var barba = app.Attendi(() => ((ListinoPrestazioniViewModel)listino.BindingContext).ListaDaVisualizzare, l => l?.Count == 3).Single(p => p.Descrizione == "Barba");
 
@@ -118,7 +133,7 @@ namespace TeldeVex.Tests
         [Fact]
         public void GliArticoliSiFiltranoPerTestoEPerOfferta()
         {
-            using var app = AppAvviata.Avvia();
+            using var app = AvviaConCliente();
             Apri(app, "ListinoArticoli");
             var pagina = app.AttendiPagina<ListinoArticoli>();
             var vm = (ListinoArticoliViewModel)pagina.BindingContext;
@@ -155,11 +170,11 @@ namespace TeldeVex.Tests
             var olioNelListino = Riga(elenco, vm.ListaDaVisualizzare.Single(a => a.Descrizione == "Olio da barba"));
             Tocca(olioNelListino);
             app.Attendi(() => vm.NRigheCarrello, n => n == 1);
+            Tocca(Riga(elenco, vm.ListaDaVisualizzare.Single(a => a.Descrizione == "Cera opaca")));
+            app.Attendi(() => vm.NRigheCarrello, n => n == 2);
             Tocca(olioNelListino);
             app.Attendi(() => app.ChiamaBackend("Carrello", Cliente), r => r.Contains("\"Quantita\":2"));
-            Tocca(Riga(elenco, vm.ListaDaVisualizzare.Single(a => a.Descrizione == "Cera opaca")));
 
-            app.Attendi(() => vm.NRigheCarrello, n => n == 2);
             Assert.True(Trova<Label>(pagina, l => l.Text == "2").IsVisible);
             Tocca(Trova<View>(pagina, v => v.IsVisible && v.Behaviors.OfType<ViewTappedButtonBehavior>().Any(b => b.Command == vm.CarrelloCommand)));
 
@@ -215,7 +230,7 @@ namespace TeldeVex.Tests
             Assert.Equal("201", vm.DestinatarioCAP);
             campi[3].Text = "20121";
             campi[4].Text = "mi";
-            Tocca(Trova<Grid>(pagina, g => g.BindingContext is Ordinamento o && o.descrizione == "PayPal"));
+            Tocca(app.Attendi(() => Trova<Grid>(pagina, g => g.BindingContext is Ordinamento o && o.descrizione == "PayPal"), g => true));
             Assert.Equal(1, vm.ListaPagamentoMerce.Single(p => p.descrizione == "PayPal").Opacity);
 
             vm.SaveCommand.Execute();
@@ -233,7 +248,8 @@ namespace TeldeVex.Tests
         public void UnCapIncompletoNonSiSalva()
         {
             using var app = AvviaConCliente();
-            Apri(app, "ProfiloDestinatario");
+            Apri(app, "Carrello");
+            Trova<Button>(app.AttendiPagina<Carrello>(), b => b.Text == "Destinatario").Command.Execute(null);
             var vm = (ProfiloDestinatarioViewModel)app.AttendiPagina<ProfiloDestinatario>().BindingContext;
             app.Attendi(() => vm.ListaPagamentoMerce, l => l != null);
             vm.DestinatarioCAP = "201";
