@@ -5,7 +5,6 @@ using FFImageLoading.Svg.Forms;
 using Newtonsoft.Json.Linq;
 using Platform;
 using TeldeVex.Helpers;
-using Prism.Navigation;
 using TeldeVex.Models;
 using TeldeVex.ViewModels;
 using TeldeVex.Views;
@@ -162,25 +161,14 @@ namespace TeldeVex.Tests
         {
             using var app = Avvia();
             var pagina = ApriLeMiePrenotazioni(app);
-            var richieste = new List<string>();
-            var errore = PageNavigationService.Errore;
-            PageNavigationService.Errore = e => richieste.Add(e.Message);
-            try
-            {
-                var piu = app.Trova<SvgCachedImage>("NuovaPrenotazioneDaGestionePrenotazioni");
-                // Two quick taps.
-                Tocca(piu);
-                Tocca(piu);
+            var piu = app.Trova<SvgCachedImage>("NuovaPrenotazioneDaGestionePrenotazioni");
 
-                // Until the booking flow is registered, its navigation fails and is reported here.
-                System.Threading.Thread.Sleep(200);
-                int aperte = pagina.Navigation.NavigationStack.Concat(pagina.Navigation.ModalStack).Count(p => p.GetType().Name == "Prenota");
-                Assert.Equal(1, aperte + richieste.Count(r => r.Contains("Prenota")));
-            }
-            finally
-            {
-                PageNavigationService.Errore = errore;
-            }
+            // Two quick taps.
+            Tocca(piu);
+            Tocca(piu);
+
+            app.AttendiPagina<Prenota>();
+            Assert.Equal(1, pagina.Navigation.NavigationStack.Count(p => p is Prenota));
         }
 
         [Fact]

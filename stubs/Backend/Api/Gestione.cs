@@ -8,7 +8,7 @@ namespace Backend
     {
         public static void MapGestione(WebApplication app, Stato stato)
         {
-            // {id_barbiere, id_clienteneutro} -> the customer's bookings at that barber from today on, in time order:
+            // {id_barbiere, id_clienteneutro} -> the customer's bookings (not the slots only held) at that barber from today on, in time order:
             // [{"ID":1,"ID_Postazione":1,"Postazione":"Poltrona 1","Prestazione":"Taglio","DataOra":"2026-12-14T10:00:00+00:00",
             // "NMinuti":30,"Note":"","Locked":false}, ...]; a booking of today is Locked: it can no longer be cancelled.
             app.Funzione(stato, "ListaPrenotazioniCliente", richiesta =>
@@ -19,7 +19,7 @@ namespace Backend
                     return Problemi;
                 }
                 var prenotazioni = stato.Prenotazioni
-                    .Where(p => p.ID_Barbiere == barbiere.ID && p.ID_Cliente == richiesta.Numero("id_clienteneutro") && p.DataOra >= DateTime.Today)
+                    .Where(p => p.Scadenza == null && p.ID_Barbiere == barbiere.ID && p.ID_Cliente == richiesta.Numero("id_clienteneutro") && p.DataOra >= DateTime.Today)
                     .OrderBy(p => p.DataOra)
                     .Select(p => new
                     {
@@ -39,7 +39,7 @@ namespace Backend
             // again), otherwise "Errore: ...".
             app.Funzione(stato, "CancellaPrenotazione", richiesta =>
             {
-                var prenotazione = stato.Prenotazioni.FirstOrDefault(p => p.ID == richiesta.Numero("id_prenotazione")
+                var prenotazione = stato.Prenotazioni.FirstOrDefault(p => p.Scadenza == null && p.ID == richiesta.Numero("id_prenotazione")
                     && p.ID_Barbiere == richiesta.Numero("id_barbiere") && p.ID_Cliente == richiesta.Numero("id_clienteneutro"));
                 if (prenotazione == null)
                 {
