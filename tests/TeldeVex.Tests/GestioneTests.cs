@@ -167,7 +167,8 @@ namespace TeldeVex.Tests
             Tocca(piu);
             Tocca(piu);
 
-            app.AttendiPagina<Prenota>();
+            // The booking flow starts with its services.
+            app.Attendi(() => (PrenotaViewModel)app.AttendiPagina<Prenota>().BindingContext, vm => vm.ListaDaVisualizzare.Count > 0 && !vm.IsWaiting);
             Assert.Equal(1, pagina.Navigation.NavigationStack.Count(p => p is Prenota));
         }
 
