@@ -1,12 +1,7 @@
-using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
-using Microsoft.AppCenter.Analytics;
 using Newtonsoft.Json;
-using Polly;
 using Prism.Commands;
 using Prism.Mvvm;
 using Prism.Navigation;
@@ -86,14 +81,15 @@ namespace TeldeVex.ViewModels
             }
             _inChiamata = true;
             IsWaiting = true;
-            string risposta = await ChiamaFunzione("ListaPrenotazioniCliente", new Dictionary<string, string>
+            string risposta = await RichiestaBackend.Chiama("ListaPrenotazioniCliente", new Dictionary<string, string>
             {
                 { "id_barbiere", App.ID_Barbiere },
                 { "id_clienteneutro", App.ID_ClienteNeutro }
             });
-            ListaDaVisualizzare = risposta == "" || risposta == "Ci sono stati dei problemi"
-                ? new ObservableCollection<PrenotazioneInChiaro>()
-                : JsonConvert.DeserializeObject<ObservableCollection<PrenotazioneInChiaro>>(risposta);
+            if (risposta != null && risposta != "Ci sono stati dei problemi")
+            {
+                ListaDaVisualizzare = JsonConvert.DeserializeObject<ObservableCollection<PrenotazioneInChiaro>>(risposta);
+            }
             ListaVuota = ListaDaVisualizzare.Count == 0;
             IsWaiting = false;
             _inChiamata = false;
@@ -112,7 +108,7 @@ namespace TeldeVex.ViewModels
             }
             _inChiamata = true;
             IsWaiting = true;
-            string risposta = await ChiamaFunzione("CancellaPrenotazione", new Dictionary<string, string>
+            string risposta = await RichiestaBackend.Chiama("CancellaPrenotazione", new Dictionary<string, string>
             {
                 { "id_barbiere", App.ID_Barbiere },
                 { "id_clienteneutro", App.ID_ClienteNeutro },
@@ -125,56 +121,10 @@ namespace TeldeVex.ViewModels
                 ListaDaVisualizzare.Remove(prenotazione);
                 ListaVuota = ListaDaVisualizzare.Count == 0;
             }
-            else if (risposta != "")
+            else if (risposta != null)
             {
                 await App.Current.MainPage.DisplayAlert(AppResources.Prenotazioni, risposta, AppResources.AlertOK);
             }
-        }
-
-        private async Task<string> ChiamaFunzione(string funzione, Dictionary<string, string> mapInfo)
-        {
-            Analytics.TrackEvent("GestionePrenotazioni | " + funzione);
-
-            return await Policy.Handle<System.Net.WebException>()
-                .Or<HttpRequestException>()
-                .Or<TimeoutException>()
-                .WaitAndRetryAsync(5, retryAttempt => TimeSpan.FromSeconds(Math.Pow(2, retryAttempt)))
-                .ExecuteAsync(async () =>
-                {
-                    return await ChiamaFunzione2(funzione, mapInfo);
-                });
-        }
-
-        private async Task<string> ChiamaFunzione2(string funzione, Dictionary<string, string> mapInfo)
-        {
-            string risultato = "";
-            Exception exception = null;
-            try
-            {
-                using (HttpClient client = new HttpClient())
-                {
-                    string url = App.IndirizzoFunctions + "/api/" + funzione;
-
-                    client.DefaultRequestHeaders.Add("x-functions-key", await LeggiInformazioniMancanti.RecuperaKey(url));
-
-                    var content = new StringContent(JsonConvert.SerializeObject(mapInfo), Encoding.UTF8, "application/json");
-                    HttpResponseMessage messageH = await client.PostAsync(url, content);
-
-                    risultato = await messageH.Content.ReadAsStringAsync();
-                }
-            }
-            catch (Exception ex)
-            {
-                exception = ex;
-            }
-
-            if (exception != null)
-            {
-                Analytics.TrackEvent("GestionePrenotazioni | " + funzione + " | KO");
-                await App.Current.MainPage.DisplayAlert(AppResources.Prenotazioni, "Ci sono stati dei problemi con il collegamento, riprova per favore", AppResources.AlertOK);
-                return "";
-            }
-            return risultato;
         }
     }
 }
