@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using FFImageLoading.Svg.Forms;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Platform;
 using TeldeVex.Helpers;
@@ -56,13 +57,13 @@ namespace TeldeVex.Tests
         static bool LiberaDomaniAlle10(AppAvviata app)
         {
             var domani = DateTime.Today.AddDays(1);
-            var libere = JArray.Parse(app.ChiamaBackend("ListaDisponibilitaGiorno", new Dictionary<string, string>
+            var libere = JsonConvert.DeserializeObject<List<DisponibilitaGiorno>>(app.ChiamaBackend("ListaDisponibilitaGiorno", new Dictionary<string, string>
             {
                 ["id"] = "1",
                 ["iniziogiorno"] = domani.Day.ToString(), ["iniziomese"] = domani.Month.ToString(), ["inizioanno"] = domani.Year.ToString(),
                 ["finegiorno"] = domani.Day.ToString(), ["finemese"] = domani.Month.ToString(), ["fineanno"] = domani.Year.ToString(),
             }));
-            return libere.Any(f => (int)f["ID_Postazione"] == 1 && ((DateTimeOffset)f["DataOra"]).DateTime == domani.AddHours(10));
+            return libere.Any(f => f.ID_Postazione == 1 && f.DataOra.DateTime == domani.AddHours(10));
         }
 
         [Fact]
