@@ -18,7 +18,7 @@ namespace TeldeVex
         // The x-functions-key the backend functions ask for.
         public static string ChiaveFunzioni { get; set; } = "chiave-funzioni-sviluppo";
 
-        // statics: login
+        // The logged-in customer and the barber, as the login leaves them.
         public static int ID_BarbiereAppPersonalizzata { get; set; } = 1;
         public static string ID_Barbiere { get; set; } = "";
         public static string DescrizioneBarbiere { get; set; } = "";
@@ -43,19 +43,9 @@ namespace TeldeVex
             Xamarin.Essentials.Preferences.Set("TokenFCM", token);
         }
 
-        // statics: home
-
-        // statics: booking
+        // Booking.
         public static int NStepPrenotazione { get; set; }
         public static IEnumerable<Models.Postazione> ElencoPostazioni { get; set; } = new List<Models.Postazione>();
-
-        // statics: gestione
-
-        // statics: listini
-
-        // statics: documenti
-
-        // statics: premi
 
         public App()
         {
@@ -64,22 +54,20 @@ namespace TeldeVex
         protected override void RegisterTypes(IContainerRegistry containerRegistry)
         {
             containerRegistry.RegisterForNavigation<NavigationPage>();
-            // area: login
+            // Login and registration
             containerRegistry.RegisterForNavigation<Views.FirstPage>();
             containerRegistry.RegisterForNavigation<Views.CondizioniGenerali>();
             containerRegistry.RegisterForNavigation<Views.Privacy>();
             containerRegistry.RegisterForNavigation<Views.AggiungiIscrizioneServizio>();
             containerRegistry.RegisterDialog<Views.DialogPrefissi, ViewModels.DialogPrefissiViewModel>();
-            // area: home
+            // Home and the pages it opens
             containerRegistry.RegisterForNavigation<Views.MainPage>();
             containerRegistry.RegisterForNavigation<Views.About, ViewModels.AboutViewModel>();
             containerRegistry.RegisterForNavigation<Views.Bacheca>();
             containerRegistry.RegisterForNavigation<Views.ChatBot, ViewModels.ChatBotViewModel>();
             containerRegistry.RegisterForNavigation<Views.FeedBack, ViewModels.FeedBackViewModel>();
             containerRegistry.RegisterForNavigation<Views.PopUpAttivaNotifiche>();
-            // area: booking
-            // The cache the agenda of PrenotaQuando2 keeps its readings in.
-            MonkeyCache.FileStore.Barrel.ApplicationId = "TeldeVex";
+            // Booking
             containerRegistry.RegisterForNavigation<Views.Prenota>();
             containerRegistry.RegisterForNavigation<Views.PrenotaData>();
             containerRegistry.RegisterForNavigation<Views.PopUpSceltaData>();
@@ -91,26 +79,27 @@ namespace TeldeVex
             containerRegistry.RegisterForNavigation<Views.PrenotazionePeriodicaGiorno, ViewModels.PrenotazionePeriodicaGiornoViewModel>();
             containerRegistry.RegisterForNavigation<Views.PrenotazionePeriodicaConferma>();
             containerRegistry.RegisterForNavigation<Views.Popup.PopupScadutoPrenotaQuando>();
-            // area: gestione
+            // My bookings
             containerRegistry.RegisterForNavigation<Views.GestionePrenotazioni>();
-            // area: listini
+            // Price lists and cart
             containerRegistry.RegisterForNavigation<Views.ListinoPrestazioni>();
             containerRegistry.RegisterForNavigation<Views.DettaglioPrestazione>();
             containerRegistry.RegisterForNavigation<Views.Galleria>();
             containerRegistry.RegisterForNavigation<Views.ListinoArticoli>();
             containerRegistry.RegisterForNavigation<Views.Carrello>();
             containerRegistry.RegisterForNavigation<Views.ProfiloDestinatario>();
-            // area: documenti
+            // Documents
             containerRegistry.RegisterForNavigation<Views.GestioneDocumenti>();
             containerRegistry.RegisterForNavigation<Views.DettaglioDocumento>();
             containerRegistry.RegisterForNavigation<Views.MieiDocumenti>();
-            // area: premi
+            // Rewards
             containerRegistry.RegisterForNavigation<Views.Premi>();
         }
 
         protected override async void OnInitialized()
         {
-            // area: theme
+            // The cache the agenda of PrenotaQuando2 keeps its readings in.
+            MonkeyCache.FileStore.Barrel.ApplicationId = "TeldeVex";
             Resources.MergedDictionaries.Add(new ThemeResources.BarbiereTheme());
             // Logged in: the login stored the customer's barber (FirstPageViewModel.LoginCommandExe).
             int idBarbiere = await Helpers.ScriviLeggiDatiLocali.LeggiID_Barbiere();
