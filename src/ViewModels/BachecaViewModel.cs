@@ -1,16 +1,10 @@
-using System;
 using System.Collections.Generic;
-using System.Net;
-using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
-using Microsoft.AppCenter.Analytics;
-using Newtonsoft.Json;
-using Polly;
 using Prism.Commands;
 using Prism.Mvvm;
 using Prism.Navigation;
 using Prism.Services.Dialogs;
+using TeldeVex.Helpers;
 using Xamarin.Forms;
 
 namespace TeldeVex.ViewModels
@@ -52,55 +46,13 @@ namespace TeldeVex.ViewModels
 
         private async Task<string> LeggiBacheca()
         {
-            Analytics.TrackEvent("Bacheca | LeggiBacheca");
-            var policy = Policy.Handle<WebException>().Or<HttpRequestException>()
-  .Or<TimeoutException>().WaitAndRetryAsync(5, retryAttempt =>
-  {
-      return TimeSpan.FromSeconds(Math.Pow(2, retryAttempt));//Back-off!
-  });
-            var result = await policy.ExecuteAsync(async () =>
-            {
-                return await LeggiBacheca2();
-            });
-            return result;
-        }
-
-        private async Task<string> LeggiBacheca2()
-        {
             IsWaiting = true;
-            Exception error = null;
-            string risultato = "";
-            try
+            string risultato = await RichiestaBackend.Chiama("LeggiBacheca", new Dictionary<string, string>
             {
-                using (var client = new HttpClient())
-                {
-                    string url = App.IndirizzoSalonBackend + "/api/LeggiBacheca";
-                    client.DefaultRequestHeaders.Add("x-functions-key", await Helpers.LeggiInformazioniMancanti.RecuperaKey(url));
-
-                    var info = new Dictionary<string, string>
-                        {
-                            { "id_barbiere", App.ID_Barbiere }
-                        };
-                    var json = JsonConvert.SerializeObject(info);
-                    var content = new StringContent(json, Encoding.UTF8, "application/json");
-                    var response = await client.PostAsync($"{url}", content);
-                    risultato = await response.Content.ReadAsStringAsync();
-                }
-            }
-            catch (Exception e)
-            {
-                error = e;
-            }
-            finally
-            {
-                IsWaiting = false;
-            }
-            if (error != null)
-            {
-                Analytics.TrackEvent("Bacheca | LeggiBacheca2 | KO");
-                return "";
-            }
-            return risultato;
+                { "id_barbiere", App.ID_Barbiere }
+            });
+            IsWaiting = false;
+            return risultato ?? "";
         }
     }
 }
