@@ -22,26 +22,39 @@ namespace TeldeVex.Helpers
         /// </summary>
         public static async Task<string> Chiama(string nome, Dictionary<string, string> info)
         {
-            Analytics.TrackEvent(nome);
+            string risposta = await ChiamaFunzione(App.IndirizzoSalonBackend, nome, info, nome);
+            if (risposta == null)
+            {
+                await Application.Current.MainPage.DisplayAlert(nome, "Ci sono stati dei problemi con il collegamento, riprova per favore", "OK");
+            }
+            return risposta;
+        }
+
+        /// <summary>
+        /// Manda info alla funzione nome dell'indirizzo e ne rende la risposta, o null se il collegamento non riesce
+        /// nemmeno dopo i tentativi; evento è il nome con cui la chiamata finisce in Analytics.
+        /// </summary>
+        public static async Task<string> ChiamaFunzione(string indirizzo, string nome, Dictionary<string, string> info, string evento)
+        {
+            Analytics.TrackEvent(evento);
             try
             {
                 return await Policy.Handle<WebException>().Or<HttpRequestException>().Or<TimeoutException>()
                     .WaitAndRetryAsync(3, tentativo => TimeSpan.FromSeconds(Math.Pow(2, tentativo)))
-                    .ExecuteAsync(async () => await Chiama2(nome, info));
+                    .ExecuteAsync(async () => await Chiama2(indirizzo, nome, info));
             }
             catch (Exception)
             {
-                Analytics.TrackEvent(nome + " | KO");
-                await Application.Current.MainPage.DisplayAlert(nome, "Ci sono stati dei problemi con il collegamento, riprova per favore", "OK");
+                Analytics.TrackEvent(evento + " | KO");
                 return null;
             }
         }
 
-        private static async Task<string> Chiama2(string nome, Dictionary<string, string> info)
+        private static async Task<string> Chiama2(string indirizzo, string nome, Dictionary<string, string> info)
         {
             using (var client = new HttpClient())
             {
-                string url = App.IndirizzoSalonBackend + "/api/" + nome;
+                string url = indirizzo + "/api/" + nome;
                 client.DefaultRequestHeaders.Add("x-functions-key", await LeggiInformazioniMancanti.RecuperaKey(url));
                 var content = new StringContent(JsonConvert.SerializeObject(info), Encoding.UTF8, "application/json");
                 var risposta = await client.PostAsync(url, content);

@@ -1,12 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Net;
-using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
-using Microsoft.AppCenter.Analytics;
 using Newtonsoft.Json;
-using Polly;
 using TeldeVex.Helpers;
 using TeldeVex.Models;
 
@@ -16,38 +11,9 @@ namespace TeldeVex.Services
     public static class PrenotazioniService
     {
         /// <summary>The reply of the function nomeApi to the body, or null when the backend could not be reached.</summary>
-        public static async Task<string> Chiama(string nomeApi, Dictionary<string, string> corpo)
+        public static Task<string> Chiama(string nomeApi, Dictionary<string, string> corpo)
         {
-            Analytics.TrackEvent("Prenotazioni | " + nomeApi);
-            try
-            {
-                return await Policy.Handle<WebException>()
-                    .Or<HttpRequestException>()
-                    .Or<TimeoutException>()
-                    .WaitAndRetryAsync(3, tentativo => TimeSpan.FromSeconds(Math.Pow(2, tentativo)))
-                    .ExecuteAsync(async () => await Chiama2(nomeApi, corpo));
-            }
-            catch (Exception)
-            {
-                Analytics.TrackEvent("Prenotazioni | " + nomeApi + " | KO");
-                return null;
-            }
-        }
-
-        private static async Task<string> Chiama2(string nomeApi, Dictionary<string, string> corpo)
-        {
-            using (var client = new HttpClient())
-            {
-                string url = App.IndirizzoFunctions + "/api/" + nomeApi;
-                client.DefaultRequestHeaders.Add("x-functions-key", await LeggiInformazioniMancanti.RecuperaKey(url));
-                var content = new StringContent(JsonConvert.SerializeObject(corpo), Encoding.UTF8, "application/json");
-                HttpResponseMessage risposta = await client.PostAsync(url, content);
-                if (!risposta.IsSuccessStatusCode)
-                {
-                    throw new HttpRequestException(nomeApi + ": " + (int)risposta.StatusCode);
-                }
-                return await risposta.Content.ReadAsStringAsync();
-            }
+            return RichiestaBackend.ChiamaFunzione(App.IndirizzoFunctions, nomeApi, corpo, "Prenotazioni | " + nomeApi);
         }
 
         /// <summary>The reply read as a list of T; empty when the backend could not answer.</summary>
