@@ -712,6 +712,7 @@ namespace TeldeVex.ViewModels
             page.ValoriSalvati += (s, args) =>
             {
                 IsWaiting = true;
+                ComponiDescrizione();
                 string esitoRegistrazione = "";
                 if (!string.IsNullOrEmpty(App.ID_BarbiereAppPersonalizzata.ToString()))
                 {

@@ -22,6 +22,22 @@ namespace TeldeVex.ViewModels
 	{
 
 		/// <summary>
+		/// The description is "Nome Cognome", trimmed and cut to 50 characters; a 60-character
+		/// full name keeps only its first 50, and if one name is missing the other stands
+		/// alone. The form and the social sign-in's registration send it.
+		/// </summary>
+		private void ComponiDescrizione()
+		{
+			Descrizione = ((Nome ?? "").Trim() + " " + (Cognome ?? "").Trim());
+
+			Descrizione = Descrizione.Trim();
+			if (Descrizione.Length > 50)
+			{
+				Descrizione = Descrizione.Substring(0, 50);
+			}
+		}
+
+		/// <summary>
 		/// Runs every check and shows one alert per failure before deciding, so the user can see
 		/// several problems in one tap; the customer is created only when all three flags stay
 		/// true.
@@ -58,16 +74,7 @@ namespace TeldeVex.ViewModels
 				Nome = Nome.Trim();
 			}
 
-			// The description is "Nome Cognome", trimmed and cut to 50 characters; a 60-character
-			// full name keeps only its first 50, and if one name is missing the other stands
-			// alone.
-			Descrizione = ((Nome ?? "").Trim() + " " + (Cognome ?? "").Trim());
-
-			Descrizione = Descrizione.Trim();
-			if (Descrizione.Length > 50)
-			{
-				Descrizione = Descrizione.Substring(0, 50);
-			}
+			ComponiDescrizione();
 
 			if (Descrizione == null)
 			{

@@ -13,7 +13,7 @@ namespace TeldeVex.ViewModels
     {
         INavigationService _navigationService = null;
         IDialogService _dialogService = null;
-        private bool _isEnableBtnRegistra;
+        private bool _isEnableBtnRegistra = true;
 
         private bool _condizioniGenerali;
         private bool _privacy;

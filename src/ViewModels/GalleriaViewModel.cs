@@ -35,7 +35,7 @@ namespace TeldeVex.ViewModels
 
         public void Initialize(INavigationParameters parameters)
         {
-            ListaFoto = parameters.GetValue<ObservableCollection<PrestazioneFoto>>("ListaFoto") ?? new ObservableCollection<PrestazioneFoto>();
+            ListaFoto = parameters.GetValue<ObservableCollection<PrestazioneFoto>>("ListaFoto");
         }
     }
 }

@@ -15,7 +15,7 @@ namespace TeldeVex.ViewModels
     /// The customer's orders with their totals; a tap opens one in DettaglioDocumento, "+" starts a new one from
     /// the articles' price list.
     /// </summary>
-    public class GestioneDocumentiViewModel : BindableBase, IInitializeAsync
+    public class GestioneDocumentiViewModel : BindableBase, INavigatedAware
     {
         INavigationService _navigationService = null;
         IDialogService _dialogService = null;
@@ -59,7 +59,12 @@ namespace TeldeVex.ViewModels
             set { SetProperty(ref _isWaiting, value); }
         }
 
-        public async Task InitializeAsync(INavigationParameters parameters)
+        public void OnNavigatedFrom(INavigationParameters parameters)
+        {
+        }
+
+        /// <summary>Reads the list when the page opens, and again on the way back from a document.</summary>
+        public async void OnNavigatedTo(INavigationParameters parameters)
         {
             await CaricaDocumenti();
         }

@@ -41,7 +41,6 @@ namespace TeldeVex.ViewModels
                 Voce("Bacheca", "Bacheca"),
                 Voce("Chat", "ChatBot"),
                 Voce("Feedback", "FeedBack"),
-                Voce("Galleria", "Galleria"),
                 Voce("Informazioni", "About")
             };
         }

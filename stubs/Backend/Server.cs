@@ -26,7 +26,8 @@ namespace Backend
 
             app.Use(async (context, next) =>
             {
-                if (context.Request.Headers["x-functions-key"] != chiave)
+                // The chat page is opened by the app's WebView, which sends no key.
+                if (context.Request.Path != "/chatbot" && context.Request.Headers["x-functions-key"] != chiave)
                 {
                     context.Response.StatusCode = StatusCodes.Status401Unauthorized;
                     return;

@@ -27,9 +27,16 @@ namespace TeldeVex.Tests
             return app.AttendiPagina<TPage>();
         }
 
+        // The documents list, once read.
+        static GestioneDocumentiViewModel ApriDocumenti(AppAvviata app)
+        {
+            var vm = (GestioneDocumentiViewModel)ApriDalMenu<GestioneDocumenti>(app, "GestioneDocumenti").BindingContext;
+            return app.Attendi(() => vm, v => !v.IsWaiting);
+        }
+
         static DettaglioDocumento ApriPrimoDocumento(AppAvviata app)
         {
-            var elenco = (GestioneDocumentiViewModel)ApriDalMenu<GestioneDocumenti>(app, "GestioneDocumenti").BindingContext;
+            var elenco = ApriDocumenti(app);
             elenco.SelectItemCommand.Execute(elenco.ListaDaVisualizzare[0]);
             var pagina = app.AttendiPagina<DettaglioDocumento>();
             app.Attendi(() => (DettaglioDocumentoViewModel)pagina.BindingContext, vm => !vm.IsWaiting && vm.ListaDaVisualizzare.Count > 0);
@@ -56,7 +63,7 @@ namespace TeldeVex.Tests
         public void IMieiDocumentiSonoElencatiConIlTotale()
         {
             using var app = AvviaConCliente();
-            var vm = (GestioneDocumentiViewModel)ApriDalMenu<GestioneDocumenti>(app, "GestioneDocumenti").BindingContext;
+            var vm = ApriDocumenti(app);
 
             Assert.False(vm.ListaVuota);
             Assert.Equal(new[] { (new DateTime(2026, 11, 20), 33.91m), (new DateTime(2026, 10, 2), 29.70m) },
@@ -67,7 +74,7 @@ namespace TeldeVex.Tests
         public void SenzaDocumentiLaListaEVuota()
         {
             using var app = AvviaConCliente(id_barbiere: 2);
-            var vm = (GestioneDocumentiViewModel)ApriDalMenu<GestioneDocumenti>(app, "GestioneDocumenti").BindingContext;
+            var vm = ApriDocumenti(app);
 
             Assert.True(vm.ListaVuota);
             Assert.Empty(vm.ListaDaVisualizzare);
@@ -115,6 +122,10 @@ namespace TeldeVex.Tests
             Assert.Equal(new[] { cera }, vm.ListaDaVisualizzare);
             Assert.Equal(25.00m.ToString("0.00"), subtotale.Text);
             app.Attendi(() => RigheNelBackend(app), r => r.SequenceEqual(new[] { (1, 2) }));
+
+            new PageNavigationService(pagina).GoBackAsync().Wait();
+            var elenco = (GestioneDocumentiViewModel)app.AttendiPagina<GestioneDocumenti>().BindingContext;
+            app.Attendi(() => elenco.ListaDaVisualizzare[0].TotaleDocumento, totale => totale == 25.00m);
         }
 
         [Fact]

@@ -64,7 +64,7 @@ namespace TeldeVex.Tests
             using var app = AvviaLoggato();
             var home = app.AttendiPagina<MainPage>();
             var vm = (MainPageViewModel)home.BindingContext;
-            Assert.Equal(13, home.FindByName<StackLayout>("StackLayoutMenu").Children.Count);
+            Assert.Equal(12, home.FindByName<StackLayout>("StackLayoutMenu").Children.Count);
 
             vm.ApriMenuCommand.Execute();
             Assert.True(Cerca<DrawerUC>(home).IsVisible);

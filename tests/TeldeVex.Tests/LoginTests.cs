@@ -116,12 +116,15 @@ namespace TeldeVex.Tests
 
             var primaPagina = app.PaginaCorrente;
             Scrivi(app, "EntryEmail", "luigi.verdi@example.com");
+            // A quick second tap finds the button off while the registration runs.
+            Tocca(app, "BottoneRegistrazione");
             Tocca(app, "BottoneRegistrazione");
             app.AttendiMostrato(Alert(AppResources.Registrazione, AppResources.RegistrazioneVerifica));
 
             app.Attendi(() => app.PaginaCorrente, p => p is FirstPage && p != primaPagina);
             app.Attendi(() => (app.Trova<Entry>("EntryNCellulare").Text, app.Trova<Button>("BottonePrefisso").Text), campi => campi == ("3339876543", "+39"));
             Assert.Matches("^[0-9]{6}$", PasswordDi(app, "luigi.verdi@example.com"));
+            Assert.DoesNotContain(app.Mostrati, m => m.Contains("già registrato"));
         }
 
         [Fact]
@@ -269,6 +272,7 @@ namespace TeldeVex.Tests
                 {
                     { "email", "nuovo@example.com" }, { "givenName", "Nuovo" }, { "surName", "Cliente" }
                 }));
+                var vm = (FirstPageViewModel)app.PaginaCorrente.BindingContext;
                 Tocca(app, "BottoneGoogle");
                 var campi = ((StackLayout)app.AttendiPagina<RegistrazioneRenderer>().Content).Children;
                 foreach (var interruttore in campi.OfType<StackLayout>().SelectMany(riga => riga.Children.OfType<Switch>()))
@@ -279,6 +283,8 @@ namespace TeldeVex.Tests
 
                 app.AttendiPagina<FirstPage>();
                 Assert.Matches("^[0-9]{6}$", PasswordDi(app, "nuovo@example.com"));
+                // The name the registration sent.
+                Assert.Equal("Nuovo Cliente", vm.Descrizione);
             }
             finally
             {

@@ -1,4 +1,4 @@
-// Backend stand-in, area Home: the functions that its pages call (filled by that area).
+// Backend stand-in, area Home: the functions that its pages call (filled by that area), and the chat page.
 namespace Backend
 {
     public static partial class Api
@@ -21,6 +21,9 @@ namespace Backend
                 stato.FeedBack.Add(new Dictionary<string, string>(richiesta));
                 return "OK";
             });
+
+            // The chat service is not rebuilt: GET /chatbot, the page the app's ChatBot shows, says that it is its stand-in.
+            app.MapGet("/chatbot", () => Results.Content("<html><body><p>Chat: stand-in of the salon's chat service, not rebuilt here.</p></body></html>", "text/html; charset=utf-8"));
         }
     }
 }
