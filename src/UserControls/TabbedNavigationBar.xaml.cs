@@ -8,13 +8,17 @@ namespace TeldeVex.UserControls
     {
         /// <summary>
         /// Code-behind for the four-tab bar. Each tab has an icon and a caption area; tapping
-        /// either one disables both for that tab. Nothing here re-enables them, so a tab stays
-        /// disabled for the life of this instance.
+        /// either one disables both for that tab, until the home page shows again and calls
+        /// AbilitaSchede.
         /// </summary>
         public TabbedNavigationBar()
         {
             InitializeComponent();
+            AbilitaSchede();
+        }
 
+        public void AbilitaSchede()
+        {
             // XAML binds IsEnabled on the first icon only. Setting it here replaces that binding
             // with a local value, so the view model's ImageCommand1IsEnabled no longer drives it.
             ImageCommand1IsEnabled.IsEnabled = true;

@@ -15,7 +15,8 @@ namespace TeldeVex.Views
         string SplitMsgMarquee { get; set; }
 
         /// <summary>
-        /// Every tappable control starts enabled. The tap handlers below only ever switch them off.
+        /// Every tappable control starts enabled. The tap handlers below switch them off; they are on
+        /// again each time the home shows (OnAppearing) or the social popup is closed.
         /// </summary>
         public MainPage()
         {
@@ -42,6 +43,8 @@ namespace TeldeVex.Views
         {
             var vm = BindingContext as MainPageViewModel;
             base.OnAppearing();
+            ClosePopupSocial_Tapped(this, EventArgs.Empty);
+            BarraSchede.AbilitaSchede();
         }
         protected override void OnDisappearing()
         {
@@ -49,7 +52,8 @@ namespace TeldeVex.Views
         }
 
         /// <summary>
-        /// The new-booking image stays off until the social popup is closed, like the shortcuts.
+        /// The new-booking image stays off until the home shows again or the social popup is closed,
+        /// like the shortcuts.
         /// </summary>
         private void ImageNuovaPrenotazioneIsEnabled_Tapped(object sender, EventArgs e)
         {
@@ -57,7 +61,7 @@ namespace TeldeVex.Views
         }
         /// <summary>
         /// A disabled view receives no gestures, so further taps on this shortcut do nothing until
-        /// the social popup is closed.
+        /// the home shows again or the social popup is closed.
         /// </summary>
         private void ImageCommand1IsEnabled_Tapped(object sender, EventArgs e)
         {
@@ -105,8 +109,8 @@ namespace TeldeVex.Views
         }
         /// <summary>
         /// Switches every tap-guarded control back on, including the new-booking image and the four
-        /// box views. Apart from the constructor, this is the only place in the page that
-        /// re-enables them, so any control added to a tap handler below must also be added here.
+        /// box views; OnAppearing calls it too, so any control added to a tap handler below must
+        /// also be added here.
         /// </summary>
         private void ClosePopupSocial_Tapped(object sender, EventArgs e)
         {

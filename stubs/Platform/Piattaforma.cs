@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
@@ -57,21 +58,53 @@ namespace Platform
         }
 
         /// <summary>
-        /// Shows the app as the phone's renderers do: every page and view of it, now and as it is added, is given its platform,
-        /// which lets its alerts, sheets and prompts through.
+        /// Shows the app as the phone's renderers do: every page and view of it, now and as it is added or set as the main
+        /// or a modal page, is given its platform, which lets its alerts, sheets and prompts through; the page on screen gets
+        /// Appearing, and the one it replaces Disappearing, each time the main page, a modal page or a container's current
+        /// page changes.
         /// </summary>
         public static void Collega(Application app)
         {
+            var mostrate = new List<Page>();
+            void Mostra()
+            {
+                lock (mostrate)
+                {
+                    var modali = app.MainPage?.Navigation.ModalStack;
+                    var catena = new List<Page>();
+                    for (var pagina = modali?.Count > 0 ? modali[modali.Count - 1] : app.MainPage; pagina != null; pagina = (pagina as IPageContainer<Page>)?.CurrentPage)
+                        catena.Add(pagina);
+                    var uscite = mostrate.Where(p => !catena.Contains(p)).Reverse().ToList();
+                    mostrate.Clear();
+                    mostrate.AddRange(catena);
+                    foreach (var pagina in uscite)
+                        pagina.SendDisappearing();
+                    foreach (var pagina in catena)
+                        pagina.SendAppearing();
+                }
+            }
+            void Abilita(Element elemento)
+            {
+                foreach (var vista in new[] { elemento }.Concat(elemento.Descendants()).OfType<VisualElement>().Where(v => !v.IsPlatformEnabled))
+                {
+                    vista.IsPlatformEnabled = true;
+                    if (vista is IPageContainer<Page>)
+                        vista.PropertyChanged += (s, e) => { if (e.PropertyName == "CurrentPage") Mostra(); };
+                }
+            }
             app.DescendantAdded += (s, e) => Abilita(e.Element);
-            app.ModalPushed += (s, e) => Abilita(e.Modal);
-            foreach (var elemento in app.Descendants())
-                Abilita(elemento);
-        }
-
-        static void Abilita(Element elemento)
-        {
-            if (elemento is VisualElement vista)
-                vista.IsPlatformEnabled = true;
+            app.ModalPushed += (s, e) => { Abilita(e.Modal); Mostra(); };
+            app.ModalPopped += (s, e) => Mostra();
+            app.PropertyChanged += (s, e) =>
+            {
+                if (e.PropertyName == nameof(Application.MainPage))
+                {
+                    Abilita(app.MainPage);
+                    Mostra();
+                }
+            };
+            Abilita(app);
+            Mostra();
         }
 
         class InfoDispositivo : DeviceInfo

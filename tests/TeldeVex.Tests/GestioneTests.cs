@@ -5,6 +5,7 @@ using FFImageLoading.Svg.Forms;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Platform;
+using Prism.Navigation;
 using TeldeVex.Helpers;
 using TeldeVex.Models;
 using TeldeVex.ViewModels;
@@ -158,7 +159,7 @@ namespace TeldeVex.Tests
         }
 
         [Fact]
-        public void IlPiuApreLaPrenotazioneUnaVolta()
+        public void IlPiuApreLaPrenotazioneUnaVoltaEDiNuovoAlRitorno()
         {
             using var app = Avvia();
             var pagina = ApriLeMiePrenotazioni(app);
@@ -169,9 +170,16 @@ namespace TeldeVex.Tests
             Tocca(piu);
 
             // The booking flow starts with its services.
-            app.Attendi(() => (PrenotaViewModel)app.AttendiPagina<Prenota>().BindingContext, vm => vm.ListaDaVisualizzare.Count > 0 && !vm.IsWaiting);
+            ApertaPrenota(app);
             Assert.Equal(1, pagina.Navigation.NavigationStack.Count(p => p is Prenota));
+
+            new PageNavigationService(app.PaginaCorrente).GoBackAsync().Wait();
+            Tocca(piu);
+            ApertaPrenota(app);
         }
+
+        static void ApertaPrenota(AppAvviata app) =>
+            app.Attendi(() => app.AttendiPagina<Prenota>(), p => !p.IsBusy && ((PrenotaViewModel)p.BindingContext) is var vm && vm.ListaDaVisualizzare.Count > 0 && !vm.IsWaiting);
 
         [Fact]
         public void TirareLElencoLoRilegge()

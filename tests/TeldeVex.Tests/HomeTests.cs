@@ -35,27 +35,27 @@ namespace TeldeVex.Tests
             home.FindByName<StackLayout>("StackLayoutMenu").Children.First(r => ((Models.MenuDrawer)r.BindingContext).Pagina == pagina);
 
         [Fact]
-        public void UnaScorciatoiaApreLaSuaPaginaEResteSpentaFinoAllaChiusuraDelPopupSocial()
+        public void UnaScorciatoiaEUnaSchedaRestanoSpenteFinoAlRitornoAllaHome()
         {
             using var app = AvviaLoggato();
             var home = app.AttendiPagina<MainPage>();
             var immagine = home.FindByName<View>("ImageCommand2IsEnabled");
-            var didascalia = home.FindByName<View>("StackLayoutCommand2IsEnabled");
+            var scheda = Cerca<TabbedNavigationBar>(home).FindByName<View>("ImageCommand4IsEnabled");
 
             Tocca(immagine);
-
             app.AttendiPagina<Bacheca>();
-            Assert.False(immagine.IsEnabled);
-            Assert.False(didascalia.IsEnabled);
+            Assert.False(home.FindByName<View>("StackLayoutCommand2IsEnabled").IsEnabled);
             new PageNavigationService(app.PaginaCorrente).GoBackAsync().Wait();
-            Tocca(didascalia);
-            Assert.IsType<MainPage>(app.PaginaCorrente);
+            Tocca(immagine);
+            app.AttendiPagina<Bacheca>();
 
-            ((MainPageViewModel)home.BindingContext).ApriPopupSocialCommand.Execute();
-            Tocca(Cerca<Label>(home, l => l.Text == "X"));
-            Assert.True(immagine.IsEnabled);
-            Assert.True(didascalia.IsEnabled);
-            Assert.False(((MainPageViewModel)home.BindingContext).IsVisiblePopupSocial);
+            new PageNavigationService(app.PaginaCorrente).GoBackAsync().Wait();
+            Tocca(scheda);
+            app.AttendiPagina<About>();
+            Assert.False(scheda.IsEnabled);
+            new PageNavigationService(app.PaginaCorrente).GoBackAsync().Wait();
+            Tocca(scheda);
+            app.AttendiPagina<About>();
         }
 
         [Fact]

@@ -12,14 +12,14 @@ namespace TeldeVex.Tests
 {
     public class ListiniTests
     {
-        /// <summary>The app started with the seed customer (Mario Rossi, at barber 1) stored, as the login stores it: it opens on the home.</summary>
+        /// <summary>The app started with nothing stored, and the seed customer (Mario Rossi, at barber 1) logged in on FirstPage: it shows the home.</summary>
         static AppAvviata AvviaConCliente()
         {
-            var app = AppAvviata.Avvia(() =>
-            {
-                ScriviLeggiDatiLocali.ScriviID_Barbiere(1).Wait();
-                ScriviLeggiDatiLocali.ScriviID_ClienteNeutro(1).Wait();
-            });
+            var app = AppAvviata.Avvia();
+            app.AttendiPagina<FirstPage>();
+            app.Trova<Entry>("EntryNCellulare").Text = "3331234567";
+            app.Trova<Entry>("EntryPassword").Text = "123456";
+            app.Trova<Button>("BottoneLogin").SendClicked();
             app.AttendiPagina<MainPage>();
             return app;
         }

@@ -109,8 +109,6 @@ namespace TeldeVex.Tests
         {
             using var app = AvviaEApriPrenota();
             var quando = ScegliFinoAllOra(app);
-            // The phone shows the page: its countdown starts.
-            app.PaginaCorrente.SendAppearing();
             app.Attendi(() => quando.Time, t => t > 250);
             var libero = quando.ListaDisponibili.First();
             quando.ChipsCommand.Execute(libero);
