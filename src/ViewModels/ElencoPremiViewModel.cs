@@ -59,7 +59,6 @@ namespace TeldeVex.ViewModels
             {
                 { "id_barbiere", App.ID_Barbiere }
             });
-            IsWaiting = false;
             if (risposta != null && risposta != "Ci sono stati dei problemi")
             {
                 ListaPremi = new ObservableCollection<Premio>(JArray.Parse(risposta).Select(premio => new Premio
@@ -70,6 +69,7 @@ namespace TeldeVex.ViewModels
                 }));
             }
             ListaPremiIsVisible = ListaPremi.Count > 0;
+            IsWaiting = false;
         }
     }
 }

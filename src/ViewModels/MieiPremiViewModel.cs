@@ -58,12 +58,12 @@ namespace TeldeVex.ViewModels
                 { "id_clienteneutro", App.ID_ClienteNeutro },
                 { "id_barbiere", App.ID_Barbiere }
             });
-            IsWaiting = false;
             if (risposta != null && risposta != "Ci sono stati dei problemi")
             {
                 ListaPremiCliente = JsonConvert.DeserializeObject<ObservableCollection<PremioCliente>>(risposta);
             }
             ListaMieiPremiIsVisible = ListaPremiCliente.Count > 0;
+            IsWaiting = false;
         }
     }
 }

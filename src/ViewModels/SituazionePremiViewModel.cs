@@ -63,7 +63,6 @@ namespace TeldeVex.ViewModels
                 { "id_clienteneutro", App.ID_ClienteNeutro },
                 { "id_barbiere", App.ID_Barbiere }
             });
-            IsWaiting = false;
             if (risposta != null && risposta != "Ci sono stati dei problemi")
             {
                 var situazione = JObject.Parse(risposta);
@@ -71,6 +70,7 @@ namespace TeldeVex.ViewModels
                 NPuntiProssimo = (int)situazione["NPuntiProssimo"];
                 DescrizioneProssimo = (string)situazione["DescrizioneProssimo"];
             }
+            IsWaiting = false;
         }
     }
 }
