@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
 using Microsoft.AppCenter.Analytics;
-using Newtonsoft.Json;
 
 namespace TeldeVex.Helpers
 {
@@ -58,20 +55,13 @@ namespace TeldeVex.Helpers
             Settings.NomeBarbiere = await Chiama("LeggiNomeBarbiere", new Dictionary<string, string> { { "id_barbiere", App.ID_BarbiereAppPersonalizzata.ToString() } });
         }
 
-        /// <summary>POSTs the request to the salon backend's function and returns its reply, "" when the call fails.</summary>
+        /// <summary>POSTs the request to the salon backend's function, once, and returns its reply, "" when the call fails.</summary>
         private static async Task<string> Chiama(string funzione, Dictionary<string, string> info)
         {
             Analytics.TrackEvent("LeggiInformazioniMancanti | " + funzione);
             try
             {
-                using (var client = new HttpClient())
-                {
-                    string url = App.IndirizzoSalonBackend + "/api/" + funzione;
-                    client.DefaultRequestHeaders.Add("x-functions-key", await RecuperaKey(url));
-                    var content = new StringContent(JsonConvert.SerializeObject(info), Encoding.UTF8, "application/json");
-                    var response = await client.PostAsync(url, content);
-                    return await response.Content.ReadAsStringAsync();
-                }
+                return await RichiestaBackend.Chiama2(App.IndirizzoSalonBackend, funzione, info);
             }
             catch (Exception)
             {

@@ -50,7 +50,8 @@ namespace TeldeVex.Helpers
             }
         }
 
-        private static async Task<string> Chiama2(string indirizzo, string nome, Dictionary<string, string> info)
+        /// <summary>One POST of info to the function nome of the address, with the function key; throws when it does not succeed.</summary>
+        internal static async Task<string> Chiama2(string indirizzo, string nome, Dictionary<string, string> info)
         {
             using (var client = new HttpClient())
             {
