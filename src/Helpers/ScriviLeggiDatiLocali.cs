@@ -4,9 +4,9 @@ using Xamarin.Essentials;
 namespace TeldeVex.Helpers
 {
     /// <summary>
-    /// The customer's credentials and barber, kept on the device. The phone number, the PIN and the customer's id
-    /// share their keys with the ones the login of FirstPageViewModel.2 writes; the ids are also the App values that
-    /// the other pages read.
+    /// The customer's credentials and barber, kept on the device (the PIN in its secure storage). The phone number,
+    /// the PIN and the customer's id share their keys with the ones the login of FirstPageViewModel.2 writes; the ids
+    /// are also the App values that the other pages read.
     /// </summary>
     public static class ScriviLeggiDatiLocali
     {
@@ -41,13 +41,12 @@ namespace TeldeVex.Helpers
 
         public static Task ScriviPassword(string valore)
         {
-            Preferences.Set("PasswordUtenteLoggato", valore);
-            return Task.CompletedTask;
+            return SecureStorage.SetAsync("PasswordUtenteLoggato", valore);
         }
 
         public static Task<string> LeggiPassword()
         {
-            return Task.FromResult(Preferences.Get("PasswordUtenteLoggato", ""));
+            return SecureStorage.GetAsync("PasswordUtenteLoggato");
         }
 
         public static Task ScriviID_Barbiere(int valore)

@@ -181,6 +181,7 @@ namespace TeldeVex.ViewModels
             catch (Exception ex)
             {
                 Console.WriteLine("Failed: " + ex.Message);
+                await Prism.PrismApplicationBase.Current.MainPage.DisplayAlert(AppResources.AlertLoginClienteWithTouch, AppResources.AlertMsgInvalidAuth, AppResources.AlertOK);
             }
         }
 
@@ -289,6 +290,7 @@ namespace TeldeVex.ViewModels
                 var content = new StringContent(json, Encoding.UTF8, "application/json");
                 var response = await client.PostAsync($"{url}", content);
                 string risultato = await response.Content.ReadAsStringAsync();
+                await Prism.PrismApplicationBase.Current.MainPage.DisplayAlert(AppResources.RecuperoPasswordCliente, risultato.Contains("OK") ? AppResources.AlertMsgRecuperoPswConSms : AppResources.AlertMsgCellulareValido, AppResources.AlertOK);
             }
         }
 
@@ -448,7 +450,7 @@ namespace TeldeVex.ViewModels
                     Preferences.Set("StatoNCellulareUtenteLoggato", App.StatoRegistrazione);
                     App.NCellulareUtenteLoggato = NCellulare;
                     App.PasswordUtenteLoggato = Password;
-                    Preferences.Set("PasswordUtenteLoggato", Password);
+                    await SecureStorage.SetAsync("PasswordUtenteLoggato", Password);
                     if (App.StatoRegistrazione == App.StatoRegistrazioneCompletata)
                     {
                         if (string.IsNullOrEmpty(emailDaAltroProvider))
@@ -475,9 +477,10 @@ namespace TeldeVex.ViewModels
                                     {
                                         result = await Prism.PrismApplicationBase.Current.MainPage.DisplayActionSheet("Attention!\r\nle compte inséré est associé à un autre numéro de téléphone.\r\nQue veux-tu faire?", "Cancelon", null, "Fixez comme téléphone principal celui saisi dans l'écran de connexion", "Continuez avec le téléphone enregistré sur le compte");
                                     }
-                                    if (result.StartsWith("Imposta") || result.StartsWith("Continua"))
+                                    bool imposta = result.StartsWith("Imposta") || result.StartsWith("Use") || result.StartsWith("Fixez");
+                                    if (imposta || result.StartsWith("Continu"))
                                     {
-                                        if (result.StartsWith("Imposta"))
+                                        if (imposta)
                                         {
                                             App.NCellulareUtenteLoggato = NCellulare;
                                         }
@@ -531,11 +534,11 @@ namespace TeldeVex.ViewModels
   {
       return TimeSpan.FromSeconds(Math.Pow(2, retryAttempt));//Back-off!
   });
-            var result = await policy.ExecuteAsync(async () =>
+            var result = await policy.ExecuteAndCaptureAsync(async () =>
             {
                 return await AssociaBarbiereCliente2(id_barbiere);
             });
-            return result;
+            return result.Result ?? "";
         }
 
         private async Task<string> AssociaBarbiereCliente2(int id_barbiere)
@@ -562,7 +565,7 @@ namespace TeldeVex.ViewModels
                     risultato = lista_barbieri;
                 }
             }
-            catch (Exception e)
+            catch (Exception e) when (!(e is WebException || e is HttpRequestException || e is TimeoutException))
             {
                 error = e;
             }
@@ -590,11 +593,11 @@ namespace TeldeVex.ViewModels
   {
       return TimeSpan.FromSeconds(Math.Pow(2, retryAttempt));//Back-off!
   });
-            var result = await policy.ExecuteAsync(async () =>
+            var result = await policy.ExecuteAndCaptureAsync(async () =>
             {
                 return await Login2();
             });
-            return result;
+            return result.Result ?? "";
         }
 
         private async Task<string> Login2()
@@ -634,7 +637,7 @@ namespace TeldeVex.ViewModels
                     risultato = lista_barbieri;
                 }
             }
-            catch (Exception e)
+            catch (Exception e) when (!(e is WebException || e is HttpRequestException || e is TimeoutException))
             {
                 error = e;
             }
@@ -709,7 +712,8 @@ namespace TeldeVex.ViewModels
             }
             var logo = App.UriImmagineDiBase + "logo.png";
             var page = new RegistrazioneRenderer(AppResources.CondizioniGenerali, AppResources.AccettoCondizioni, AppResources.RegistrazioneClienti, AppResources.AccettoPrivacy, logo);
-            page.ValoriSalvati += (s, args) =>
+            var registrazioneEseguita = new TaskCompletionSource<bool>();
+            page.ValoriSalvati += async (s, args) =>
             {
                 IsWaiting = true;
                 ComponiDescrizione();
@@ -725,7 +729,7 @@ namespace TeldeVex.ViewModels
                                 esitoRegistrazione = await CreaClienteN();
                             });
 
-                            Inizio.Wait();
+                            await Inizio;
                             if (esitoRegistrazione == "" || esitoRegistrazione == "KO")
                             {
                                 Device.BeginInvokeOnMainThread(async () =>
@@ -785,6 +789,7 @@ namespace TeldeVex.ViewModels
                                 };
                                                 await this._navigationService.NavigateAsync(nameof(AggiungiIscrizioneServizio), navigationParams);
                                             }
+                                            registrazioneEseguita.TrySetResult(true);
                                         });
                                         break;
                                 }
@@ -792,6 +797,7 @@ namespace TeldeVex.ViewModels
                         }
                         else
                         {
+                            IsWaiting = false;
                             Device.BeginInvokeOnMainThread(async () =>
                             {
                                 await Prism.PrismApplicationBase.Current.MainPage.DisplayAlert(AppResources.AlertCampiVuoti, AppResources.AlertAccordiPrivacy, AppResources.AlertOK);
@@ -800,6 +806,7 @@ namespace TeldeVex.ViewModels
                     }
                     else
                     {
+                        IsWaiting = false;
                         Device.BeginInvokeOnMainThread(async () =>
                         {
                             await Prism.PrismApplicationBase.Current.MainPage.DisplayAlert(AppResources.AlertCampiVuoti, AppResources.AlertAccordiCondizioni, AppResources.AlertOK);
@@ -813,8 +820,9 @@ namespace TeldeVex.ViewModels
             }
             else
             {
-                await this._navigationService.NavigateAsync(nameof(RegistrazioneRenderer));
+                await Application.Current.MainPage.Navigation.PushAsync(page);
             }
+            await registrazioneEseguita.Task;
         }
 
         private async Task<string> CreaClienteN()
@@ -825,11 +833,11 @@ namespace TeldeVex.ViewModels
   {
       return TimeSpan.FromSeconds(Math.Pow(2, retryAttempt));//Back-off!
   });
-            var result = await policy.ExecuteAsync(async () =>
+            var result = await policy.ExecuteAndCaptureAsync(async () =>
             {
                 return await CreaClienteN2();
             });
-            return result;
+            return result.Result ?? "";
         }
 
         private async Task<string> CreaClienteN2()
@@ -880,7 +888,7 @@ namespace TeldeVex.ViewModels
                     risultato = risposta;
                 }
             }
-            catch (Exception e)
+            catch (Exception e) when (!(e is WebException || e is HttpRequestException || e is TimeoutException))
             {
                 error = e;
             }
@@ -907,11 +915,11 @@ namespace TeldeVex.ViewModels
 {
     return TimeSpan.FromSeconds(Math.Pow(2, retryAttempt));//Back-off!
 });
-            var result = await policy.ExecuteAsync(async () =>
+            var result = await policy.ExecuteAndCaptureAsync(async () =>
             {
                 return await VerificaEmail2(email);
             });
-            return result;
+            return result.Result ?? "";
         }
 
         private async Task<string> VerificaEmail2(string email)
@@ -937,7 +945,7 @@ namespace TeldeVex.ViewModels
                     risultato = risposta;
                 }
             }
-            catch (Exception e)
+            catch (Exception e) when (!(e is WebException || e is HttpRequestException || e is TimeoutException))
             {
                 error = e;
             }
@@ -965,11 +973,11 @@ namespace TeldeVex.ViewModels
 {
     return TimeSpan.FromSeconds(Math.Pow(2, retryAttempt));//Back-off!
 });
-            var result = await policy.ExecuteAsync(async () =>
+            var result = await policy.ExecuteAndCaptureAsync(async () =>
             {
                 return await RicavaEmailDaAppleUserID2(id);
             });
-            return result;
+            return result.Result ?? "";
         }
 
         private async Task<string> RicavaEmailDaAppleUserID2(string id)
@@ -995,7 +1003,7 @@ namespace TeldeVex.ViewModels
                     risultato = risposta;
                 }
             }
-            catch (Exception e)
+            catch (Exception e) when (!(e is WebException || e is HttpRequestException || e is TimeoutException))
             {
                 error = e;
             }

@@ -97,9 +97,9 @@ namespace TeldeVex.ViewModels
         }
 
         /// <summary>
-        /// Validates the mobile number, counts the request, then either offers a support e-mail
-        /// once the limit is passed or asks the password service to resend the password. Validation
-        /// alerts can stack, so one tap may show two dialogs.
+        /// Validates the mobile number, then either offers a support e-mail once the limit is
+        /// reached or asks the password service to resend the password, counting each request sent.
+        /// Validation alerts can stack, so one tap may show two dialogs.
         /// </summary>
         public async Task RecuperaPasswordCommandMethod()
         {
@@ -136,18 +136,15 @@ namespace TeldeVex.ViewModels
 
             if (ControlloCampi)
             {
-                // The counter rises before the limit test, for every request that passes
-                // validation. That includes requests that later stop for no connection, a
-                // cancelled prompt or a failed call.
-                Settings.NumeroRichiestePassword = Settings.NumeroRichiestePassword + 1;
                 // Requests 1 to 3 go to the service. From the 4th on, only the support e-mail is
-                // offered.
-                if (Settings.NumeroRichiestePassword > 3)
+                // offered. The counter rises only when a request is sent (below), so one that
+                // stops for no connection or a cancelled prompt is not counted.
+                if (Settings.NumeroRichiestePassword >= 3)
                 {
                     // Returns true for the first button (Si).
                     var awaiter = await App.Current.MainPage.DisplayAlert(AppResources.AlertRecuperaPassword, AppResources.AlertRichiesteMassimeRaggiunte, AppResources.Si, AppResources.No);
 
-                    // Declining stops here, but the counter has already been raised.
+                    // Declining stops here.
                     if (awaiter == false)
                     {
                         return;
@@ -158,8 +155,8 @@ namespace TeldeVex.ViewModels
                     try
                     {
                         // Xamarin.Essentials throws FeatureNotSupportedException when no mail
-                        // composer is available. Both catches swallow the error, so the customer
-                        // sees nothing.
+                        // composer is available. Either way the customer is shown the support
+                        // address to write to.
                         await Email.ComposeAsync(new EmailMessage
                         {
                             Subject = AppResources.RecuperoPasswordCliente,
@@ -169,11 +166,12 @@ namespace TeldeVex.ViewModels
                     }
                     catch (FeatureNotSupportedException)
                     {
-
+                        await Application.Current.MainPage.DisplayAlert(AppResources.AlertRecuperaPassword, destinatari[0], AppResources.AlertOK);
                     }
                     catch (Exception)
                     {
                         // Some other exception occurred
+                        await Application.Current.MainPage.DisplayAlert(AppResources.AlertRecuperaPassword, destinatari[0], AppResources.AlertOK);
                     }
                 }
                 else
@@ -234,6 +232,7 @@ namespace TeldeVex.ViewModels
 
                             if (PromptComunicaEmail)
                             {
+                                Settings.NumeroRichiestePassword = Settings.NumeroRichiestePassword + 1;
                                 string resultJson = "";
                                 Exception exception = null;
 
@@ -285,9 +284,9 @@ namespace TeldeVex.ViewModels
 
                                 if (exception != null)
                                 {
-                                    // A failed call is only tracked, with no alert to the
-                                    // customer.
+                                    // A failed call is tracked and the customer told.
                                     Microsoft.AppCenter.Analytics.Analytics.TrackEvent("Login | RecuperaPassword | KO");
+                                    await Application.Current.MainPage.DisplayAlert(AppResources.RecuperoPasswordCliente, AppResources.AlertMsgInternet, AppResources.AlertOK);
                                 }
                                 else
                                 {

@@ -30,6 +30,9 @@ namespace TeldeVex.Tests
 
         public List<string> Mostrati { get; } = new List<string>();
 
+        /// <summary>Backend paths (e.g. /api/LoginCliente) whose next request loses its connection, once each: a network failure that passes.</summary>
+        public HashSet<string> DaInterrompere { get; } = new HashSet<string>();
+
         static readonly Dictionary<FieldInfo, object> StaticiIniziali = typeof(App).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
             .Where(c => !c.IsLiteral && !c.IsInitOnly).ToDictionary(c => c, c => c.GetValue(null));
 
@@ -42,6 +45,16 @@ namespace TeldeVex.Tests
             if (!string.IsNullOrEmpty(MonkeyCache.FileStore.Barrel.ApplicationId))
                 MonkeyCache.FileStore.Barrel.Current.EmptyAll();
             avviata.Backend = Server.Crea("http://127.0.0.1:0");
+            avviata.Backend.Use(async (contesto, successivo) =>
+            {
+                bool interrompi;
+                lock (avviata.DaInterrompere)
+                    interrompi = avviata.DaInterrompere.Remove(contesto.Request.Path);
+                if (interrompi)
+                    contesto.Abort();
+                else
+                    await successivo();
+            });
             avviata.Backend.StartAsync().GetAwaiter().GetResult();
             avviata.IndirizzoBackend = avviata.Backend.Urls.First();
             App.IndirizzoSalonBackend = App.IndirizzoFunctions = App.IndirizzoPasswordService = avviata.IndirizzoBackend;
@@ -55,6 +68,7 @@ namespace TeldeVex.Tests
                     avviata.Mostrati.Add(testo);
             };
             Xamarin.Essentials.Preferences.Clear();
+            Xamarin.Essentials.SecureStorage.RemoveAll();
             primaDellAvvio?.Invoke();
             avviata.App = new App();
             Piattaforma.Collega(avviata.App);

@@ -62,9 +62,13 @@ namespace TeldeVex.Tests
                 Assert.IsType<FirstPage>(app.PaginaCorrente);
 
                 Scrivi(app, "EntryPassword", "123456");
+                // The first try loses its connection: the login tries again.
+                app.DaInterrompere.Add("/api/LoginCliente");
                 Tocca(app, "BottoneLogin");
                 app.AttendiPagina<MainPage>();
                 Assert.Equal(("1", "1", "101"), (App.ID_Barbiere, App.ID_ClienteNeutro, App.IDClienteCorrente));
+                // The PIN is kept in the secure storage, not in plain preferences.
+                Assert.False(Preferences.ContainsKey("PasswordUtenteLoggato"));
             }
 
             // A new start on the same device (the fixture starts with empty preferences: the barber the login kept is put back).
@@ -281,7 +285,8 @@ namespace TeldeVex.Tests
                 }
                 campi.OfType<Button>().Single().SendClicked();
 
-                app.AttendiPagina<FirstPage>();
+                // Registered, the customer is signed in.
+                app.AttendiPagina<MainPage>();
                 Assert.Matches("^[0-9]{6}$", PasswordDi(app, "nuovo@example.com"));
                 // The name the registration sent.
                 Assert.Equal("Nuovo Cliente", vm.Descrizione);
