@@ -26,7 +26,7 @@ namespace TeldeVex.Views
             // Any blackout dates would be drawn striped.
             calendar.BlackoutDatesViewMode = BlackoutDatesViewMode.Stripes;
 
-            var currentYearCell = (MonthCell)e;
+            var currentYearCell = e;
             var dateDateTime = currentYearCell.Date.DayOfWeek;
         }
     }

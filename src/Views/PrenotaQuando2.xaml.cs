@@ -402,14 +402,20 @@ namespace TeldeVex.Views
             if (!Barrel.Current.IsExpired(key: chiave))
                 if (Barrel.Current.Exists(chiave))
                     return Barrel.Current.Get<ObservableCollection<DisponibilitaGiorno>>(key: chiave);
-            itemsFin = await Policy.Handle<System.Net.WebException>()
+            var esito = await Policy.Handle<System.Net.WebException>()
                 .Or<HttpRequestException>()
                 .Or<TimeoutException>()
                 .WaitAndRetryAsync(5, retryAttempt => TimeSpan.FromSeconds(Math.Pow(2, retryAttempt)))
-                .ExecuteAsync(async () =>
+                .ExecuteAndCaptureAsync(async () =>
                 {
                     return await ChiediElencoDisponibilita2(giorno);
                 });
+            if (esito.Outcome == OutcomeType.Failure)
+            {
+                await App.Current.MainPage.DisplayAlert("Lettura Dati Dispoonibilità", "Ci sono stati dei problemi con il collegamento, riprova per favore", "OK");
+                return itemsFin;
+            }
+            itemsFin = esito.Result;
             Barrel.Current.Add(chiave, itemsFin, TimeSpan.FromDays(1));
             //MONKEY---------------------------
 
@@ -445,7 +451,7 @@ namespace TeldeVex.Views
                     risultato = await messageH.Content.ReadAsStringAsync();
                 }
             }
-            catch (Exception ex)
+            catch (Exception ex) when (!(ex is System.Net.WebException || ex is HttpRequestException || ex is TimeoutException))
             {
                 exception = ex;
             }
@@ -474,14 +480,20 @@ namespace TeldeVex.Views
             Analytics.TrackEvent("PrenotaQuando2 | LeggiDati");
 
             ObservableCollection<PrenotazioneInChiaro> fin = new ObservableCollection<PrenotazioneInChiaro>();
-            fin = await Policy.Handle<System.Net.WebException>()
+            var esito = await Policy.Handle<System.Net.WebException>()
                          .Or<HttpRequestException>()
                          .Or<TimeoutException>()
                          .WaitAndRetryAsync(5, retryAttempt => TimeSpan.FromSeconds(Math.Pow(2, retryAttempt)))
-                         .ExecuteAsync(async () =>
+                         .ExecuteAndCaptureAsync(async () =>
                          {
                              return await LeggiPrenotazioni2(giorno, id_postazione);
                          });
+            if (esito.Outcome == OutcomeType.Failure)
+            {
+                await App.Current.MainPage.DisplayAlert("Elenco", "Ci sono stati dei problemi nella creazione dell'elenco, riprova per favore", "OK");
+                return fin;
+            }
+            fin = esito.Result;
 
             return fin;
         }
@@ -516,7 +528,7 @@ namespace TeldeVex.Views
                     risultato = await messageH.Content.ReadAsStringAsync();
                 }
             }
-            catch (Exception ex)
+            catch (Exception ex) when (!(ex is System.Net.WebException || ex is HttpRequestException || ex is TimeoutException))
             {
                 exception = ex;
             }
@@ -577,14 +589,20 @@ namespace TeldeVex.Views
             if (!Barrel.Current.IsExpired(key: chiave))
                 if (Barrel.Current.Exists(chiave))
                     return Barrel.Current.Get<string>(key: chiave);
-            itemsFin = await Policy.Handle<System.Net.WebException>()
+            var esito = await Policy.Handle<System.Net.WebException>()
                 .Or<HttpRequestException>()
                 .Or<TimeoutException>()
                 .WaitAndRetryAsync(5, retryAttempt => TimeSpan.FromSeconds(Math.Pow(2, retryAttempt)))
-                .ExecuteAsync(async () =>
+                .ExecuteAndCaptureAsync(async () =>
                 {
                     return await ChiediMinMaxDisponibilita2(giorno);
                 });
+            if (esito.Outcome == OutcomeType.Failure)
+            {
+                await App.Current.MainPage.DisplayAlert("Lettura Dati", "Ci sono stati dei problemi con il collegamento, riprova per favore", "OK");
+                return itemsFin;
+            }
+            itemsFin = esito.Result;
             Barrel.Current.Add(chiave, itemsFin, TimeSpan.FromDays(1));
             //MONKEY---------------------------
 
@@ -617,7 +635,7 @@ namespace TeldeVex.Views
                     risultato = await messageH.Content.ReadAsStringAsync();
                 }
             }
-            catch (Exception ex)
+            catch (Exception ex) when (!(ex is System.Net.WebException || ex is HttpRequestException || ex is TimeoutException))
             {
                 exception = ex;
             }

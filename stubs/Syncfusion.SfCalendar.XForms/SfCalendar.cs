@@ -27,10 +27,6 @@ namespace Syncfusion.SfCalendar.XForms
         public DateTime Date { get; set; }
     }
 
-    public class MonthCell : MonthCellLoadedEventArgs
-    {
-    }
-
     // The calendar's collection of events; the code only creates one.
     public class SfCalendarEvents
     {
@@ -114,7 +110,7 @@ namespace Syncfusion.SfCalendar.XForms
             var primo = new DateTime(giorno.Year, giorno.Month, 1);
             for (var data = primo; data.Month == primo.Month; data = data.AddDays(1))
             {
-                OnMonthCellLoaded?.Invoke(this, new MonthCell { Date = data });
+                OnMonthCellLoaded?.Invoke(this, new MonthCellLoadedEventArgs { Date = data });
             }
         }
     }

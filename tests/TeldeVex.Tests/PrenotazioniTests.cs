@@ -84,11 +84,16 @@ namespace TeldeVex.Tests
         public void NellaGrigliaSiScegliePostoLiberoENonQuelliPassatiOPresi()
         {
             using var app = AvviaEApriPrenota();
-            ScegliFinoAllOra(app).SeSiLiberaCommand.Execute();
+            var quando = ScegliFinoAllOra(app);
+            // Today's first reading of each kind loses its connection: the agenda reads it again.
+            app.DaInterrompere.UnionWith(new[] { "/api/LeggiPrimaEUltimaDisponibilitaGiorno", "/api/ListaDisponibilitaGiorno", "/api/ListaPrenotazioni" });
+            quando.SeSiLiberaCommand.Execute();
             var pagina = app.AttendiPagina<PrenotaQuando2>();
             var griglia = pagina.FindByName<Grid>("Griglia");
             // The waiting animation goes once the three days are filled.
-            app.Attendi(() => pagina.FindByName<View>("Animation").IsVisible, visibile => !visibile);
+            app.Attendi(() => pagina.FindByName<View>("Animation").IsVisible, visibile => !visibile, 20000);
+            Assert.Empty(app.DaInterrompere);
+            Assert.DoesNotContain(app.Mostrati, m => m.Contains("Ci sono stati dei problemi"));
             var pulsanti = griglia.Children.OfType<Button>().ToList();
             // Tomorrow's columns are 2 (Poltrona 1) and 3 (Poltrona 2): the seed books Poltrona 1 at 10:00.
             var domani = pulsanti.Where(b => Grid.GetColumn(b) >= 2 && Grid.GetColumn(b) <= 3).ToList();
