@@ -25,7 +25,7 @@ namespace TeldeVex.ThemeResources
             var titleFontFamily = new OnPlatform<string> { Android = "BebasNeue-Regular.ttf#BebasNeue-Regular", iOS = "BebasNeue-Regular" };
             var bodyFontFamily = new OnPlatform<string> { Android = "Patinio-Neue.ttf#Patinio-Neue", iOS = "PatinioNeue" };
             var helveticaNeue = new OnPlatform<string> { Android = "HelveticaNeueMedium.ttf#HelveticaNeue", iOS = "HelveticaNeueMedium" };
-            var helveticaNeueThin = new OnPlatform<string> { Android = "HelveticaNeueThin.ttf#HelveticaNeue", iOS = "HelveticaNeueMedium" };
+            var helveticaNeueThin = new OnPlatform<string> { Android = "HelveticaNeueThin.ttf#HelveticaNeue", iOS = "HelveticaNeueThin" };
 
             Add("TitleFontFamily", titleFontFamily);
             Add("BodyFontFamily", bodyFontFamily);

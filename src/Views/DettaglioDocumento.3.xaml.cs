@@ -23,7 +23,7 @@ namespace TeldeVex.Views
             };
 
             var listaRefresh = new RefreshView();
-            // IsWaiting drives both this pull spinner and the centred indicator.
+            // IsWaiting drives this pull spinner, the empty view's and the centred indicator.
             listaRefresh.SetBinding(RefreshView.IsRefreshingProperty, nameof(DettaglioDocumentoViewModel.IsWaiting));
             listaRefresh.SetBinding(RefreshView.CommandProperty, nameof(DettaglioDocumentoViewModel.RefreshCommand));
             // The list is hidden only through this trigger when ListaVuota is true, while the
@@ -41,6 +41,7 @@ namespace TeldeVex.Views
 
             var vuotaRefresh = new RefreshView();
             vuotaRefresh.SetBinding(VisualElement.IsVisibleProperty, nameof(DettaglioDocumentoViewModel.ListaVuota));
+            vuotaRefresh.SetBinding(RefreshView.IsRefreshingProperty, nameof(DettaglioDocumentoViewModel.IsWaiting));
             vuotaRefresh.SetBinding(RefreshView.CommandProperty, nameof(DettaglioDocumentoViewModel.RefreshCommand));
 
             // The empty content sits in a ScrollView so the pull gesture still has something

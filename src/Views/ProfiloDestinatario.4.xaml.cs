@@ -1,4 +1,5 @@
 using TeldeVex.Models;
+using TeldeVex.ViewModels;
 using Xamarin.Forms;
 
 namespace TeldeVex.Views
@@ -10,6 +11,8 @@ namespace TeldeVex.Views
             return new DataTemplate(() =>
             {
                 var tocco = new TapGestureRecognizer();
+                tocco.SetBinding(TapGestureRecognizer.CommandProperty, new Binding(nameof(ProfiloDestinatarioViewModel.SelectPagamentoMerceCommand),
+                    source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(ProfiloDestinatarioViewModel))));
                 // Binding "." makes the tapped entry itself the command parameter, so a command
                 // attached to this recognizer receives the whole Ordinamento rather than one of
                 // its properties.
