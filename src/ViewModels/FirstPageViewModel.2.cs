@@ -450,7 +450,7 @@ namespace TeldeVex.ViewModels
                     Preferences.Set("StatoNCellulareUtenteLoggato", App.StatoRegistrazione);
                     App.NCellulareUtenteLoggato = NCellulare;
                     App.PasswordUtenteLoggato = Password;
-                    await SecureStorage.SetAsync("PasswordUtenteLoggato", Password);
+                    await Helpers.ScriviLeggiDatiLocali.ScriviPassword(Password);
                     if (App.StatoRegistrazione == App.StatoRegistrazioneCompletata)
                     {
                         if (string.IsNullOrEmpty(emailDaAltroProvider))
