@@ -5,7 +5,7 @@ namespace TeldeVex.Helpers
 {
     /// <summary>
     /// The customer's credentials and barber, kept on the device (the PIN in its secure storage). The phone number,
-    /// the PIN and the customer's id share their keys with the ones the login of FirstPageViewModel.2 writes; the ids
+    /// the PIN and the customer's id share their keys with the ones the login of FirstPageViewModel writes; the ids
     /// are also the App values that the other pages read.
     /// </summary>
     public static class ScriviLeggiDatiLocali
