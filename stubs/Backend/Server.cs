@@ -1,4 +1,4 @@
-// Builds the backend stand-in: checks the function key, maps every area's endpoints on one in-memory state.
+// Builds the backend stand-in: checks the function key, maps the endpoints of every part of the app on one in-memory state.
 using System.Text.Encodings.Web;
 using System.Text.Json;
 

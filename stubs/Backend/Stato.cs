@@ -1,5 +1,5 @@
 // State of the backend stand-in, kept in memory: seed.json fills it (each top-level key the property of the same name).
-// Each area adds its own data in its own partial file Stato.<Area>.cs.
+// The data of each part of the app (Documenti, Home, Listini, Premi, Prenotazioni) is in its own partial file Stato.<Part>.cs.
 using System.Text.Json;
 
 namespace Backend
