@@ -10,8 +10,6 @@ namespace Syncfusion.XForms.Buttons
     public class SelectionChangedEventArgs : EventArgs
     {
         public int Index { get; set; }
-
-        public object Value { get; set; }
     }
 
     public class SelectionIndicatorSettings : BindableObject
@@ -43,16 +41,7 @@ namespace Syncfusion.XForms.Buttons
 
         private void SelezioneCambiata(int indice)
         {
-            object valore = null;
-            var posizione = 0;
-            foreach (var elemento in ItemsSource ?? new object[0])
-            {
-                if (posizione++ == indice)
-                {
-                    valore = elemento;
-                }
-            }
-            SelectionChanged?.Invoke(this, new SelectionChangedEventArgs { Index = indice, Value = valore });
+            SelectionChanged?.Invoke(this, new SelectionChangedEventArgs { Index = indice });
         }
     }
 }
