@@ -18,7 +18,7 @@ namespace Syncfusion.SfCalendar.XForms
 
     public enum BlackoutDatesViewMode
     {
-        Normal,
+        Strikethrough,
         Stripes
     }
 
