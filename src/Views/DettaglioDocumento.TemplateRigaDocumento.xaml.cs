@@ -7,7 +7,7 @@ namespace TeldeVex.Views {
 	
 	public partial class DettaglioDocumento : global::Xamarin.Forms.ContentPage {
 
-		private sealed partial class aa {
+		private sealed partial class TemplateRigaDocumento {
 
 			/// <summary>
 			/// Builds the visual tree for one document line; each call returns a new Grid, so every
