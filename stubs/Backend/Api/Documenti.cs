@@ -1,4 +1,4 @@
-// Backend stand-in, area Documenti: the customer's orders and their rows (GestioneDocumenti, DettaglioDocumento) and the
+// Backend stand-in for the customer's orders and their rows (GestioneDocumenti, DettaglioDocumento) and the
 // customer's files (MieiDocumenti).
 using System.Text.Json;
 

@@ -1,4 +1,4 @@
-// Backend stand-in, area Gestione: the functions that GestionePrenotazioni calls (the customer's bookings, cancelling one),
+// Backend stand-in: the functions that GestionePrenotazioni calls (the customer's bookings, cancelling one),
 // on the same bookings that the booking flow writes.
 using System.Text.Json;
 

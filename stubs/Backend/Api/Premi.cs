@@ -1,4 +1,4 @@
-// Backend stand-in, area Premi: the customer's points and next prize (SituazionePremi), the barber's prizes (ElencoPremi)
+// Backend stand-in for the customer's points and next prize (SituazionePremi), the barber's prizes (ElencoPremi)
 // and the prizes the customer has won (MieiPremi).
 using System.Text.Json;
 
