@@ -54,7 +54,7 @@ namespace TeldeVex.Views
 
             var scorriVersoHome = new SwipeGestureRecognizer { Direction = SwipeDirection.Right };
             var navigaHome = new NavigateToExtension { Name = "MainPage" };
-            scorriVersoHome.Command = ((IMarkupExtension<ICommand>)navigaHome)
+            scorriVersoHome.Command = navigaHome
                 .ProvideValue(new DestinazioneValore(scorriVersoHome, SwipeGestureRecognizer.CommandProperty));
             contenuto.GestureRecognizers.Add(scorriVersoHome);
 
@@ -206,7 +206,7 @@ namespace TeldeVex.Views
         {
             // Text is the translation key, resolved through a binding rather than a fixed string.
             var traduzione = new TranslateExtension { Text = chiave };
-            var binding = ((IMarkupExtension<BindingBase>)traduzione)
+            var binding = traduzione
                 .ProvideValue(new DestinazioneValore(etichetta, Label.TextProperty));
             etichetta.SetBinding(Label.TextProperty, binding);
         }
