@@ -10,7 +10,7 @@ namespace TeldeVex.Views
 {
     public partial class GestionePrenotazioni : ContentPage
     {
-        private readonly SfCalendarEvents _data = new();
+        private readonly CalendarEventCollection _data = new();
         private ObservableCollection<PrenotazioneInChiaro> Old=new ();
         /// <summary>
         /// Set once at construction, so it keeps the same day even if the page stays open past

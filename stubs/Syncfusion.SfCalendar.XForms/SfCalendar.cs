@@ -28,7 +28,7 @@ namespace Syncfusion.SfCalendar.XForms
     }
 
     // The calendar's collection of events; the code only creates one.
-    public class SfCalendarEvents
+    public class CalendarEventCollection
     {
     }
 
