@@ -20,7 +20,7 @@ namespace TeldeVex.Views
         {
             // The factory runs once for each templated item, so every entry gets its own grid, tap
             // recogniser and child controls.
-            var dataTemplate = new DataTemplate(() =>
+            return new DataTemplate(() =>
             {
                 Grid grid = new Grid();
                 grid.SetValue(Grid.HeightRequestProperty, 50.0);
@@ -113,10 +113,6 @@ namespace TeldeVex.Views
 
                 return grid;
             });
-
-
-
-            return dataTemplate;
         }
     }
 }

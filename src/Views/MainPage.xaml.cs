@@ -22,7 +22,6 @@ namespace TeldeVex.Views
         {
             InitializeComponent();
             BindableLayout.SetItemTemplate(StackLayoutMenu, LoadDataTemplate());
-            var vmHome = BindingContext as MainPageViewModel;
             Execute = true;
 
             ImageNuovaPrenotazioneIsEnabled.IsEnabled = true;
@@ -41,7 +40,6 @@ namespace TeldeVex.Views
         }
         protected override void OnAppearing()
         {
-            var vm = BindingContext as MainPageViewModel;
             base.OnAppearing();
             ClosePopupSocial_Tapped(this, EventArgs.Empty);
             BarraSchede.AbilitaSchede();
