@@ -103,8 +103,8 @@ namespace TeldeVex.Tests
 
             var versione = etichette.First(l => l.Text == Xamarin.Essentials.AppInfo.VersionString);
             Assert.Contains(etichette, l => l.Text == "TeldeVex");
-            Assert.Equal(2, ((System.Collections.IEnumerable)liste[0].ItemsSource).Cast<Models.Persona>().Count());
-            Assert.NotEmpty(((System.Collections.IEnumerable)liste[1].ItemsSource).Cast<Models.Credits>());
+            Assert.Equal(2, liste[0].ItemsSource.Cast<Models.Persona>().Count());
+            Assert.NotEmpty(liste[1].ItemsSource.Cast<Models.Credits>());
 
             Tocca(versione);
 
@@ -135,7 +135,7 @@ namespace TeldeVex.Tests
 
             pagina.FindByName<Editor>("Testo").Text = "L'app si chiude";
             Assert.True(invia.IsEnabled);
-            ((IButtonController)invia).SendClicked();
+            invia.SendClicked();
 
             app.AttendiMostrato("Grazie, il messaggio è stato inviato");
             app.AttendiPagina<MainPage>();
