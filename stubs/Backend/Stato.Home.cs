@@ -1,4 +1,4 @@
-// State of the backend stand-in, area Home: each barber's board and the feedback received.
+// Each barber's board and the feedback received, in the backend stand-in's state.
 namespace Backend
 {
     public partial class Stato

@@ -1,4 +1,4 @@
-// Backend stand-in, area Home: the functions that its pages call (filled by that area), and the chat page.
+// Backend stand-in: the functions that Bacheca and FeedBack call, and the page that ChatBot shows.
 namespace Backend
 {
     public static partial class Api
@@ -22,8 +22,8 @@ namespace Backend
                 return "OK";
             });
 
-            // The chat service is not rebuilt: GET /chatbot, the page the app's ChatBot shows, says that it is its stand-in.
-            app.MapGet("/chatbot", () => Results.Content("<html><body><p>Chat: stand-in of the salon's chat service, not rebuilt here.</p></body></html>", "text/html; charset=utf-8"));
+            // The salon's chat service is not served here: GET /chatbot, the page the app's ChatBot shows, says that it is its stand-in.
+            app.MapGet("/chatbot", () => Results.Content("<html><body><p>Chat: stand-in of the salon's chat service.</p></body></html>", "text/html; charset=utf-8"));
         }
     }
 }
