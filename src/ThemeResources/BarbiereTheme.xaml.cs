@@ -6,7 +6,7 @@ namespace TeldeVex.ThemeResources
     public partial class BarbiereTheme : Xamarin.Forms.ResourceDictionary
     {
         public BarbiereTheme() {
-            // Loads the theme's entries from the markup; otherwise the dictionary stays empty.
+            // Fills the dictionary with the theme's fonts, colours and styles; otherwise it stays empty.
             InitializeComponent();
         }
     }
