@@ -46,28 +46,28 @@ namespace TeldeVex.ViewModels
 		{
 			Analytics.TrackEvent("FirstPage | ScriviDati", null);
 
-			var NoControlloCognome = true;
+			var ControlloCognome = true;
 
 			if (string.IsNullOrEmpty(Cognome))
 			{
 				await Application.Current.MainPage.DisplayAlert(AppResources.Registrazione, AppResources.DescrizioneNecessaria, AppResources.AlertOK);
 				ShakeCommandCognome.Execute(null);
 
-				NoControlloCognome = false;
+				ControlloCognome = false;
 			}
 			else
 			{
 				Cognome = Cognome.Trim();
 			}
 
-			var NoControlloNome = true;
+			var ControlloNome = true;
 
 			if (string.IsNullOrEmpty(Nome))
 			{
 				await Application.Current.MainPage.DisplayAlert(AppResources.Registrazione, AppResources.DescrizioneNecessaria, AppResources.AlertOK);
 				ShakeCommandNome.Execute(null);
 
-				NoControlloNome = false;
+				ControlloNome = false;
 			}
 			else
 			{
@@ -81,7 +81,7 @@ namespace TeldeVex.ViewModels
 				await Application.Current.MainPage.DisplayAlert(AppResources.Registrazione, AppResources.DescrizioneNecessaria, AppResources.AlertOK);
 				ShakeCommandD.Execute(null);
 
-				NoControlloNome = false;
+				ControlloNome = false;
 			}
 			else
 			{
@@ -91,13 +91,13 @@ namespace TeldeVex.ViewModels
 					await Application.Current.MainPage.DisplayAlert(AppResources.Registrazione, AppResources.DescrizioneNecessaria, AppResources.AlertOK);
 					ShakeCommandD.Execute(null);
 
-					NoControlloNome = false;
+					ControlloNome = false;
 				}
 			}
 
 			// This flag also collects the e-mail, terms and privacy failures, so any of them
 			// blocks registration.
-			var NoControlloCellulare = true;
+			var ControlloCellulare = true;
 			var NoAvvisoInvioPassword = false;
 
 			if (NCellulare == null)
@@ -105,7 +105,7 @@ namespace TeldeVex.ViewModels
 				await Acr.UserDialogs.UserDialogs.Instance.AlertAsync(AppResources.AlertMsgCellularePresente, AppResources.Registrazione, null);
 				ShakeCommandC.Execute(null);
 
-				NoControlloCellulare = false;
+				ControlloCellulare = false;
 			}
 			else
 			{
@@ -118,7 +118,7 @@ namespace TeldeVex.ViewModels
 					await Application.Current.MainPage.DisplayAlert(AppResources.Registrazione, AppResources.AlertMsgCifreCellulare, AppResources.AlertOK);
 					ShakeCommandC.Execute(null);
 
-					NoControlloCellulare = false;
+					ControlloCellulare = false;
 				}
 
 				if (!NCellulare.All(char.IsDigit))
@@ -126,7 +126,7 @@ namespace TeldeVex.ViewModels
 					await Application.Current.MainPage.DisplayAlert(AppResources.Registrazione, AppResources.AlertMsgSoloCifreCellulare, AppResources.AlertOK);
 					ShakeCommandC.Execute(null);
 
-					NoControlloCellulare = false;
+					ControlloCellulare = false;
 				}
 
 				if (PrefissoScelto == null)
@@ -134,7 +134,7 @@ namespace TeldeVex.ViewModels
 					await Acr.UserDialogs.UserDialogs.Instance.AlertAsync(AppResources.AlertMsgPrefissoPresente, AppResources.Registrazione, null);
 					ShakeCommandC.Execute(null);
 
-					NoControlloCellulare = false;
+					ControlloCellulare = false;
 				}
 			}
 
@@ -147,7 +147,7 @@ namespace TeldeVex.ViewModels
 					await Acr.UserDialogs.UserDialogs.Instance.AlertAsync(AppResources.EmailObbligatoria, AppResources.Registrazione, null);
 					ShakeCommandE.Execute(null);
 
-					NoControlloCellulare = false;
+					ControlloCellulare = false;
 				}
 				else
 				{
@@ -159,7 +159,7 @@ namespace TeldeVex.ViewModels
 						await Acr.UserDialogs.UserDialogs.Instance.AlertAsync(AppResources.MsgValidazioneEmail, AppResources.Registrazione, null);
 						ShakeCommandE.Execute(null);
 
-						NoControlloCellulare = false;
+						ControlloCellulare = false;
 					}
 				}
 			}
@@ -168,17 +168,17 @@ namespace TeldeVex.ViewModels
 			{
 				await Application.Current.MainPage.DisplayAlert(AppResources.Registrazione, AppResources.AccettaCondizioniGenerali, AppResources.AlertOK);
 
-				NoControlloCellulare = false;
+				ControlloCellulare = false;
 			}
 
 			if (!Privacy)
 			{
 				await Application.Current.MainPage.DisplayAlert(AppResources.Registrazione, AppResources.AccettaPrivacy, AppResources.AlertOK);
 
-				NoControlloCellulare = false;
+				ControlloCellulare = false;
 			}
 
-			if (NoControlloCognome && NoControlloNome && NoControlloCellulare)
+			if (ControlloCognome && ControlloNome && ControlloCellulare)
 			{
 				// Keeps the button disabled while the request runs, so a second tap cannot send a
 				// duplicate registration.
