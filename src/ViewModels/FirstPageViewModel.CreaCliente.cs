@@ -204,15 +204,11 @@ namespace TeldeVex.ViewModels
 
 						var navigationParams = new NavigationParameters();
 						navigationParams.Add("prefissoncellulare", PrefissoScelto);
-
-						// Both names refer to the same parameters object, so it carries the prefix
-						// and the number together.
-						var navigationParams2 = navigationParams;
-						navigationParams2.Add("NCellulare", NCellulare);
+						navigationParams.Add("NCellulare", NCellulare);
 						IsEnableBtnRegistra = true;
 						// The absolute path resets the navigation stack, so the registration
 						// screen cannot be reached with Back.
-						await _navigationService.NavigateAsync("/FirstPage", navigationParams2);
+						await _navigationService.NavigateAsync("/FirstPage", navigationParams);
 
 					}
 					else

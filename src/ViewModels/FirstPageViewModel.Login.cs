@@ -561,8 +561,7 @@ namespace TeldeVex.ViewModels
                     var json = JsonConvert.SerializeObject(info);
                     var content = new StringContent(json, Encoding.UTF8, "application/json");
                     var response = await client.PostAsync($"{url}", content);
-                    string lista_barbieri = await response.Content.ReadAsStringAsync();
-                    risultato = lista_barbieri;
+                    risultato = await response.Content.ReadAsStringAsync();
                 }
             }
             catch (Exception e) when (!(e is WebException || e is HttpRequestException || e is TimeoutException))
@@ -633,8 +632,7 @@ namespace TeldeVex.ViewModels
                     var json = JsonConvert.SerializeObject(info);
                     var content = new StringContent(json, Encoding.UTF8, "application/json");
                     var response = await client.PostAsync($"{url}", content);
-                    string lista_barbieri = await response.Content.ReadAsStringAsync();
-                    risultato = lista_barbieri;
+                    risultato = await response.Content.ReadAsStringAsync();
                 }
             }
             catch (Exception e) when (!(e is WebException || e is HttpRequestException || e is TimeoutException))
@@ -745,16 +743,14 @@ namespace TeldeVex.ViewModels
                                     case "^Errore":
                                         Device.BeginInvokeOnMainThread(async () =>
                                         {
-                                            var IUserDialogs = Acr.UserDialogs.UserDialogs.Instance;
-                                            await IUserDialogs.AlertAsync(AppResources.RegistrazioneFallita, AppResources.RegistrazioneNonEseguita, AppResources.AlertOK);
+                                            await Acr.UserDialogs.UserDialogs.Instance.AlertAsync(AppResources.RegistrazioneFallita, AppResources.RegistrazioneNonEseguita, AppResources.AlertOK);
                                             return;
                                         });
                                         break;
                                     case "^FK":
                                         Device.BeginInvokeOnMainThread(async () =>
                                         {
-                                            var IUserDialogs = Acr.UserDialogs.UserDialogs.Instance;
-                                            await IUserDialogs.AlertAsync(AppResources.FunctionKeyRegistrazione, AppResources.FunctionKeyRegistrazioneMsg, AppResources.AlertOK);
+                                            await Acr.UserDialogs.UserDialogs.Instance.AlertAsync(AppResources.FunctionKeyRegistrazione, AppResources.FunctionKeyRegistrazioneMsg, AppResources.AlertOK);
                                             return;
                                         });
                                         break;
@@ -884,8 +880,7 @@ namespace TeldeVex.ViewModels
                     var json = JsonConvert.SerializeObject(info);
                     var content = new StringContent(json, Encoding.UTF8, "application/json");
                     var response = await client.PostAsync($"{url}", content);
-                    string risposta = await response.Content.ReadAsStringAsync();
-                    risultato = risposta;
+                    risultato = await response.Content.ReadAsStringAsync();
                 }
             }
             catch (Exception e) when (!(e is WebException || e is HttpRequestException || e is TimeoutException))
@@ -941,8 +936,7 @@ namespace TeldeVex.ViewModels
                     var json = JsonConvert.SerializeObject(info);
                     var content = new StringContent(json, Encoding.UTF8, "application/json");
                     var response = await client.PostAsync($"{url}", content);
-                    string risposta = await response.Content.ReadAsStringAsync();
-                    risultato = risposta;
+                    risultato = await response.Content.ReadAsStringAsync();
                 }
             }
             catch (Exception e) when (!(e is WebException || e is HttpRequestException || e is TimeoutException))
@@ -999,8 +993,7 @@ namespace TeldeVex.ViewModels
                     var json = JsonConvert.SerializeObject(info);
                     var content = new StringContent(json, Encoding.UTF8, "application/json");
                     var response = await client.PostAsync($"{url}", content);
-                    string risposta = await response.Content.ReadAsStringAsync();
-                    risultato = risposta;
+                    risultato = await response.Content.ReadAsStringAsync();
                 }
             }
             catch (Exception e) when (!(e is WebException || e is HttpRequestException || e is TimeoutException))

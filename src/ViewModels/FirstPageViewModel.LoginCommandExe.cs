@@ -190,8 +190,7 @@ namespace TeldeVex.ViewModels
                             // If parsing fails, TryParse sets _IDBarbiere to 0 and the value read
                             // from the login reply is lost.
                             int.TryParse(risultato.Substring(3), out _IDBarbiere);
-                            string infobarbiere = await Helpers.LeggiInformazioniMancanti.LeggiGUIDBarbiere();
-                            _guidbarbiere = infobarbiere;
+                            _guidbarbiere = await Helpers.LeggiInformazioniMancanti.LeggiGUIDBarbiere();
                             _barberScelto = App.ID_BarbiereAppPersonalizzata;
                             _barbiereAssociato = 1;
                             await Helpers.LeggiInformazioniMancanti.LeggiNomeBarbiere();
