@@ -139,8 +139,8 @@ namespace TeldeVex.ViewModels
                         emailAuth = await RicavaEmailDaAppleUserID(nameIdentifier);
                     }
 
-                    string ddr = await VerificaEmail1(emailAuth);
-                    if (string.IsNullOrEmpty(ddr))
+                    string passwordCliente = await VerificaEmail1(emailAuth);
+                    if (string.IsNullOrEmpty(passwordCliente))
                     {
                         //nuova registrazione
                         Cognome = surName;
@@ -161,14 +161,14 @@ namespace TeldeVex.ViewModels
                         }
                         await InizioRegistrazione(true, true, NoControlloNome, NoControlloCognome);
                         //il cliente avra una password casuale che pero non gli sara inviata
-                        ddr = await VerificaEmail1(emailAuth);
-                        Password = ddr;
+                        passwordCliente = await VerificaEmail1(emailAuth);
+                        Password = passwordCliente;
                         emailDaAltroProvider = emailAuth;
                         LoginCommandExe(true);
                     }
                     else
                     {
-                        Password = ddr;
+                        Password = passwordCliente;
                         emailDaAltroProvider = emailAuth;
                         LoginCommandExe(true);
                     }
@@ -737,8 +737,8 @@ namespace TeldeVex.ViewModels
                             }
                             else
                             {
-                                var ddr = JsonConvert.DeserializeObject(esitoRegistrazione);
-                                switch (ddr.ToString())
+                                var esitoLetto = JsonConvert.DeserializeObject(esitoRegistrazione);
+                                switch (esitoLetto.ToString())
                                 {
                                     case "^Errore":
                                         Device.BeginInvokeOnMainThread(async () =>

@@ -142,10 +142,10 @@ namespace TeldeVex.ViewModels
                 if (Settings.NumeroRichiestePassword >= 3)
                 {
                     // Returns true for the first button (Si).
-                    var awaiter = await App.Current.MainPage.DisplayAlert(AppResources.AlertRecuperaPassword, AppResources.AlertRichiesteMassimeRaggiunte, AppResources.Si, AppResources.No);
+                    var scriviAllAssistenza = await App.Current.MainPage.DisplayAlert(AppResources.AlertRecuperaPassword, AppResources.AlertRichiesteMassimeRaggiunte, AppResources.Si, AppResources.No);
 
                     // Declining stops here.
-                    if (awaiter == false)
+                    if (scriviAllAssistenza == false)
                     {
                         return;
                     }
