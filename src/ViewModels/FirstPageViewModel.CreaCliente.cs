@@ -79,7 +79,7 @@ namespace TeldeVex.ViewModels
 			if (Descrizione == null)
 			{
 				await Application.Current.MainPage.DisplayAlert(AppResources.Registrazione, AppResources.DescrizioneNecessaria, AppResources.AlertOK);
-				ShakeCommandD.Execute(null);
+				ShakeCommandDescrizione.Execute(null);
 
 				ControlloNome = false;
 			}
@@ -89,7 +89,7 @@ namespace TeldeVex.ViewModels
 				if (Descrizione.Length == 0)
 				{
 					await Application.Current.MainPage.DisplayAlert(AppResources.Registrazione, AppResources.DescrizioneNecessaria, AppResources.AlertOK);
-					ShakeCommandD.Execute(null);
+					ShakeCommandDescrizione.Execute(null);
 
 					ControlloNome = false;
 				}
@@ -103,7 +103,7 @@ namespace TeldeVex.ViewModels
 			if (NCellulare == null)
 			{
 				await Acr.UserDialogs.UserDialogs.Instance.AlertAsync(AppResources.AlertMsgCellularePresente, AppResources.Registrazione, null);
-				ShakeCommandC.Execute(null);
+				ShakeCommandCellulare.Execute(null);
 
 				ControlloCellulare = false;
 			}
@@ -116,7 +116,7 @@ namespace TeldeVex.ViewModels
 				if (NCellulare.Length != 10 && NCellulare.Length != 9)
 				{
 					await Application.Current.MainPage.DisplayAlert(AppResources.Registrazione, AppResources.AlertMsgCifreCellulare, AppResources.AlertOK);
-					ShakeCommandC.Execute(null);
+					ShakeCommandCellulare.Execute(null);
 
 					ControlloCellulare = false;
 				}
@@ -124,7 +124,7 @@ namespace TeldeVex.ViewModels
 				if (!NCellulare.All(char.IsDigit))
 				{
 					await Application.Current.MainPage.DisplayAlert(AppResources.Registrazione, AppResources.AlertMsgSoloCifreCellulare, AppResources.AlertOK);
-					ShakeCommandC.Execute(null);
+					ShakeCommandCellulare.Execute(null);
 
 					ControlloCellulare = false;
 				}
@@ -132,7 +132,7 @@ namespace TeldeVex.ViewModels
 				if (PrefissoScelto == null)
 				{
 					await Acr.UserDialogs.UserDialogs.Instance.AlertAsync(AppResources.AlertMsgPrefissoPresente, AppResources.Registrazione, null);
-					ShakeCommandC.Execute(null);
+					ShakeCommandCellulare.Execute(null);
 
 					ControlloCellulare = false;
 				}
@@ -145,7 +145,7 @@ namespace TeldeVex.ViewModels
 				if (string.IsNullOrEmpty(Email1))
 				{
 					await Acr.UserDialogs.UserDialogs.Instance.AlertAsync(AppResources.EmailObbligatoria, AppResources.Registrazione, null);
-					ShakeCommandE.Execute(null);
+					ShakeCommandEmail.Execute(null);
 
 					ControlloCellulare = false;
 				}
@@ -157,7 +157,7 @@ namespace TeldeVex.ViewModels
 					{
 
 						await Acr.UserDialogs.UserDialogs.Instance.AlertAsync(AppResources.MsgValidazioneEmail, AppResources.Registrazione, null);
-						ShakeCommandE.Execute(null);
+						ShakeCommandEmail.Execute(null);
 
 						ControlloCellulare = false;
 					}

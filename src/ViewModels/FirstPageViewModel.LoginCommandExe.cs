@@ -29,8 +29,8 @@ namespace TeldeVex.ViewModels
                 if (string.IsNullOrEmpty(NCellulare))
                 {
                     await Application.Current.MainPage.DisplayAlert(AppResources.AlertLoginClienteWithTouch, AppResources.AlertMsgCellularePresente, AppResources.AlertOK);
-                    // The shake marks the phone field. ShakeCommandP marks the PIN field.
-                    ShakeCommandC.Execute(null);
+                    // The shake marks the phone field. ShakeCommandPassword marks the PIN field.
+                    ShakeCommandCellulare.Execute(null);
                     OKDATI = false;
                 }
 
@@ -41,14 +41,14 @@ namespace TeldeVex.ViewModels
                     if (NCellulare.Length < 9 || NCellulare.Length > 10)
                     {
                         await Application.Current.MainPage.DisplayAlert(AppResources.AlertLoginClienteWithTouch, AppResources.AlertMsgCifreCellulare, AppResources.AlertOK);
-                        ShakeCommandC.Execute(null);
+                        ShakeCommandCellulare.Execute(null);
                         OKDATI = false;
                     }
 
                     if (NCellulare.All(char.IsDigit) == false)
                     {
                         await Application.Current.MainPage.DisplayAlert(AppResources.AlertLoginClienteWithTouch, AppResources.AlertMsgSoloCifreCellulare, AppResources.AlertOK);
-                        ShakeCommandC.Execute(null);
+                        ShakeCommandCellulare.Execute(null);
                         OKDATI = false;
                     }
                 }
@@ -59,7 +59,7 @@ namespace TeldeVex.ViewModels
             if (string.IsNullOrEmpty(Password))
             {
                 await Application.Current.MainPage.DisplayAlert(AppResources.AlertLoginClienteWithTouch, AppResources.AlertPassword, AppResources.AlertOK);
-                ShakeCommandP.Execute(null);
+                ShakeCommandPassword.Execute(null);
                 OKDATI = false;
             }
             else
@@ -67,14 +67,14 @@ namespace TeldeVex.ViewModels
                 if (Password.Length != 6)
                 {
                     await Application.Current.MainPage.DisplayAlert(AppResources.AlertLoginClienteWithTouch, AppResources.AlertPasswordNCifre, AppResources.AlertOK);
-                    ShakeCommandP.Execute(null);
+                    ShakeCommandPassword.Execute(null);
                     OKDATI = false;
                 }
 
                 if (Password.All(char.IsDigit) == false)
                 {
                     await Application.Current.MainPage.DisplayAlert(AppResources.AlertLoginClienteWithTouch, AppResources.AlertPasswordSoloNumeri, AppResources.AlertOK);
-                    ShakeCommandP.Execute(null);
+                    ShakeCommandPassword.Execute(null);
                     OKDATI = false;
                 }
             }

@@ -52,8 +52,8 @@ namespace TeldeVex.ViewModels
         {
             _navigationService = navigationService;
             _dialogService = dialogService;
-            ShakeCommandP = new DelegateCommand(ShakeAnimationP);
-            ShakeCommandC = new DelegateCommand(ShakeAnimationC);
+            ShakeCommandPassword = new DelegateCommand(ShakeAnimationPassword);
+            ShakeCommandCellulare = new DelegateCommand(ShakeAnimationCellulare);
 
             RecuperaPasswordCommand = new AsyncCommand(RecuperaPasswordCommandMethod);
 
@@ -62,8 +62,8 @@ namespace TeldeVex.ViewModels
 
             ShakeCommandCognome = new DelegateCommand(() => Scuoti(nameof(Cognome)));
             ShakeCommandNome = new DelegateCommand(() => Scuoti(nameof(Nome)));
-            ShakeCommandD = new DelegateCommand(() => Scuoti(nameof(Descrizione)));
-            ShakeCommandE = new DelegateCommand(() => Scuoti(nameof(Email1)));
+            ShakeCommandDescrizione = new DelegateCommand(() => Scuoti(nameof(Descrizione)));
+            ShakeCommandEmail = new DelegateCommand(() => Scuoti(nameof(Email1)));
             ShowDialogPrefissiCommand = new DelegateCommand<Prefisso>(prefisso => _dialogService.ShowDialog("DialogPrefissi", new DialogParameters { { "PrefissoScelto", PrefissoScelto } }, CloseDialogCallback));
         }
 
@@ -73,12 +73,12 @@ namespace TeldeVex.ViewModels
         /// </summary>
         public bool SonoInFirstPage { get; set; } = true;
 
-        private void ShakeAnimationP()
+        private void ShakeAnimationPassword()
         {
             Scuoti(nameof(Password));
         }
 
-        private void ShakeAnimationC()
+        private void ShakeAnimationCellulare()
         {
             Scuoti(nameof(NCellulare));
         }
@@ -111,7 +111,7 @@ namespace TeldeVex.ViewModels
             if (NCellulare == null)
             {
                 await Application.Current.MainPage.DisplayAlert(AppResources.AlertRecuperaPassword, AppResources.AlertMsgCellularePresente, AppResources.AlertOK);
-                ShakeCommandC.Execute(null);
+                ShakeCommandCellulare.Execute(null);
                 ControlloCampi = false;
             }
             else
@@ -121,7 +121,7 @@ namespace TeldeVex.ViewModels
                 if (NCellulare?.Length < 9)
                 {
                     await Application.Current.MainPage.DisplayAlert(AppResources.AlertRecuperaPassword, AppResources.AlertMsgCifreCellulare, AppResources.AlertOK);
-                    ShakeCommandC.Execute(null);
+                    ShakeCommandCellulare.Execute(null);
                     ControlloCampi = false;
                 }
 
@@ -129,7 +129,7 @@ namespace TeldeVex.ViewModels
                 if (!NCellulare.All(char.IsDigit))
                 {
                     await Application.Current.MainPage.DisplayAlert(AppResources.AlertRecuperaPassword, AppResources.AlertMsgSoloCifreCellulare, AppResources.AlertOK);
-                    ShakeCommandC.Execute(null);
+                    ShakeCommandCellulare.Execute(null);
                     ControlloCampi = false;
                 }
             }

@@ -46,11 +46,11 @@ namespace TeldeVex.ViewModels
         /// </summary>
         public ICommand ShakeCommandCognome { get; set; }
         public ICommand ShakeCommandNome { get; set; }
-        public ICommand ShakeCommandP { get; set; }
-        public ICommand ShakeCommandD { get; set; }
+        public ICommand ShakeCommandPassword { get; set; }
+        public ICommand ShakeCommandDescrizione { get; set; }
         public ICommand ShakeCommandER { get; set; }
-        public ICommand ShakeCommandC { get; set; }
-        public ICommand ShakeCommandE { get; set; }
+        public ICommand ShakeCommandCellulare { get; set; }
+        public ICommand ShakeCommandEmail { get; set; }
 
         
 
