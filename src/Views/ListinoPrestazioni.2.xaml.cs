@@ -100,7 +100,7 @@ namespace TeldeVex.Views
                 Orientation = StackOrientation.Horizontal
             };
             listaOrdinamenti.SetBinding(BindableLayout.ItemsSourceProperty, "ListaOrdinamenti");
-            BindableLayout.SetItemTemplate(listaOrdinamenti, new DataTemplate(new af { parentValues = new object[] { listaOrdinamenti, scrollOrdinamenti, contenuto, griglia, this }, root = this }.LoadDataTemplate));
+            BindableLayout.SetItemTemplate(listaOrdinamenti, new DataTemplate(new TemplateOrdinamento { parentValues = new object[] { listaOrdinamenti, scrollOrdinamenti, contenuto, griglia, this }, root = this }.LoadDataTemplate));
             scrollOrdinamenti.Content = listaOrdinamenti;
             contenuto.Children.Add(scrollOrdinamenti);
 

@@ -7,8 +7,12 @@ namespace TeldeVex.Views
 {
     public partial class ListinoPrestazioni : global::Xamarin.Forms.ContentPage
     {
-        private sealed partial class af
+        private sealed class TemplateOrdinamento
         {
+            internal object[] parentValues;
+
+            internal ListinoPrestazioni root;
+
             internal object LoadDataTemplate()
             {
                 global::Xamarin.Forms.Grid grid = new Grid();
@@ -94,17 +98,6 @@ namespace TeldeVex.Views
                 }
                 // A key found nowhere fails at template load rather than leaving the font unset.
                 throw new KeyNotFoundException("StaticResource not found for key " + key);
-            }
-        }
-
-        private sealed partial class af
-        {
-            internal object[] parentValues;
-
-            internal ListinoPrestazioni root;
-
-            public af()
-            {
             }
         }
     }
