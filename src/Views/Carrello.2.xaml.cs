@@ -11,7 +11,7 @@ namespace TeldeVex.Views
     {
         /// <summary>
         /// La pagina nella sua forma più semplice: intestazione con il ritorno, le righe del carrello
-        /// costruite da z, il totale e il passaggio al destinatario della merce.
+        /// costruite da TemplateRigaCarrello, il totale e il passaggio al destinatario della merce.
         /// </summary>
         private void InitializeComponent()
         {
@@ -38,7 +38,7 @@ namespace TeldeVex.Views
 
             var righe = new CollectionView { Margin = new Thickness(20, 20, 20, 0), SelectionMode = SelectionMode.None };
             Grid.SetRow(righe, 1);
-            righe.ItemTemplate = new DataTemplate(new z { parentValues = new object[] { righe, this } }.LoadDataTemplate);
+            righe.ItemTemplate = new DataTemplate(new TemplateRigaCarrello { parentValues = new object[] { righe, this } }.LoadDataTemplate);
             righe.SetBinding(ItemsView.ItemsSourceProperty, "ListaRighe");
 
             var totale = new Label { Margin = new Thickness(20, 10), HorizontalOptions = LayoutOptions.End, FontFamily = (OnPlatform<string>)Risorsa("HelveticaNeue"), TextColor = (Color)Risorsa("Giallo") };

@@ -9,7 +9,7 @@ namespace TeldeVex.Views
 {
     public partial class Carrello : ContentPage
     {
-        private sealed partial class z
+        private sealed class TemplateRigaCarrello
         {
             internal object[] parentValues;
 
