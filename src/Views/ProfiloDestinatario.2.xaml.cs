@@ -173,7 +173,7 @@ namespace TeldeVex.Views
                 Orientation = StackOrientation.Horizontal
             };
             listaPagamenti.SetBinding(BindableLayout.ItemsSourceProperty, "ListaPagamentoMerce");
-            BindableLayout.SetItemTemplate(listaPagamenti, new DataTemplate(new cc { parentValues = new object[] { listaPagamenti, scorrimentoPagamenti, corpo, scorrimento, pagina, contenitore, this } }.LoadDataTemplate));
+            BindableLayout.SetItemTemplate(listaPagamenti, new DataTemplate(new TemplatePagamento { parentValues = new object[] { listaPagamenti, scorrimentoPagamenti, corpo, scorrimento, pagina, contenitore, this } }.LoadDataTemplate));
             scorrimentoPagamenti.Content = listaPagamenti;
             corpo.Children.Add(scorrimentoPagamenti);
 

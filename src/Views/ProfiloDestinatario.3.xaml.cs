@@ -6,7 +6,7 @@ namespace TeldeVex.Views
 {
 	public partial class ProfiloDestinatario
 	{
-		private sealed partial class cc
+		private sealed class TemplatePagamento
 		{
 			internal object[] parentValues;
 
