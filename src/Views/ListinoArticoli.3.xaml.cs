@@ -9,7 +9,7 @@ namespace TeldeVex.Views
 {
     public partial class ListinoArticoli : ContentPage
     {
-        private void __InitComponentRuntime()
+        private void CaricaXaml()
         {
             // Passing this exact type makes subclasses load this page's XAML rather than their
             // own.
