@@ -1,4 +1,4 @@
-// Backend stand-in, area Listini: the price lists of services and articles, the cart and the goods recipient.
+// Backend stand-in: the price lists of services and articles, the cart and the goods recipient.
 using System.Text.Json;
 
 namespace Backend
