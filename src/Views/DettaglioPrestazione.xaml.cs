@@ -189,16 +189,16 @@ namespace TeldeVex.Views
                 Converter = (IValueConverter)((IMarkupExtension)new MoreThanZeroToBoolConverter()).ProvideValue(null)
             });
 
-            var prezzo_Minuti = new Label
+            var minutiLbl = new Label
             {
                 HorizontalOptions = LayoutOptions.Start,
                 VerticalOptions = LayoutOptions.Center,
                 FontSize = dimensioneMedia
             };
-            prezzo_Minuti.SetValue(Label.FontFamilyProperty, Risorsa("HelveticaNeue"));
-            prezzo_Minuti.SetValue(Label.TextColorProperty, Risorsa("ColoreTesto"));
-            prezzo_Minuti.SetBinding(Label.TextProperty, "NMinuti");
-            trattamento.Children.Add(prezzo_Minuti);
+            minutiLbl.SetValue(Label.FontFamilyProperty, Risorsa("HelveticaNeue"));
+            minutiLbl.SetValue(Label.TextColorProperty, Risorsa("ColoreTesto"));
+            minutiLbl.SetBinding(Label.TextProperty, "NMinuti");
+            trattamento.Children.Add(minutiLbl);
 
             var minutiAcronimoLbl = new Label
             {
