@@ -2,7 +2,7 @@ using Xamarin.Forms;
 
 namespace TeldeVex.Views {
     public partial class PrenotaOra : ContentPage {
-        private sealed partial class ay {
+        private sealed partial class TemplateStep {
 
             internal object[] parentValues;
 

@@ -143,7 +143,7 @@ namespace TeldeVex.Views
             Grid.SetRow(passi, 1);
             Grid.SetColumnSpan(passi, 5);
             passi.SetBinding(BindableLayout.ItemsSourceProperty, "ListaStepsDaVisualizzare");
-            BindableLayout.SetItemTemplate(passi, new DataTemplate(new ay { root = this, parentValues = new object[] { passi, this } }.LoadDataTemplate));
+            BindableLayout.SetItemTemplate(passi, new DataTemplate(new TemplateStep { root = this, parentValues = new object[] { passi, this } }.LoadDataTemplate));
 
             // Fasce del giorno e orari disponibili
             var fasce = new StackLayout
