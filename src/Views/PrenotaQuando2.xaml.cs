@@ -371,7 +371,7 @@ namespace TeldeVex.Views
 
             //Aggiungo Info
             vm.ListaStepsDaVisualizzare[App.NStepPrenotazione].Descrizione = elencoGiorni[nColonna].ToString("dd/MM"); vm.ListaStepsDaVisualizzare[App.NStepPrenotazione].Opacity = 0.5f; App.NStepPrenotazione++;
-            vm.ListaStepsDaVisualizzare[App.NStepPrenotazione].Descrizione = sndr.Text; vm.ListaStepsDaVisualizzare[App.NStepPrenotazione].Colore = (System.Drawing.Color)(Color)Application.Current.Resources["PrimaryColor"]; vm.ListaStepsDaVisualizzare[App.NStepPrenotazione].Opacity = 0.5f; App.NStepPrenotazione++;
+            vm.ListaStepsDaVisualizzare[App.NStepPrenotazione].Descrizione = sndr.Text; vm.ListaStepsDaVisualizzare[App.NStepPrenotazione].Colore = (Color)Application.Current.Resources["PrimaryColor"]; vm.ListaStepsDaVisualizzare[App.NStepPrenotazione].Opacity = 0.5f; App.NStepPrenotazione++;
 
             var parameters = new NavigationParameters();
             parameters.Add("Prestazioni", vm.ElencoPrestazioni);
