@@ -126,19 +126,19 @@ namespace TeldeVex.Views
             TimeSpan dim_mezza_fasciaoraria = new TimeSpan(0, (int)fasciaoraria.TotalMinutes / 2, 0);
             nminutimezzafascia = (int)fasciaoraria.TotalMinutes / 2;
 
-            string[] assa_a_b_c_d = await ChiediMinMaxGiorniVisibili();
+            string[] orariMinMax = await ChiediMinMaxGiorniVisibili();
 
             int index = 0;
-            int giornoinizio, orainizio, minutoinizio, giornofine, minutofine;
-            giornoinizio = orainizio = minutoinizio = giornofine = minutofine = 0;
+            int valore, orainizio, minutoinizio, orafine, minutofine;
+            valore = orainizio = minutoinizio = orafine = minutofine = 0;
 
-            if (assa_a_b_c_d.Length > index) { int.TryParse(assa_a_b_c_d[index], out giornoinizio); orainizio = giornoinizio; index++; }
-            if (assa_a_b_c_d.Length > index) { int.TryParse(assa_a_b_c_d[index], out giornoinizio); minutoinizio = giornoinizio; index++; }
-            if (assa_a_b_c_d.Length > index) { int.TryParse(assa_a_b_c_d[index], out giornoinizio); giornofine = giornoinizio; index++; }
-            if (assa_a_b_c_d.Length > index) { int.TryParse(assa_a_b_c_d[index], out giornoinizio); minutofine = giornoinizio; index++; }
+            if (orariMinMax.Length > index) { int.TryParse(orariMinMax[index], out valore); orainizio = valore; index++; }
+            if (orariMinMax.Length > index) { int.TryParse(orariMinMax[index], out valore); minutoinizio = valore; index++; }
+            if (orariMinMax.Length > index) { int.TryParse(orariMinMax[index], out valore); orafine = valore; index++; }
+            if (orariMinMax.Length > index) { int.TryParse(orariMinMax[index], out valore); minutofine = valore; index++; }
 
             TimeSpan oraInizio = new TimeSpan(orainizio, minutoinizio, 0);
-            TimeSpan oraFine = new TimeSpan(giornofine, minutofine, 0);
+            TimeSpan oraFine = new TimeSpan(orafine, minutofine, 0);
 
             elencoOre.Clear();
 
