@@ -51,8 +51,7 @@ namespace TeldeVex.Tests
             var postazione = Vm<PrenotaSceltaPostazioneViewModel>(app, vm => vm.ListaDaVisualizzare != null);
             postazione.SelectItemCommand.Execute(postazione.ListaDaVisualizzare.Single(p => p.Descrizione == "Poltrona 1"));
 
-            var quando = Vm<PrenotaQuandoViewModel>(app, vm => vm.ListaDisponibili?.Count > 0);
-            return quando;
+            return Vm<PrenotaQuandoViewModel>(app, vm => vm.ListaDisponibili?.Count > 0);
         }
 
         [Fact]
