@@ -62,17 +62,17 @@ namespace TeldeVex.Views
                 Grid.SetColumn(SfView, 1);
                 OuterFrame.Children.Add(SfView);
 
-                var TopFrame = new BoxView
+                var LeftBar = new BoxView
                 {
                     WidthRequest=0.3,
                     Margin = new Thickness(0,2,0,2),
                     Color=Color.White,
 
-                }; TopFrame.SetBinding(BoxView.OpacityProperty, new Binding("Opacity"));
+                }; LeftBar.SetBinding(BoxView.OpacityProperty, new Binding("Opacity"));
                 // Spanning both rows makes the bar run the full tile height beside the dot and
                 // label.
-                Grid.SetRowSpan(TopFrame, 2);
-                OuterFrame.Children.Add(TopFrame);
+                Grid.SetRowSpan(LeftBar, 2);
+                OuterFrame.Children.Add(LeftBar);
 
                 var Label = new Label
                 {
@@ -85,19 +85,19 @@ namespace TeldeVex.Views
                 Label.SetBinding(Label.TextProperty, new Binding("descrizione"));
                 OuterFrame.Children.Add(Label);
 
-                //Adding BottomFrame:
+                //Adding RightBar:
 
-                var BottomFrame = new BoxView
+                var RightBar = new BoxView
                 {
                     WidthRequest = 0.6,
                     Margin = new Thickness(0, 2, 0, 2),
                     Color = Color.White,
 
-                }; BottomFrame.SetBinding(BoxView.OpacityProperty, new Binding("Opacity"));
+                }; RightBar.SetBinding(BoxView.OpacityProperty, new Binding("Opacity"));
                 // Column 2 puts this bar on the right edge, mirroring the left bar in column 0.
-                Grid.SetRowSpan(BottomFrame, 2);
-                Grid.SetColumn(BottomFrame, 2);
-                OuterFrame.Children.Add(BottomFrame);
+                Grid.SetRowSpan(RightBar, 2);
+                Grid.SetColumn(RightBar, 2);
+                OuterFrame.Children.Add(RightBar);
 
 
                 return OuterFrame;
