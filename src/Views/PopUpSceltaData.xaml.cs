@@ -26,8 +26,7 @@ namespace TeldeVex.Views
             // Any blackout dates would be drawn striped.
             calendar.BlackoutDatesViewMode = BlackoutDatesViewMode.Stripes;
 
-            var currentYearCell = e;
-            var dateDateTime = currentYearCell.Date.DayOfWeek;
+            var giornoSettimana = e.Date.DayOfWeek;
         }
     }
 }
