@@ -106,7 +106,7 @@ namespace TeldeVex.ThemeResources
                     new Setter { Property = SearchBar.HorizontalTextAlignmentProperty, Value = TextAlignment.Center },
                     new Setter { Property = SearchBar.CancelButtonColorProperty, Value = Color.FromHex("#9B9D9D") },
                     new Setter { Property = SearchBar.FontFamilyProperty, Value = (string)helveticaNeue },
-                    new Setter { Property = SearchBar.PlaceholderProperty, Value = ((IMarkupExtension<BindingBase>)new TranslateExtension { Text = "Cerca" }).ProvideValue(null) },
+                    new Setter { Property = SearchBar.PlaceholderProperty, Value = new TranslateExtension { Text = "Cerca" }.ProvideValue(null) },
                     new Setter { Property = SearchBar.PlaceholderColorProperty, Value = Color.FromHex("#9B9D9D") },
                     new Setter { Property = SearchBar.TextColorProperty, Value = Color.FromHex("#232b2b") },
                     new Setter { Property = VisualElement.BackgroundColorProperty, Value = this["GrigioBarraRicerca"] },

@@ -236,7 +236,7 @@ namespace TeldeVex.Views
 
         private static BindingBase Translate(string key)
         {
-            return ((IMarkupExtension<BindingBase>)new TranslateExtension { Text = key }).ProvideValue(null);
+            return new TranslateExtension { Text = key }.ProvideValue(null);
         }
 
         private static ImageSource SvgResource(string path)

@@ -21,7 +21,7 @@ namespace TeldeVex.Views
             var indietro = new Grid { HorizontalOptions = LayoutOptions.EndAndExpand };
             var tocco = new ViewTappedButtonBehavior();
             tocco.SetValue(ViewTappedButtonBehavior.AnimationTypeProperty, AnimationType.Scale);
-            tocco.SetValue(ViewTappedButtonBehavior.CommandProperty, ((IMarkupExtension<ICommand>)new GoBackExtension()).ProvideValue(null));
+            tocco.SetValue(ViewTappedButtonBehavior.CommandProperty, new GoBackExtension().ProvideValue(null));
             indietro.Behaviors.Add(tocco);
             indietro.Children.Add(new SvgCachedImage
             {
@@ -47,7 +47,7 @@ namespace TeldeVex.Views
 
             var destinatario = new Button { Text = "Destinatario", Margin = new Thickness(20, 0, 20, 20), TextColor = (Color)Risorsa("Giallo"), BackgroundColor = Color.Transparent };
             Grid.SetRow(destinatario, 3);
-            destinatario.Command = ((IMarkupExtension<ICommand>)new NavigateToExtension { Name = "ProfiloDestinatario?IsVisibleConferma=true" }).ProvideValue(null);
+            destinatario.Command = new NavigateToExtension { Name = "ProfiloDestinatario?IsVisibleConferma=true" }.ProvideValue(null);
 
             var attesa = new ActivityIndicator { Color = (Color)Risorsa("Giallo") };
             Grid.SetRowSpan(attesa, 4);

@@ -261,7 +261,7 @@ namespace TeldeVex.Views
             /// </summary>
             private static BindingBase Traduci(string chiave)
             {
-                return ((IMarkupExtension<BindingBase>)new TranslateExtension { Text = chiave }).ProvideValue(null);
+                return new TranslateExtension { Text = chiave }.ProvideValue(null);
             }
         }
     }

@@ -31,7 +31,7 @@ namespace TeldeVex.Views
         private void InitializeComponent()
         {
             object Risorsa(string chiave) => Application.Current.Resources[chiave];
-            BindingBase Traduci(string testo) => ((IMarkupExtension<BindingBase>)new TranslateExtension { Text = testo }).ProvideValue(null);
+            BindingBase Traduci(string testo) => new TranslateExtension { Text = testo }.ProvideValue(null);
             double dimensioneMedia = Device.GetNamedSize(NamedSize.Medium, typeof(Label));
             double dimensionePiccola = Device.GetNamedSize(NamedSize.Small, typeof(Label));
 

@@ -39,7 +39,7 @@ namespace TeldeVex.Views
 
             var titolo = new Label { Style = Risorsa<Style>("Titolo") };
             Grid.SetColumn(titolo, 1);
-            titolo.SetBinding(Label.TextProperty, ((IMarkupExtension<BindingBase>)new TranslateExtension { Text = "Articoli" }).ProvideValue(null));
+            titolo.SetBinding(Label.TextProperty, new TranslateExtension { Text = "Articoli" }.ProvideValue(null));
 
             var numeroRighe = new Label
             {

@@ -80,7 +80,7 @@ namespace TeldeVex.Views
                 Style = (Style)TrovaRisorsa("Titolo")
             };
             Grid.SetColumn(titolo, 1);
-            titolo.SetBinding(Label.TextProperty, ((IMarkupExtension<BindingBase>)new Helpers.TranslateExtension { Text = "Listino" }).ProvideValue(null));
+            titolo.SetBinding(Label.TextProperty, new Helpers.TranslateExtension { Text = "Listino" }.ProvideValue(null));
             intestazione.Children.Add(titolo);
             contenuto.Children.Add(intestazione);
 

@@ -244,7 +244,7 @@ namespace TeldeVex.Views
         /// </summary>
         private static BindingBase Translate(string key)
         {
-            return ((IMarkupExtension<BindingBase>)new TranslateExtension { Text = key }).ProvideValue(null);
+            return new TranslateExtension { Text = key }.ProvideValue(null);
         }
 
         /// <summary>

@@ -345,7 +345,7 @@ namespace TeldeVex.Views
         {
             // ProvideValue is called with a null service provider, so the extension must not need
             // one.
-            return ((IMarkupExtension<BindingBase>)new TranslateExtension { Text = chiave }).ProvideValue(null);
+            return new TranslateExtension { Text = chiave }.ProvideValue(null);
         }
 
         private static ImageSource SorgenteSvg(string percorso)

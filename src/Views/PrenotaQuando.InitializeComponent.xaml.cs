@@ -254,7 +254,7 @@ namespace TeldeVex.Views
 		/// </summary>
 		private static BindingBase TranslateBinding(string key)
 		{
-			return ((IMarkupExtension<BindingBase>)new TranslateExtension { Text = key }).ProvideValue(null);
+			return new TranslateExtension { Text = key }.ProvideValue(null);
 		}
 	}
 }

@@ -232,7 +232,7 @@ namespace TeldeVex.Views
             if (formato != null)
                 estensione.StringFormat = formato;
             // Called directly rather than from XAML, so no service provider is passed.
-            return ((IMarkupExtension<BindingBase>)estensione).ProvideValue(null);
+            return estensione.ProvideValue(null);
         }
 
         private static ImageSource ImmagineRisorsa(string percorso)
