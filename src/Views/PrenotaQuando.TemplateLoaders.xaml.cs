@@ -30,13 +30,4 @@ namespace TeldeVex.Views
             internal object LoadDataTemplate() => new CellaPostazione();
         }
     }
-
-    /// <summary>One postazione of PrenotaQuando's list (PrenotaQuando.xaml); a tap chooses it.</summary>
-    public partial class CellaPostazione : ContentView
-    {
-        public CellaPostazione()
-        {
-            InitializeComponent();
-        }
-    }
 }
