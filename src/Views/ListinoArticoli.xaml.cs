@@ -8,7 +8,7 @@ namespace TeldeVex.Views
     {
         public ListinoArticoli()
         {
-            // Loads the XAML layout; named elements stay null until this runs.
+            // Builds the layout in code; named elements stay null until this runs.
             InitializeComponent();           
         }
     }

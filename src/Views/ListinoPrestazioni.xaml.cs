@@ -6,7 +6,7 @@ namespace TeldeVex.Views
     {
         public ListinoPrestazioni()
         {
-            // Builds the controls declared in the XAML; without it the page stays empty.
+            // Builds the page's controls in code; without it the page stays empty.
             InitializeComponent();
         }
     }

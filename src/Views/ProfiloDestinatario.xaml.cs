@@ -7,7 +7,7 @@ namespace TeldeVex.Views
     {
         public ProfiloDestinatario()
         {
-            // Builds the page from its XAML; named controls are null before this.
+            // Builds the page in code; named controls are null before this.
             InitializeComponent();
         }
     }
