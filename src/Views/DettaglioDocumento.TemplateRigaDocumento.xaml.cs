@@ -20,161 +20,161 @@ namespace TeldeVex.Views {
 				var coloreTestiOro = (Color)Application.Current.Resources["ColoreTestiOro"];
 				var microSize = Device.GetNamedSize(NamedSize.Micro, typeof(Label));
 
-				var obj0 = new Grid();
-				obj0.RowSpacing = 0.0;
-				obj0.ColumnSpacing = 0.0;
-				obj0.Margin = new Thickness(0.0, 0.0, 0.0, 5.0);
+				var riga = new Grid();
+				riga.RowSpacing = 0.0;
+				riga.ColumnSpacing = 0.0;
+				riga.Margin = new Thickness(0.0, 0.0, 0.0, 5.0);
 				// Columns: quantity, description taking the leftover width, caption, unit symbol,
 				// then a fixed 50-unit value column so values line up across rows.
-				obj0.ColumnDefinitions = (ColumnDefinitionCollection)new ColumnDefinitionCollectionTypeConverter().ConvertFromInvariantString("Auto, *, Auto, Auto, 50");
+				riga.ColumnDefinitions = (ColumnDefinitionCollection)new ColumnDefinitionCollectionTypeConverter().ConvertFromInvariantString("Auto, *, Auto, Auto, 50");
 				// Three rows for price, discount and amount, plus a fourth row that holds only the
 				// divider.
-				obj0.RowDefinitions = (RowDefinitionCollection)new RowDefinitionCollectionTypeConverter().ConvertFromInvariantString("Auto, Auto, Auto, Auto");
+				riga.RowDefinitions = (RowDefinitionCollection)new RowDefinitionCollectionTypeConverter().ConvertFromInvariantString("Auto, Auto, Auto, Auto");
 
-				var obj1 = new Label();
+				var quantita = new Label();
 				// Spanning the three data rows centres the quantity vertically against the price,
 				// discount and amount block.
-				Grid.SetRowSpan(obj1, 3);
-				Grid.SetColumn(obj1, 0);
-				obj1.Margin = new Thickness(0.0, 0.0, 0.0, 0.0);
-				obj1.HorizontalOptions = LayoutOptions.Center;
-				obj1.VerticalOptions = LayoutOptions.Center;
-				obj1.FontFamily = fontFamily;
-				obj1.FontSize = 25.0;
-				obj1.TextColor = Color.White;
-				obj1.SetBinding(Label.TextProperty, "Quantita");
-				obj0.Children.Add(obj1);
+				Grid.SetRowSpan(quantita, 3);
+				Grid.SetColumn(quantita, 0);
+				quantita.Margin = new Thickness(0.0, 0.0, 0.0, 0.0);
+				quantita.HorizontalOptions = LayoutOptions.Center;
+				quantita.VerticalOptions = LayoutOptions.Center;
+				quantita.FontFamily = fontFamily;
+				quantita.FontSize = 25.0;
+				quantita.TextColor = Color.White;
+				quantita.SetBinding(Label.TextProperty, "Quantita");
+				riga.Children.Add(quantita);
 
-				var obj2 = new Label();
-				Grid.SetRowSpan(obj2, 3);
-				Grid.SetColumn(obj2, 1);
-				obj2.Margin = new Thickness(10.0, 0.0, 10.0, 0.0);
+				var descrizione = new Label();
+				Grid.SetRowSpan(descrizione, 3);
+				Grid.SetColumn(descrizione, 1);
+				descrizione.Margin = new Thickness(10.0, 0.0, 10.0, 0.0);
 				// StartAndExpand lets the description take the star column's width without pushing
 				// the right-hand columns out.
-				obj2.HorizontalOptions = LayoutOptions.StartAndExpand;
-				obj2.VerticalOptions = LayoutOptions.Center;
-				obj2.FontFamily = fontFamily;
-				obj2.FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label));
-				obj2.TextColor = Color.White;
-				obj2.SetBinding(Label.TextProperty, "Descrizione");
-				obj0.Children.Add(obj2);
+				descrizione.HorizontalOptions = LayoutOptions.StartAndExpand;
+				descrizione.VerticalOptions = LayoutOptions.Center;
+				descrizione.FontFamily = fontFamily;
+				descrizione.FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label));
+				descrizione.TextColor = Color.White;
+				descrizione.SetBinding(Label.TextProperty, "Descrizione");
+				riga.Children.Add(descrizione);
 
-				var obj3 = new Label();
-				Grid.SetColumn(obj3, 2);
-				obj3.Margin = new Thickness(0.0, 0.0, 0.0, 0.0);
-				obj3.HorizontalOptions = LayoutOptions.Start;
-				obj3.VerticalOptions = LayoutOptions.Center;
-				obj3.FontFamily = fontFamily;
-				obj3.FontSize = microSize;
-				obj3.TextColor = coloreTestiOro;
-				obj3.Text = "Prezzo";
-				obj0.Children.Add(obj3);
+				var etichettaPrezzo = new Label();
+				Grid.SetColumn(etichettaPrezzo, 2);
+				etichettaPrezzo.Margin = new Thickness(0.0, 0.0, 0.0, 0.0);
+				etichettaPrezzo.HorizontalOptions = LayoutOptions.Start;
+				etichettaPrezzo.VerticalOptions = LayoutOptions.Center;
+				etichettaPrezzo.FontFamily = fontFamily;
+				etichettaPrezzo.FontSize = microSize;
+				etichettaPrezzo.TextColor = coloreTestiOro;
+				etichettaPrezzo.Text = "Prezzo";
+				riga.Children.Add(etichettaPrezzo);
 
-				var obj4 = new Label();
-				Grid.SetColumn(obj4, 3);
-				obj4.Margin = new Thickness(5.0, 0.0, 0.0, 0.0);
-				obj4.VerticalOptions = LayoutOptions.Center;
-				obj4.FontFamily = fontFamily;
-				obj4.FontSize = microSize;
-				obj4.TextColor = Color.White;
-				obj4.Text = "€";
-				obj0.Children.Add(obj4);
+				var simboloPrezzo = new Label();
+				Grid.SetColumn(simboloPrezzo, 3);
+				simboloPrezzo.Margin = new Thickness(5.0, 0.0, 0.0, 0.0);
+				simboloPrezzo.VerticalOptions = LayoutOptions.Center;
+				simboloPrezzo.FontFamily = fontFamily;
+				simboloPrezzo.FontSize = microSize;
+				simboloPrezzo.TextColor = Color.White;
+				simboloPrezzo.Text = "€";
+				riga.Children.Add(simboloPrezzo);
 
-				var obj5 = new Label();
-				Grid.SetColumn(obj5, 4);
-				obj5.Margin = new Thickness(5.0, 0.0, 5.0, 0.0);
-				obj5.VerticalOptions = LayoutOptions.Center;
-				obj5.FontFamily = fontFamily;
-				obj5.FontSize = microSize;
-				obj5.TextColor = Color.White;
+				var prezzo = new Label();
+				Grid.SetColumn(prezzo, 4);
+				prezzo.Margin = new Thickness(5.0, 0.0, 5.0, 0.0);
+				prezzo.VerticalOptions = LayoutOptions.Center;
+				prezzo.FontFamily = fontFamily;
+				prezzo.FontSize = microSize;
+				prezzo.TextColor = Color.White;
 				// Bound values are shown as the bound property converts to text, with no format
 				// string, so any rounding or decimal places must come from the bound data.
-				obj5.SetBinding(Label.TextProperty, "Prezzo");
-				obj0.Children.Add(obj5);
+				prezzo.SetBinding(Label.TextProperty, "Prezzo");
+				riga.Children.Add(prezzo);
 
-				var obj6 = new Label();
-				Grid.SetRow(obj6, 1);
-				Grid.SetColumn(obj6, 2);
-				obj6.HorizontalOptions = LayoutOptions.Start;
-				obj6.VerticalOptions = LayoutOptions.Center;
-				obj6.FontFamily = fontFamily;
-				obj6.FontSize = microSize;
-				obj6.TextColor = coloreTestiOro;
-				obj6.Text = "Sconto";
-				obj0.Children.Add(obj6);
+				var etichettaSconto = new Label();
+				Grid.SetRow(etichettaSconto, 1);
+				Grid.SetColumn(etichettaSconto, 2);
+				etichettaSconto.HorizontalOptions = LayoutOptions.Start;
+				etichettaSconto.VerticalOptions = LayoutOptions.Center;
+				etichettaSconto.FontFamily = fontFamily;
+				etichettaSconto.FontSize = microSize;
+				etichettaSconto.TextColor = coloreTestiOro;
+				etichettaSconto.Text = "Sconto";
+				riga.Children.Add(etichettaSconto);
 
-				var obj7 = new Label();
-				Grid.SetRow(obj7, 1);
-				Grid.SetColumn(obj7, 3);
-				obj7.Margin = new Thickness(5.0, 0.0, 0.0, 0.0);
-				obj7.VerticalOptions = LayoutOptions.Center;
-				obj7.FontFamily = fontFamily;
-				obj7.FontSize = microSize;
-				obj7.TextColor = Color.White;
-				obj7.Text = "%";
-				obj0.Children.Add(obj7);
+				var simboloSconto = new Label();
+				Grid.SetRow(simboloSconto, 1);
+				Grid.SetColumn(simboloSconto, 3);
+				simboloSconto.Margin = new Thickness(5.0, 0.0, 0.0, 0.0);
+				simboloSconto.VerticalOptions = LayoutOptions.Center;
+				simboloSconto.FontFamily = fontFamily;
+				simboloSconto.FontSize = microSize;
+				simboloSconto.TextColor = Color.White;
+				simboloSconto.Text = "%";
+				riga.Children.Add(simboloSconto);
 
-				var obj8 = new Label();
-				Grid.SetRow(obj8, 1);
-				Grid.SetColumn(obj8, 4);
-				obj8.Margin = new Thickness(5.0, 0.0, 5.0, 0.0);
-				obj8.VerticalOptions = LayoutOptions.Center;
-				obj8.FontFamily = fontFamily;
-				obj8.FontSize = microSize;
-				obj8.TextColor = Color.White;
-				obj8.SetBinding(Label.TextProperty, "Sconto");
-				obj0.Children.Add(obj8);
+				var sconto = new Label();
+				Grid.SetRow(sconto, 1);
+				Grid.SetColumn(sconto, 4);
+				sconto.Margin = new Thickness(5.0, 0.0, 5.0, 0.0);
+				sconto.VerticalOptions = LayoutOptions.Center;
+				sconto.FontFamily = fontFamily;
+				sconto.FontSize = microSize;
+				sconto.TextColor = Color.White;
+				sconto.SetBinding(Label.TextProperty, "Sconto");
+				riga.Children.Add(sconto);
 
-				var obj9 = new Label();
-				Grid.SetRow(obj9, 2);
-				Grid.SetColumn(obj9, 2);
-				obj9.HorizontalOptions = LayoutOptions.Start;
-				obj9.VerticalOptions = LayoutOptions.Center;
-				obj9.FontFamily = fontFamily;
-				obj9.FontSize = microSize;
-				obj9.TextColor = coloreTestiOro;
-				obj9.Text = "Importo";
-				obj0.Children.Add(obj9);
+				var etichettaImporto = new Label();
+				Grid.SetRow(etichettaImporto, 2);
+				Grid.SetColumn(etichettaImporto, 2);
+				etichettaImporto.HorizontalOptions = LayoutOptions.Start;
+				etichettaImporto.VerticalOptions = LayoutOptions.Center;
+				etichettaImporto.FontFamily = fontFamily;
+				etichettaImporto.FontSize = microSize;
+				etichettaImporto.TextColor = coloreTestiOro;
+				etichettaImporto.Text = "Importo";
+				riga.Children.Add(etichettaImporto);
 
-				var obj10 = new Label();
-				Grid.SetRow(obj10, 2);
-				Grid.SetColumn(obj10, 3);
-				obj10.Margin = new Thickness(5.0, 0.0, 0.0, 0.0);
-				obj10.VerticalOptions = LayoutOptions.Center;
-				obj10.FontFamily = fontFamily;
-				obj10.FontSize = microSize;
-				obj10.TextColor = Color.White;
-				obj10.Text = "€";
-				obj0.Children.Add(obj10);
+				var simboloImporto = new Label();
+				Grid.SetRow(simboloImporto, 2);
+				Grid.SetColumn(simboloImporto, 3);
+				simboloImporto.Margin = new Thickness(5.0, 0.0, 0.0, 0.0);
+				simboloImporto.VerticalOptions = LayoutOptions.Center;
+				simboloImporto.FontFamily = fontFamily;
+				simboloImporto.FontSize = microSize;
+				simboloImporto.TextColor = Color.White;
+				simboloImporto.Text = "€";
+				riga.Children.Add(simboloImporto);
 
-				var obj11 = new Label();
-				Grid.SetRow(obj11, 2);
-				Grid.SetColumn(obj11, 4);
-				obj11.Margin = new Thickness(5.0, 0.0, 5.0, 0.0);
-				obj11.HorizontalOptions = LayoutOptions.Start;
-				obj11.VerticalOptions = LayoutOptions.Center;
-				obj11.FontFamily = fontFamily;
-				obj11.FontSize = microSize;
-				obj11.TextColor = Color.White;
-				obj11.SetBinding(Label.TextProperty, "Importo");
-				obj0.Children.Add(obj11);
+				var importo = new Label();
+				Grid.SetRow(importo, 2);
+				Grid.SetColumn(importo, 4);
+				importo.Margin = new Thickness(5.0, 0.0, 5.0, 0.0);
+				importo.HorizontalOptions = LayoutOptions.Start;
+				importo.VerticalOptions = LayoutOptions.Center;
+				importo.FontFamily = fontFamily;
+				importo.FontSize = microSize;
+				importo.TextColor = Color.White;
+				importo.SetBinding(Label.TextProperty, "Importo");
+				riga.Children.Add(importo);
 
-				var obj12 = new BoxView();
-				Grid.SetRow(obj12, 3);
+				var divisore = new BoxView();
+				Grid.SetRow(divisore, 3);
 				// Spans all five columns so the divider runs under the whole line, including the
 				// quantity and description.
-				Grid.SetColumnSpan(obj12, 5);
+				Grid.SetColumnSpan(divisore, 5);
 				// With a 0.5 height request the divider may render as a single device pixel or
 				// less, depending on screen density.
-				obj12.HeightRequest = 0.5;
-				obj12.Margin = new Thickness(0.0, 5.0, 0.0, 0.0);
-				obj12.HorizontalOptions = LayoutOptions.FillAndExpand;
-				obj12.VerticalOptions = LayoutOptions.End;
+				divisore.HeightRequest = 0.5;
+				divisore.Margin = new Thickness(0.0, 5.0, 0.0, 0.0);
+				divisore.HorizontalOptions = LayoutOptions.FillAndExpand;
+				divisore.VerticalOptions = LayoutOptions.End;
 				// Colour channels are given as 0–1 fractions; the divider uses this fixed value,
 				// not the ColoreTestiOro resource, so changing that resource does not recolour it.
-				obj12.Color = new Color(0.7568627595901489, 0.5843137502670288, 0.33725491166114807, 1.0);
-				obj0.Children.Add(obj12);
-				return obj0;
+				divisore.Color = new Color(0.7568627595901489, 0.5843137502670288, 0.33725491166114807, 1.0);
+				riga.Children.Add(divisore);
+				return riga;
 			}
 		}
 	}
