@@ -34,26 +34,26 @@ namespace TeldeVex.Views
                 tapGestureRecognizer.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
                 grid.GestureRecognizers.Add(tapGestureRecognizer);
 
-                BoxView boxView = new BoxView();
-                boxView.SetValue(Grid.ColumnProperty, 1);
-                boxView.SetValue(VisualElement.WidthRequestProperty, 5.0);
-                boxView.SetValue(VisualElement.HeightRequestProperty, 5.0);
-                boxView.SetValue(View.HorizontalOptionsProperty, LayoutOptions.Center);
-                boxView.SetValue(View.VerticalOptionsProperty, LayoutOptions.Center);
-                boxView.SetBinding(VisualElement.BackgroundColorProperty, new Binding("ColoreSfera"));
+                BoxView sfera = new BoxView();
+                sfera.SetValue(Grid.ColumnProperty, 1);
+                sfera.SetValue(VisualElement.WidthRequestProperty, 5.0);
+                sfera.SetValue(VisualElement.HeightRequestProperty, 5.0);
+                sfera.SetValue(View.HorizontalOptionsProperty, LayoutOptions.Center);
+                sfera.SetValue(View.VerticalOptionsProperty, LayoutOptions.Center);
+                sfera.SetBinding(VisualElement.BackgroundColorProperty, new Binding("ColoreSfera"));
                 // A radius of 2.5 is half of the 5 x 5 size, so the dot is drawn as a circle.
-                boxView.SetValue(BoxView.CornerRadiusProperty, new CornerRadiusTypeConverter().ConvertFromInvariantString("2.5"));
-                grid.Children.Add(boxView);
+                sfera.SetValue(BoxView.CornerRadiusProperty, new CornerRadiusTypeConverter().ConvertFromInvariantString("2.5"));
+                grid.Children.Add(sfera);
 
-                BoxView boxView2 = new BoxView();
+                BoxView separatoreSinistro = new BoxView();
                 // Both separators span both rows. Columns 0 and 2 are Auto, so their widths come
                 // only from these requests (0.3 and 0.6).
-                boxView2.SetValue(Grid.RowSpanProperty, 2);
-                boxView2.SetValue(VisualElement.WidthRequestProperty, 0.3);
-                boxView2.SetValue(View.MarginProperty, new Thickness(0.0, 2.0, 0.0, 2.0));
-                boxView2.SetBinding(VisualElement.OpacityProperty, new Binding("Opacity"));
-                boxView2.SetValue(BoxView.ColorProperty, Color.White);
-                grid.Children.Add(boxView2);
+                separatoreSinistro.SetValue(Grid.RowSpanProperty, 2);
+                separatoreSinistro.SetValue(VisualElement.WidthRequestProperty, 0.3);
+                separatoreSinistro.SetValue(View.MarginProperty, new Thickness(0.0, 2.0, 0.0, 2.0));
+                separatoreSinistro.SetBinding(VisualElement.OpacityProperty, new Binding("Opacity"));
+                separatoreSinistro.SetValue(BoxView.ColorProperty, Color.White);
+                grid.Children.Add(separatoreSinistro);
 
                 Label label = new Label();
                 // Row 0 is Auto and sized by the 5-high dot, so the label in row 1 gets the
@@ -69,14 +69,14 @@ namespace TeldeVex.Views
                 label.SetBinding(Label.TextProperty, new Binding("descrizione"));
                 grid.Children.Add(label);
 
-                BoxView boxView3 = new BoxView();
-                boxView3.SetValue(Grid.RowSpanProperty, 2);
-                boxView3.SetValue(Grid.ColumnProperty, 2);
-                boxView3.SetValue(VisualElement.WidthRequestProperty, 0.6);
-                boxView3.SetValue(View.MarginProperty, new Thickness(0.0, 2.0, 0.0, 2.0));
-                boxView3.SetBinding(VisualElement.OpacityProperty, new Binding("Opacity"));
-                boxView3.SetValue(BoxView.ColorProperty, Color.White);
-                grid.Children.Add(boxView3);
+                BoxView separatoreDestro = new BoxView();
+                separatoreDestro.SetValue(Grid.RowSpanProperty, 2);
+                separatoreDestro.SetValue(Grid.ColumnProperty, 2);
+                separatoreDestro.SetValue(VisualElement.WidthRequestProperty, 0.6);
+                separatoreDestro.SetValue(View.MarginProperty, new Thickness(0.0, 2.0, 0.0, 2.0));
+                separatoreDestro.SetBinding(VisualElement.OpacityProperty, new Binding("Opacity"));
+                separatoreDestro.SetValue(BoxView.ColorProperty, Color.White);
+                grid.Children.Add(separatoreDestro);
 
                 return grid;
             }
